@@ -1,0 +1,32 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.UI;
+using Welririx.Billing;
+using Welririx.UI.Web;
+using Welririx.UI.Data;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Security;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Exceptions;
+using Welririx.Core.Configuration;
+using Welririx.UI.Configuration.Mapping;
+namespace Welririx.Billing
+{
+	/// <summary>
+	///		Summary description for NoneBasedOneOff.
+	/// </summary>
+	public class NoneBasedOneOff : System.Web.UI.UserControl
+	{
+		/// <summary>
+		/// Code-behind for the none-based one-off control; it has no load-time logic, so the markup
+		/// alone defines what it shows.
+		/// </summary>
+		protected void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+	}
+}
