@@ -1,3 +1,4 @@
+using CheckBox = Welririx.UI.Web.Controls.CheckBox;
 #region Using Directives
 using Welririx.Core;
 using Welririx.Core.Business;

@@ -10,6 +10,7 @@ using Welririx.Core.ServerApplication;
 using Welririx.Foundation;
 using Welririx.Core;
 using Welririx.Core.Authorization;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Applets;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Controls.DataHandling;

@@ -1,0 +1,518 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq.Expressions;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+
+namespace Welririx.Billing
+{
+	/// <summary>
+	/// An approval group of advanced approval (APPROVALGROUP). Key 1 is the empty "not set" group.
+	/// </summary>
+	public class ApprovalGroup : IApprovalGroup
+	{
+		#region Fields
+		private int m_ApprovalGroupKey;
+		private string m_ApprovalGroupName = NullDefault.StringDefault;
+		#endregion
+
+		#region Constructors
+		/// <summary>An empty group (key 0).</summary>
+		public ApprovalGroup()
+		{
+		}
+
+		/// <summary>A group with its key and name.</summary>
+		internal ApprovalGroup(int p_ApprovalGroupKey, string p_ApprovalGroupName)
+		{
+			m_ApprovalGroupKey = p_ApprovalGroupKey;
+			m_ApprovalGroupName = p_ApprovalGroupName ?? NullDefault.StringDefault;
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>Key of the group; 1 when not set.</summary>
+		public int ApprovalGroupKey
+		{
+			get { return m_ApprovalGroupKey; }
+			set { m_ApprovalGroupKey = value; }
+		}
+
+		/// <summary>Name of the group.</summary>
+		public string ApprovalGroupName
+		{
+			get { return m_ApprovalGroupName; }
+			set { m_ApprovalGroupName = value ?? NullDefault.StringDefault; }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// Loads the first stored group (the placeholder excluded, lowest key first) for which the
+		/// condition holds, e.g. <c>x =&gt; x.ApprovalGroupName == name</c>; NoDataFound when none
+		/// does. Names compare exactly, as the condition says.
+		/// </summary>
+		public Result Load(Expression<Func<IApprovalGroup, bool>> p0)
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				Func<IApprovalGroup, bool> l_Condition = p0.Compile();
+				bool l_Found = false;
+				foreach (ApprovalGroup l_Group in LoadAll())
+				{
+					if (l_Condition(l_Group))
+					{
+						m_ApprovalGroupKey = l_Group.m_ApprovalGroupKey;
+						m_ApprovalGroupName = l_Group.m_ApprovalGroupName;
+						l_Found = true;
+						break;
+					}
+				}
+				if (!l_Found)
+				{
+					l_r += Result.NoDataFound;
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, "ApprovalGroup.Load", e);
+			}
+			return l_r;
+		}
+
+		/// <summary>Every stored group but the placeholder.</summary>
+		private static List<ApprovalGroup> LoadAll()
+		{
+			List<ApprovalGroup> l_Groups = new List<ApprovalGroup>();
+			DataTable l_Table = Database.Query("SELECT APPROVALGROUPKEY, APPROVALGROUPNAME FROM APPROVALGROUP WHERE APPROVALGROUPKEY > @p0 ORDER BY APPROVALGROUPKEY",
+				BillingData.m_NOTSetKey);
+			foreach (DataRow l_Row in l_Table.Rows)
+			{
+				l_Groups.Add(new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"])));
+			}
+			return l_Groups;
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// An approval scheme of advanced approval (APPROVALSCHEME), which belongs to an approval group.
+	/// Key 1 is the empty "not set" scheme.
+	/// </summary>
+	public class ApprovalScheme : IApprovalScheme
+	{
+		#region Fields
+		private int m_ApprovalSchemeKey;
+		private string m_SchemeName = NullDefault.StringDefault;
+		private ApprovalGroup m_ApprovalGroup;
+		#endregion
+
+		#region Constructors
+		/// <summary>An empty scheme (key 0).</summary>
+		public ApprovalScheme()
+		{
+		}
+
+		/// <summary>A scheme with its key, name and group.</summary>
+		internal ApprovalScheme(int p_ApprovalSchemeKey, string p_SchemeName, ApprovalGroup p_ApprovalGroup)
+		{
+			m_ApprovalSchemeKey = p_ApprovalSchemeKey;
+			m_SchemeName = p_SchemeName ?? NullDefault.StringDefault;
+			m_ApprovalGroup = p_ApprovalGroup;
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>Key of the scheme; 1 when not set.</summary>
+		public int ApprovalSchemeKey
+		{
+			get { return m_ApprovalSchemeKey; }
+			set { m_ApprovalSchemeKey = value; }
+		}
+
+		/// <summary>Name of the scheme.</summary>
+		public string SchemeName
+		{
+			get { return m_SchemeName; }
+			set { m_SchemeName = value ?? NullDefault.StringDefault; }
+		}
+
+		/// <summary>The group the scheme belongs to.</summary>
+		public IApprovalGroup ApprovalGroup
+		{
+			get
+			{
+				if (m_ApprovalGroup == null)
+				{
+					m_ApprovalGroup = new ApprovalGroup();
+				}
+				return m_ApprovalGroup;
+			}
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// Loads the first stored scheme (the placeholder excluded, lowest key first) for which the
+		/// condition holds, e.g. <c>x =&gt; x.SchemeName == name &amp;&amp; x.ApprovalGroup.ApprovalGroupKey == key</c>;
+		/// NoDataFound when none does.
+		/// </summary>
+		public Result Load(Expression<Func<IApprovalScheme, bool>> p0)
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				Func<IApprovalScheme, bool> l_Condition = p0.Compile();
+				DataTable l_Table = Database.Query(
+					"SELECT S.APPROVALSCHEMEKEY, S.SCHEMENAME, S.APPROVALGROUPKEY, IFNULL(G.APPROVALGROUPNAME, '') AS APPROVALGROUPNAME " +
+					"FROM APPROVALSCHEME S LEFT JOIN APPROVALGROUP G ON G.APPROVALGROUPKEY = S.APPROVALGROUPKEY " +
+					"WHERE S.APPROVALSCHEMEKEY > @p0 ORDER BY S.APPROVALSCHEMEKEY", BillingData.m_NOTSetKey);
+				bool l_Found = false;
+				foreach (DataRow l_Row in l_Table.Rows)
+				{
+					ApprovalScheme l_Scheme = new ApprovalScheme(BillingData.ToInt(l_Row["APPROVALSCHEMEKEY"]), BillingData.ToText(l_Row["SCHEMENAME"]),
+						new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"])));
+					if (l_Condition(l_Scheme))
+					{
+						m_ApprovalSchemeKey = l_Scheme.m_ApprovalSchemeKey;
+						m_SchemeName = l_Scheme.m_SchemeName;
+						m_ApprovalGroup = l_Scheme.m_ApprovalGroup;
+						l_Found = true;
+						break;
+					}
+				}
+				if (!l_Found)
+				{
+					l_r += Result.NoDataFound;
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, "ApprovalScheme.Load", e);
+			}
+			return l_r;
+		}
+		#endregion
+	}
+
+	/// <summary>One approval level (APPROVALLEVELSETUP): its name and its place in the order.</summary>
+	public class ApprovalLevelSetup : IApprovalLevelSetup
+	{
+		#region Fields
+		private int m_ApprovalLevelSetupKey;
+		private int m_Order;
+		private string m_Name = NullDefault.StringDefault;
+		#endregion
+
+		#region Properties
+		/// <summary>Key of the level.</summary>
+		public int ApprovalLevelSetupKey
+		{
+			get { return m_ApprovalLevelSetupKey; }
+			set { m_ApprovalLevelSetupKey = value; }
+		}
+
+		/// <summary>Place of the level; 1 is the first (highest) level.</summary>
+		public int Order
+		{
+			get { return m_Order; }
+			set { m_Order = value; }
+		}
+
+		/// <summary>Name of the level.</summary>
+		public string Name
+		{
+			get { return m_Name; }
+			set { m_Name = value ?? NullDefault.StringDefault; }
+		}
+		#endregion
+	}
+
+	/// <summary>The approval levels, in the order <see cref="SetOrderBy"/> asks for.</summary>
+	public class ApprovalLevelSetupCollection : IApprovalLevelSetupCollection, IEnumerable<IApprovalLevelSetup>
+	{
+		#region Constants
+		/// <summary>The members a list can be ordered by and their columns.</summary>
+		private static readonly Dictionary<string, string> m_ORDERColumns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+		{
+			{ "Order", "LEVELORDER" },
+			{ "Name", "NAME" },
+			{ "ApprovalLevelSetupKey", "APPROVALLEVELSETUPKEY" }
+		};
+		#endregion
+
+		#region Fields
+		private readonly List<IApprovalLevelSetup> m_Items = new List<IApprovalLevelSetup>();
+		private string m_OrderBy = "LEVELORDER, APPROVALLEVELSETUPKEY";
+		#endregion
+
+		#region Properties
+		/// <summary>Number of levels loaded.</summary>
+		public int Count
+		{
+			get { return m_Items.Count; }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// Sets the order of the next Load from pairs of member name and OrderByDirection, e.g.
+		/// <c>{ "Order", OrderByDirection.Ascending }</c>. A direction named "Descending" sorts
+		/// downwards; an unknown member fails with INVALID_ARGUMENT.
+		/// </summary>
+		public Result SetOrderBy(object[] p0)
+		{
+			Result l_r = Result.Success;
+			List<string> l_Terms = new List<string>();
+			for (int i = 0; p0 != null && i < p0.Length; i += 2)
+			{
+				string l_Column;
+				if (!m_ORDERColumns.TryGetValue(Converter.CastToString(p0[i]), out l_Column))
+				{
+					l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Approval levels cannot be ordered by " + p0[i] + ".");
+					return l_r;
+				}
+				bool l_Descending = i + 1 < p0.Length && Converter.CastToString(p0[i + 1]) == "Descending";
+				l_Terms.Add(l_Column + (l_Descending ? " DESC" : " ASC"));
+			}
+			l_Terms.Add("APPROVALLEVELSETUPKEY");
+			m_OrderBy = string.Join(", ", l_Terms);
+			return l_r;
+		}
+
+		/// <summary>Loads every approval level; NoDataFound when there are none.</summary>
+		public Result Load()
+		{
+			Result l_r = Result.Success;
+			m_Items.Clear();
+			try
+			{
+				DataTable l_Table = Database.Query("SELECT APPROVALLEVELSETUPKEY, NAME, LEVELORDER FROM APPROVALLEVELSETUP ORDER BY " + m_OrderBy);
+				foreach (DataRow l_Row in l_Table.Rows)
+				{
+					ApprovalLevelSetup l_Level = new ApprovalLevelSetup();
+					l_Level.ApprovalLevelSetupKey = BillingData.ToInt(l_Row["APPROVALLEVELSETUPKEY"]);
+					l_Level.Name = BillingData.ToText(l_Row["NAME"]);
+					l_Level.Order = BillingData.ToInt(l_Row["LEVELORDER"]);
+					m_Items.Add(l_Level);
+				}
+				if (m_Items.Count == 0)
+				{
+					l_r += Result.NoDataFound;
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, "ApprovalLevelSetupCollection.Load", e);
+			}
+			return l_r;
+		}
+
+		/// <summary>The loaded levels.</summary>
+		public IEnumerator<IApprovalLevelSetup> GetEnumerator()
+		{
+			return m_Items.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return m_Items.GetEnumerator();
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// The approval amount and co-sign flag of one approval level for one line item setup
+	/// (APPROVALLINK), found by the pair of keys.
+	/// </summary>
+	public class ApprovalLink : IApprovalLink
+	{
+		#region Fields
+		private readonly ApprovalLevelSetup m_ApprovalLevel = new ApprovalLevelSetup();
+		private readonly LineItemSetup m_LineItemSetup = new LineItemSetup();
+		private decimal m_Amount;
+		private bool m_CoSign;
+		#endregion
+
+		#region Properties
+		/// <summary>The approval level; set its key before LoadByKey.</summary>
+		public IApprovalLevelSetup ApprovalLevel
+		{
+			get { return m_ApprovalLevel; }
+		}
+
+		/// <summary>The line item setup; set its key before LoadByKey.</summary>
+		public ILineItemSetup LineItemSetup
+		{
+			get { return m_LineItemSetup; }
+		}
+
+		/// <summary>Amount up to which the level approves.</summary>
+		public decimal Amount
+		{
+			get { return m_Amount; }
+			set { m_Amount = value; }
+		}
+
+		/// <summary>True when the level's approval needs a co-signature.</summary>
+		public bool CoSign
+		{
+			get { return m_CoSign; }
+			set { m_CoSign = value; }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>
+		/// Loads the amount and co-sign flag of the level and setup set in <see cref="ApprovalLevel"/>
+		/// and <see cref="LineItemSetup"/>; NoDataFound (amount 0, no co-sign) when there is no link.
+		/// </summary>
+		public Result LoadByKey()
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				DataTable l_Table = Database.Query(
+					"SELECT A.AMOUNT, A.COSIGN, IFNULL(V.NAME, '') AS NAME, IFNULL(V.LEVELORDER, 0) AS LEVELORDER " +
+					"FROM APPROVALLINK A LEFT JOIN APPROVALLEVELSETUP V ON V.APPROVALLEVELSETUPKEY = A.APPROVALLEVELSETUPKEY " +
+					"WHERE A.APPROVALLEVELSETUPKEY = @p0 AND A.LINEITEMSETUPKEY = @p1",
+					m_ApprovalLevel.ApprovalLevelSetupKey, m_LineItemSetup.LineItemSetupKey);
+				if (l_Table.Rows.Count > 0)
+				{
+					m_Amount = BillingData.ToDecimal(l_Table.Rows[0]["AMOUNT"]);
+					m_CoSign = BillingData.ToBool(l_Table.Rows[0]["COSIGN"]);
+					m_ApprovalLevel.Name = BillingData.ToText(l_Table.Rows[0]["NAME"]);
+					m_ApprovalLevel.Order = BillingData.ToInt(l_Table.Rows[0]["LEVELORDER"]);
+				}
+				else
+				{
+					m_Amount = NullDefault.DecimalDefault;
+					m_CoSign = NullDefault.BoolDefault;
+					l_r += Result.NoDataFound;
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, "ApprovalLink.LoadByKey", e);
+			}
+			return l_r;
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// A list of approval links the applet fills with Add, then stores: AddApprovalLevels for new
+	/// links, UpdateApprovalLevels for links loaded before.
+	/// </summary>
+	public class ApprovalLinkCollection : IApprovalLinkCollection, IEnumerable<IApprovalLink>
+	{
+		#region Fields
+		private readonly List<IApprovalLink> m_Items = new List<IApprovalLink>();
+		private int m_LineItemSetup;
+		#endregion
+
+		#region Properties
+		/// <summary>Number of links in the list.</summary>
+		public int Count
+		{
+			get { return m_Items.Count; }
+		}
+
+		/// <summary>
+		/// Key of the setup the new links belong to; when set (above 0) AddApprovalLevels stores
+		/// every link under it, since a new setup gets its key only when it is saved.
+		/// </summary>
+		public int LineItemSetup
+		{
+			get { return m_LineItemSetup; }
+			set { m_LineItemSetup = value; }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>Adds an approval link to the list; anything else fails with INVALID_ARGUMENT.</summary>
+		public Result Add(IComponent p0)
+		{
+			Result l_r = Result.Success;
+			IApprovalLink l_Link = p0 as IApprovalLink;
+			if (l_Link != null)
+			{
+				m_Items.Add(l_Link);
+			}
+			else
+			{
+				l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Only approval links can be added to an approval link collection.");
+			}
+			return l_r;
+		}
+
+		/// <summary>Empties the list (nothing stored changes).</summary>
+		public Result Clear()
+		{
+			Result l_r = Result.Success;
+			m_Items.Clear();
+			return l_r;
+		}
+
+		/// <summary>
+		/// Stores every link of the list as a new link of its level and setup (the setup key of the
+		/// collection when set); a link already stored for that pair is replaced.
+		/// </summary>
+		public Result AddApprovalLevels()
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				foreach (IApprovalLink l_Link in m_Items)
+				{
+					if (m_LineItemSetup > NullDefault.IntDefault)
+					{
+						l_Link.LineItemSetup.LineItemSetupKey = m_LineItemSetup;
+					}
+					Database.Execute("INSERT OR REPLACE INTO APPROVALLINK (APPROVALLEVELSETUPKEY, LINEITEMSETUPKEY, AMOUNT, COSIGN) VALUES (@p0, @p1, @p2, @p3)",
+						l_Link.ApprovalLevel.ApprovalLevelSetupKey, l_Link.LineItemSetup.LineItemSetupKey, l_Link.Amount, BillingData.FlagValue(l_Link.CoSign));
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, "ApprovalLinkCollection.AddApprovalLevels", e);
+			}
+			return l_r;
+		}
+
+		/// <summary>Writes the amount and co-sign flag of every link of the list to its stored link.</summary>
+		public Result UpdateApprovalLevels()
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				foreach (IApprovalLink l_Link in m_Items)
+				{
+					Database.Execute("UPDATE APPROVALLINK SET AMOUNT = @p0, COSIGN = @p1 WHERE APPROVALLEVELSETUPKEY = @p2 AND LINEITEMSETUPKEY = @p3",
+						l_Link.Amount, BillingData.FlagValue(l_Link.CoSign), l_Link.ApprovalLevel.ApprovalLevelSetupKey, l_Link.LineItemSetup.LineItemSetupKey);
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, "ApprovalLinkCollection.UpdateApprovalLevels", e);
+			}
+			return l_r;
+		}
+
+		/// <summary>The links in the list.</summary>
+		public IEnumerator<IApprovalLink> GetEnumerator()
+		{
+			return m_Items.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return m_Items.GetEnumerator();
+		}
+		#endregion
+	}
+}

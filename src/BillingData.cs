@@ -1,0 +1,132 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+
+namespace Welririx.Billing
+{
+	/// <summary>
+	/// Conversions and result codes shared by the billing business objects. Values read from the
+	/// database are turned into the platform's null defaults (NULL date ⇒ DateTimeDefault, NULL
+	/// text ⇒ ""), and values written go back the other way, so "not set" is NULL in the tables.
+	/// </summary>
+	internal static class BillingData
+	{
+		#region Constants
+		/// <summary>A database call failed.</summary>
+		internal const long m_FAILEDDatabase = 46001;
+		/// <summary>An argument did not fit (unknown show option, order column ...).</summary>
+		internal const long m_INVALIDArgument = (long)ResultCodesCommon.INVALID_ARGUMENT;
+		/// <summary>A component needed for the call was missing.</summary>
+		internal const long m_NULLComponent = 46002;
+		/// <summary>
+		/// Key of the placeholder rows that mean "not set": approval group and scheme, penalty code,
+		/// default adjustment and settlement setup, bill type.
+		/// </summary>
+		internal const int m_NOTSetKey = 1;
+		#endregion
+
+		#region Reading
+		/// <summary>Reads an int column; NULL gives 0.</summary>
+		internal static int ToInt(object p_Value)
+		{
+			return p_Value == null || p_Value is DBNull ? NullDefault.IntDefault : Convert.ToInt32(p_Value);
+		}
+
+		/// <summary>Reads a 0/1 column as bool; NULL gives false.</summary>
+		internal static bool ToBool(object p_Value)
+		{
+			return p_Value == null || p_Value is DBNull ? NullDefault.BoolDefault : Convert.ToInt64(p_Value) != 0;
+		}
+
+		/// <summary>Reads a text column; NULL gives "".</summary>
+		internal static string ToText(object p_Value)
+		{
+			return p_Value == null || p_Value is DBNull ? NullDefault.StringDefault : Convert.ToString(p_Value);
+		}
+
+		/// <summary>Reads a numeric column as decimal; NULL gives 0.</summary>
+		internal static decimal ToDecimal(object p_Value)
+		{
+			return p_Value == null || p_Value is DBNull ? NullDefault.DecimalDefault : Convert.ToDecimal(p_Value);
+		}
+
+		/// <summary>Reads a date column; NULL gives DateTimeDefault (not set).</summary>
+		internal static DateTime ToDate(object p_Value)
+		{
+			if (p_Value == null || p_Value is DBNull)
+			{
+				return NullDefault.DateTimeDefault;
+			}
+			return p_Value is DateTime ? (DateTime)p_Value : Convert.ToDateTime(p_Value);
+		}
+
+		/// <summary>Reads a COUNT(*) or other single value from the first row.</summary>
+		internal static int FirstInt(DataTable p_Table)
+		{
+			return p_Table.Rows.Count == 0 ? NullDefault.IntDefault : ToInt(p_Table.Rows[0][0]);
+		}
+		#endregion
+
+		#region Writing
+		/// <summary>A date as a parameter: the day only, or null (NULL) when not set.</summary>
+		internal static object DateValue(DateTime p_Date)
+		{
+			return p_Date == NullDefault.DateTimeDefault ? null : (object)p_Date.Date;
+		}
+
+		/// <summary>A bool as a 0/1 parameter.</summary>
+		internal static int FlagValue(bool p_Flag)
+		{
+			return p_Flag ? 1 : 0;
+		}
+
+		/// <summary>A text as a parameter; null is stored as "".</summary>
+		internal static string TextValue(string p_Text)
+		{
+			return p_Text ?? NullDefault.StringDefault;
+		}
+
+		/// <summary>A key of a reference with a "not set" placeholder row: 0 or 1 is stored as 1.</summary>
+		internal static int ReferenceKey(int p_Key)
+		{
+			return p_Key > m_NOTSetKey ? p_Key : m_NOTSetKey;
+		}
+
+		/// <summary>A keyword as a LIKE "contains" pattern, with % _ and \ taken literally.</summary>
+		internal static string ContainsPattern(string p_Keyword)
+		{
+			return "%" + p_Keyword.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_") + "%";
+		}
+		#endregion
+
+		#region Periods
+		/// <summary>True when the date is the "not set" default.</summary>
+		internal static bool IsUnset(DateTime p_Date)
+		{
+			return p_Date == NullDefault.DateTimeDefault;
+		}
+
+		/// <summary>Expired: an expiry date is set and lies before today.</summary>
+		internal static bool IsExpired(DateTime p_ExpireDate)
+		{
+			return !IsUnset(p_ExpireDate) && p_ExpireDate.Date < DateTime.Today;
+		}
+
+		/// <summary>Future: the effective date lies after today or is not set.</summary>
+		internal static bool IsFuture(DateTime p_EffectiveDate)
+		{
+			return IsUnset(p_EffectiveDate) || p_EffectiveDate.Date > DateTime.Today;
+		}
+		#endregion
+
+		#region Results
+		/// <summary>The failure of a database call, with its exception.</summary>
+		internal static Result Failed(object p_Sender, string p_Where, Exception p_Exception)
+		{
+			return new Result(p_Sender, m_FAILEDDatabase, ResultSeverity.Error, p_Where + " failed: " + p_Exception.Message, p_Exception);
+		}
+		#endregion
+	}
+}

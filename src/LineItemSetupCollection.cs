@@ -1,0 +1,203 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+
+namespace Welririx.Billing
+{
+	/// <summary>
+	/// A list of line item setups loaded by one of its Load methods, enumerated as ILineItemSetup.
+	/// Each load replaces the list; a load that finds nothing returns NoDataFound.
+	/// </summary>
+	public class LineItemSetupCollection : ILineItemSetupCollection, IEnumerable<ILineItemSetup>
+	{
+		#region Constants
+		/// <summary>Order of every list: by code, then by effective date (undated last).</summary>
+		private const string m_ORDERBy = " ORDER BY L.CODE COLLATE NOCASE, L.EFFECTIVEDATE IS NULL, L.EFFECTIVEDATE, L.LINEITEMSETUPKEY";
+		#endregion
+
+		#region Fields
+		private readonly List<ILineItemSetup> m_Items = new List<ILineItemSetup>();
+		private int m_DefaultAdjustmentSetup;
+		private bool m_IsDefaultAdjustmentSetupSet;
+		#endregion
+
+		#region Properties
+		/// <summary>Number of setups loaded.</summary>
+		public int Count
+		{
+			get { return m_Items.Count; }
+		}
+
+		/// <summary>
+		/// Filter of <see cref="Load"/>: the key of a default adjustment. Once set, Load lists the
+		/// setups that use that adjustment as their default adjustment (none for key 0 or 1).
+		/// </summary>
+		public int DefaultAdjustmentSetup
+		{
+			get { return m_DefaultAdjustmentSetup; }
+			set
+			{
+				m_DefaultAdjustmentSetup = value;
+				m_IsDefaultAdjustmentSetupSet = true;
+			}
+		}
+		#endregion
+
+		#region Loads
+		/// <summary>
+		/// Loads the setups whose default adjustment is <see cref="DefaultAdjustmentSetup"/> (other
+		/// than that setup itself), or every setup when that filter was never set.
+		/// </summary>
+		public Result Load()
+		{
+			Result l_r = Result.Success;
+			if (m_IsDefaultAdjustmentSetupSet)
+			{
+				l_r += Fill("LineItemSetupCollection.Load",
+					" WHERE L.DEFAULTADJUSTMENTSETUPKEY = @p0 AND L.DEFAULTADJUSTMENTSETUPKEY > @p1 AND L.LINEITEMSETUPKEY <> @p0",
+					m_DefaultAdjustmentSetup, BillingData.m_NOTSetKey);
+			}
+			else
+			{
+				l_r += Fill("LineItemSetupCollection.Load", NullDefault.StringDefault);
+			}
+			return l_r;
+		}
+
+		/// <summary>
+		/// Loads the setups of one family and type for the tree. A non-empty code keeps those whose
+		/// code contains it (any case). The show option chooses the periods:
+		/// <list type="bullet">
+		/// <item>Both (0): the setups that are not expired, current and future;</item>
+		/// <item>Expired (1): the expired ones only (expiry date before today);</item>
+		/// <item>Applicable (2): the future ones only (not expired, effective date after today or not set).</item>
+		/// </list>
+		/// </summary>
+		/// <param name="p0">Billing family.</param>
+		/// <param name="p1">Type of setup.</param>
+		/// <param name="p2">Code keyword, or "" for all.</param>
+		/// <param name="p3">A ShowOption value.</param>
+		public Result LoadLineItemSetup(BillingFamily p0, LineItemSetupTypeIndicator p1, string p2, int p3)
+		{
+			Result l_r = Result.Success;
+			string l_Period;
+			switch ((ShowOption)p3)
+			{
+				case ShowOption.Both:
+					l_Period = " AND (L.EXPIREDATE IS NULL OR L.EXPIREDATE >= @p3)";
+					break;
+				case ShowOption.Expired:
+					l_Period = " AND L.EXPIREDATE IS NOT NULL AND L.EXPIREDATE < @p3";
+					break;
+				case ShowOption.Applicable:
+					l_Period = " AND (L.EXPIREDATE IS NULL OR L.EXPIREDATE >= @p3) AND (L.EFFECTIVEDATE IS NULL OR L.EFFECTIVEDATE > @p3)";
+					break;
+				default:
+					l_Period = null;
+					break;
+			}
+			if (l_Period != null)
+			{
+				string l_Code = p2 ?? NullDefault.StringDefault;
+				l_r += Fill("LineItemSetupCollection.LoadLineItemSetup",
+					" WHERE L.BILLINGFAMILY = @p0 AND L.TYPEINDICATOR = @p1 AND (@p2 = '' OR L.CODE LIKE @p4 ESCAPE '\\')" + l_Period,
+					(int)p0, (int)p1, l_Code, DateTime.Today, BillingData.ContainsPattern(l_Code));
+			}
+			else
+			{
+				m_Items.Clear();
+				l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Unknown show option " + p3 + ".");
+			}
+			return l_r;
+		}
+
+		/// <summary>
+		/// Loads the setups of a type and family whose code is the given code (any case), in every
+		/// period; the applet picks the one in force as the default adjustment.
+		/// </summary>
+		/// <param name="p0">Type of the adjustment (Adjustment or DecisionFactorAdjustment).</param>
+		/// <param name="p1">Code of the default adjustment.</param>
+		/// <param name="p2">Billing family of the setup it is for.</param>
+		public Result LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator p0, string p1, BillingFamily p2)
+		{
+			Result l_r = Result.Success;
+			l_r += Fill("LineItemSetupCollection.LoadLineItemSetupForDefaultAdjustment",
+				" WHERE L.TYPEINDICATOR = @p0 AND L.CODE = @p1 COLLATE NOCASE AND L.BILLINGFAMILY = @p2",
+				(int)p0, p1 ?? NullDefault.StringDefault, (int)p2);
+			return l_r;
+		}
+
+		/// <summary>
+		/// The designations an adjustment may have, in a new table with columns "id" (the text shown)
+		/// and "value" (the stored designation; the first row is the empty "none"). Fails with
+		/// APP_NOT_FOUND when the list cannot be read and INVALID_ARGUMENT when it is empty.
+		/// </summary>
+		public Result GetDesignationList(ref DataTable p0)
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				DataTable l_Table = Database.Query("SELECT ID AS id, VALUE AS value FROM DESIGNATION ORDER BY SORTORDER, ID");
+				if (l_Table.Rows.Count > 0)
+				{
+					p0 = l_Table;
+				}
+				else
+				{
+					l_r += new Result(this, (long)ResultCodesCommon.INVALID_ARGUMENT, ResultSeverity.Error, "The designation list is empty.");
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += new Result(this, (long)ResultCodesCommon.APP_NOT_FOUND, ResultSeverity.Error, "The designation list cannot be read: " + e.Message, e);
+			}
+			return l_r;
+		}
+		#endregion
+
+		#region Enumeration
+		/// <summary>The loaded setups.</summary>
+		public IEnumerator<ILineItemSetup> GetEnumerator()
+		{
+			return m_Items.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return m_Items.GetEnumerator();
+		}
+		#endregion
+
+		#region Helpers
+		/// <summary>Replaces the list with the setups the WHERE clause selects.</summary>
+		private Result Fill(string p_Where, string p_Filter, params object[] p_Args)
+		{
+			Result l_r = Result.Success;
+			m_Items.Clear();
+			try
+			{
+				DataTable l_Table = Database.Query(LineItemSetup.m_SELECTLineItemSetup + p_Filter + m_ORDERBy, p_Args);
+				foreach (DataRow l_Row in l_Table.Rows)
+				{
+					LineItemSetup l_Setup = new LineItemSetup();
+					l_Setup.Fill(l_Row);
+					m_Items.Add(l_Setup);
+				}
+				if (m_Items.Count == 0)
+				{
+					l_r += Result.NoDataFound;
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, p_Where, e);
+			}
+			return l_r;
+		}
+		#endregion
+	}
+}

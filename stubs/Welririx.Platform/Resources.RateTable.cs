@@ -1,0 +1,32 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq.Expressions;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Configuration;
+using Welririx.Core.Data;
+using Welririx.Core.Security;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+
+namespace Welririx.Resources.RateTable
+{
+	public interface IRateCode : Welririx.Core.Business.IComponent
+	{
+		int RateCodeKey { get; set; }
+		string RateCode { get; set; }
+	}
+
+	public enum RateCodeType
+	{
+		AllRateCodeType,
+		WaterServiceRateCode,
+		WaterBandRateCode,
+	}
+
+}
