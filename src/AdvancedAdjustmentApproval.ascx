@@ -1,3 +1,3 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="System.Web.UI.UserControl" %>
-<w:EditBox ID="ebApprovalGroup" runat="server" LabelText="Approval group" /><br />
-<w:EditBox ID="ebApprovalScheme" runat="server" LabelText="Approval scheme" HasPopupButton="true" PopupEvent="OnApprovalSchemePopup" /><br />
+<w:EditBox ID="ebApprovalGroup" runat="server" Bind="LineItemSetup.ApprovalGroup.ApprovalGroupName" LabelText="Approval group" /><br />
+<w:EditBox ID="ebApprovalScheme" runat="server" Bind="LineItemSetup.ApprovalScheme.SchemeName" LabelText="Approval scheme" HasPopupButton="true" PopupEvent="OnApprovalSchemePopup" /><br />

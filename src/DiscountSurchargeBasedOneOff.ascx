@@ -1,2 +1,2 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Welririx.Billing.DiscountSurchargeBasedOneOff" %>
-<w:EditBox ID="ebRebateGroup" runat="server" LabelText="Rebate group" HasPopupButton="true" PopupEvent="OnClickPopupRebateGroup" /><br />
+<w:EditBox ID="ebRebateGroup" runat="server" Bind="LineItemSetup.RebateGroup" LabelText="Rebate group" HasPopupButton="true" PopupEvent="OnClickPopupRebateGroup" /><br />

@@ -7,16 +7,16 @@
 	<form id="form1" runat="server">
 		<w:NavigationBar ID="nbLineItemSetup" runat="server" Text="Deposit Line Item Setup" />
 		<w:GroupArea ID="GaDepositInformation" runat="server" Text="Line Item">
-			<w:EditBox ID="ebLineItem" runat="server" LabelText="Line Item" PopupEvent="OnLineItemPopUp" /><br />
-			<w:EditBox ID="ebLineItemdescription" runat="server" LabelText="Description" /><br />
-			<w:EditBox ID="ebPrintText" runat="server" LabelText="Print Text" HasPopupButton="true" PopupEvent="OnLanguageTranslatorPopup" Event="OnOnLanguageTranslatorChange" /><br />
+			<w:EditBox ID="ebLineItem" runat="server" Bind="LineItemSetup.Code" LabelText="Line Item" PopupEvent="OnLineItemPopUp" /><br />
+			<w:EditBox ID="ebLineItemdescription" runat="server" Bind="LineItemSetup.Description" LabelText="Description" /><br />
+			<w:EditBox ID="ebPrintText" runat="server" Bind="LineItemSetup.PrintText" LabelText="Print Text" HasPopupButton="true" PopupEvent="OnLanguageTranslatorPopup" Event="OnOnLanguageTranslatorChange" /><br />
 			<w:CheckBox ID="cbMultiDistributional" runat="server" Text="Multi-distributional" /><br />
 			<w:CheckBox ID="cbTaxInclusive" runat="server" Text="Tax inclusive" /><br />
-			<w:CheckBox ID="cbApplyDeposit" runat="server" Text="Apply deposit" Event="OnSelectApplyDeposit" /><br />
+			<w:CheckBox ID="cbApplyDeposit" runat="server" Bind="LineItemSetup.IsDepositApplicable" Text="Apply deposit" Event="OnSelectApplyDeposit" /><br />
 			<w:Label ID="lblPromptPaidBills" runat="server" Text="Prompt paid bills" />
-			<w:EditBox ID="ebPromptPaidBills" runat="server" /><br />
+			<w:EditBox ID="ebPromptPaidBills" runat="server" Bind="LineItemSetup.NumberOfPromptPaidBills" /><br />
 			<w:Label ID="lblPromptPaidBillMonth" runat="server" Text="Within months" />
-			<w:EditBox ID="ebPromptPaidBillMonths" runat="server" /><br />
+			<w:EditBox ID="ebPromptPaidBillMonths" runat="server" Bind="LineItemSetup.PromptPaidPeriod" /><br />
 		</w:GroupArea>
 		<w:GroupArea ID="gaAssocitedComments" runat="server" Text="Details">
 			<w:TabPane ID="tpDeposit" runat="server">

@@ -1,4 +1,4 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="System.Web.UI.UserControl" %>
-<w:EditBox ID="ebeffectiveDate" runat="server" LabelText="Effective date" /><br />
-<w:EditBox ID="ebExpireDate" runat="server" LabelText="Expire date" /><br />
-<w:EditBox ID="ebDefaultAdj" runat="server" LabelText="Default adjustment" HasPopupButton="true" PopupEvent="OnDefaultAdjustmentTypePopup" /><br />
+<w:EditBox ID="ebeffectiveDate" FormatType="Date" runat="server" Bind="LineItemSetup.EffectiveDate" LabelText="Effective date" /><br />
+<w:EditBox ID="ebExpireDate" FormatType="Date" runat="server" Bind="LineItemSetup.ExpireDate" LabelText="Expire date" /><br />
+<w:EditBox ID="ebDefaultAdj" runat="server" Bind="LineItemSetup.DefaultAdjustmentSetup.Code" LabelText="Default adjustment" HasPopupButton="true" PopupEvent="OnDefaultAdjustmentTypePopup" /><br />

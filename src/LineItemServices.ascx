@@ -14,5 +14,5 @@
 <w:Button ID="btnServiceDefinition" runat="server" Text="Service" Event="OnServiceDefinitionPopUp" />
 <w:Button ID="btnValueFormula" runat="server" Text="Value formula" Event="OnClickLineItemServiceDefinitionsValueFormulaPopup" />
 <w:Button ID="btnUOM" runat="server" Text="Unit of measure" Event="OnClickUOMPopUp" /><br />
-<w:EditBox ID="ebQuantity" runat="server" LabelText="Quantity" /><br />
-<w:EditBox ID="ebRoundTo" runat="server" LabelText="Round to" /><br />
+<w:EditBox ID="ebQuantity" runat="server" Bind="LineItemSetup.DefaultQuantity" LabelText="Quantity" /><br />
+<w:EditBox ID="ebRoundTo" runat="server" Bind="LineItemSetup.RoundTo" LabelText="Round to" /><br />

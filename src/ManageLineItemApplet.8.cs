@@ -52,7 +52,7 @@ namespace Welririx.Billing
             else
             {
                 objResult += new Welririx.Core.Result(this, (long)ResultsApplet.UNABLETOGET, ResultSeverity.Failure,
-                       this.LoadLocalString("CheckExpireDateUnabletoGetEditBox", m_EFFECTIVEDATEEditBox));
+                       this.LoadLocalString("CheckExpireDateUnabletoGetEditBox", m_EXPIREDATEEditBox));
             }
             return objResult;
         }
@@ -571,9 +571,8 @@ namespace Welririx.Billing
                     objResult += objLineItemSetup.ValidateDuplicateLineItemSetup();
                     if (objResult.Code == (long)ResultsApplet.DUPLICATEDEFAULTRECORD)
                     {
-                        // This line assigns instead of appending, so the duplicate failure is
-                        // replaced by whatever the message display returns.
-                        objResult = this.DisplayMessage("DUPLICATELineItemSetupForThePeriod", Welririx.Core.Business.NullDefault.StringDefault);
+                        // The message is added to the duplicate failure, so such a setup is not saved.
+                        objResult += this.DisplayMessage("DUPLICATELineItemSetupForThePeriod", Welririx.Core.Business.NullDefault.StringDefault);
                     }
                 }
             }

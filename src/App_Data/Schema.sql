@@ -276,3 +276,19 @@ INSERT INTO RATECODE (RATECODEKEY, RATECODE, DESCRIPTION, RATECODETYPE) VALUES
 	(2, 'WBAND', 'Water consumption bands', 2),
 	(3, 'GEN', 'General charge', 0),
 	(4, 'SSVC', 'Sewerage service charge', 1);
+
+-- Formulas: handlers of a business object's events (platform stand-in, Welririx Core).
+CREATE TABLE EVENTHANDLER (
+	HANDLERKEY INTEGER PRIMARY KEY AUTOINCREMENT,
+	FAMILYNAME TEXT NOT NULL,
+	BUSINESSOBJECTNAME TEXT NOT NULL,
+	EVENTNAME TEXT NOT NULL,
+	DISPLAYNAME TEXT NOT NULL,
+	FORMULATEXT TEXT NOT NULL DEFAULT ''
+);
+-- Key 1 means "no formula".
+INSERT INTO sqlite_sequence (name, seq) VALUES ('EVENTHANDLER', 1);
+INSERT INTO EVENTHANDLER (FAMILYNAME, BUSINESSOBJECTNAME, EVENTNAME, DISPLAYNAME, FORMULATEXT) VALUES
+	('Welririx.Billing', 'LineItemSetup', 'LineItemConditionFormula', 'ResidentialOnly', 'Account.Class = "RES"'),
+	('Welririx.Billing', 'LineItemSetup', 'LineItemValueFormula', 'FlatTen', '10'),
+	('Welririx.Billing', 'LineItemSetup', 'LineItemSetupServiceDefinitionsValueFormula', 'PerUnit', 'Quantity * Rate');

@@ -1,6 +1,7 @@
 // Stand-in for the Welririx control binding: a control whose markup says Bind="CompId.Property.Path"
 // shows that property of the applet's component and writes the posted value back to it.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -34,29 +35,49 @@ namespace Welririx.UI.Web.Controls
 			return null;
 		}
 
-		public static void ToControls(Page p_Page, Control p_Root)
+		/// <summary>The bound property's value as the control shows it; null when the path does not resolve.</summary>
+		internal static string MemberText(Page p_Page, Control p_Control)
 		{
-			foreach (Control l_Control in new[] { p_Root }.Concat(p_Page.AllUnder(p_Root)))
+			string l_Path = PathOf(p_Control);
+			object l_Owner = null;
+			PropertyInfo l_Property = l_Path == null ? null : Resolve(p_Page, l_Path, out l_Owner);
+			if (l_Property == null || !l_Property.CanRead || l_Owner == null)
+				return null;
+			object l_Value = l_Property.GetValue(l_Owner);
+			if (l_Value is DateTime)
+				return (DateTime)l_Value == DateTime.MinValue ? "" : ((DateTime)l_Value).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+			if (l_Value is Enum)
+				return Convert.ToInt32(l_Value).ToString();
+			return Convert.ToString(l_Value, CultureInfo.InvariantCulture) ?? "";
+		}
+
+		internal static IEnumerable<Control> Bound(Page p_Page, Control p_Root)
+		{
+			return new[] { p_Root }.Concat(p_Page.AllUnder(p_Root)).Where(c => PathOf(c) != null);
+		}
+
+		/// <summary>Shows the bound properties in the controls under p_Root (all, or those whose property changed).</summary>
+		public static void ToControls(Page p_Page, Control p_Root, Dictionary<Control, string> p_Before = null)
+		{
+			foreach (Control l_Control in Bound(p_Page, p_Root).ToList())
 			{
-				string l_Path = PathOf(l_Control);
-				object l_Owner = null;
-				PropertyInfo l_Property = l_Path == null ? null : Resolve(p_Page, l_Path, out l_Owner);
-				if (l_Property == null || !l_Property.CanRead)
-					continue;
-				object l_Value = l_Property.GetValue(l_Owner);
-				if (l_Value is DateTime)
-					l_Value = (DateTime)l_Value == DateTime.MinValue ? "" : ((DateTime)l_Value).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-				else if (l_Value is Enum)
-					l_Value = Convert.ToInt32(l_Value).ToString();
-				else if (l_Value is decimal)
-					l_Value = ((decimal)l_Value).ToString(CultureInfo.InvariantCulture);
-				p_Page.SetValue(l_Control, l_Value);
+				string l_Text = MemberText(p_Page, l_Control);
+				string l_Before;
+				if (l_Text != null && (p_Before == null || !p_Before.TryGetValue(l_Control, out l_Before) || l_Before != l_Text))
+					p_Page.SetValue(l_Control, l_Control is System.Web.UI.WebControls.CheckBox ? (object)(l_Text == "True") : l_Text);
 			}
 		}
 
-		public static void ToComponents(Page p_Page)
+		/// <summary>The bound properties as they stand, by control.</summary>
+		public static Dictionary<Control, string> Snapshot(Page p_Page)
 		{
-			foreach (Control l_Control in p_Page.All())
+			return Bound(p_Page, p_Page).ToDictionary(c => c, c => MemberText(p_Page, c));
+		}
+
+		/// <summary>Writes the values of the given controls to their bound properties.</summary>
+		public static void ToComponents(Page p_Page, IEnumerable<Control> p_Controls)
+		{
+			foreach (Control l_Control in p_Controls)
 			{
 				string l_Path = PathOf(l_Control);
 				object l_Owner = null;

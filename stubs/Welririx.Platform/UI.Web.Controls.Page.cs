@@ -18,6 +18,7 @@ namespace Welririx.UI.Web.Controls
 		internal readonly List<string> Messages = new List<string>();
 		internal CmdShowMessageBox MessageBox;
 		internal ChildVisualApplet Applet;
+		private Dictionary<Control, string> m_Members = new Dictionary<Control, string>();
 
 		internal string Key { get { return Request.FilePath; } }
 
@@ -61,7 +62,7 @@ namespace Welririx.UI.Web.Controls
 
 		internal object ValueOf(Control p_Control)
 		{
-			if (p_Control is EditBox) return ((EditBox)p_Control).Text;
+			if (p_Control is EditBox) return ((EditBox)p_Control).Value;
 			if (p_Control is System.Web.UI.WebControls.CheckBox) return ((System.Web.UI.WebControls.CheckBox)p_Control).Checked;
 			if (p_Control is DropDownBox) return ((DropDownBox)p_Control).SelectedValue;
 			if (p_Control is Grid) return ((Grid)p_Control).State();
@@ -73,7 +74,7 @@ namespace Welririx.UI.Web.Controls
 
 		internal Result SetValue(Control p_Control, object p_Value, string p_Path = null)
 		{
-			if (p_Control is EditBox) ((EditBox)p_Control).Text = p_Value.CastToString();
+			if (p_Control is EditBox) ((EditBox)p_Control).Text = p_Value is DateTime ? ((DateTime)p_Value == DateTime.MinValue ? "" : ((DateTime)p_Value).ToString("yyyy-MM-dd")) : p_Value.CastToString();
 			else if (p_Control is System.Web.UI.WebControls.CheckBox) ((System.Web.UI.WebControls.CheckBox)p_Control).Checked = p_Value is bool ? (bool)p_Value : Converter.StringToBoolean(p_Value.CastToString());
 			else if (p_Control is DropDownBox) ((DropDownBox)p_Control).SelectedValue = p_Value.CastToString();
 			else if (p_Control is Grid && p_Value is GridState) ((Grid)p_Control).Data = ((GridState)p_Value).Data;
@@ -120,6 +121,12 @@ namespace Welririx.UI.Web.Controls
 				if (l_Container != null)
 					LoadInto(l_Container, l_Swap[2], false);
 			}
+			foreach (string[] l_Entry in Applet.Positioned.Where(s => string.Equals(s[0], Key, StringComparison.OrdinalIgnoreCase)))
+			{
+				Control l_Container = All().FirstOrDefault(c => c.UniqueID == l_Entry[1]);
+				if (l_Container != null && l_Container.FindControl(l_Entry[3]) == null)
+					PositionedControlCollection.Restore(l_Container, l_Entry);
+			}
 		}
 
 		protected override void OnLoad(EventArgs e)
@@ -127,6 +134,7 @@ namespace Welririx.UI.Web.Controls
 			base.OnLoad(e);
 			Dictionary<string, object[]> l_Kept = Kept;
 			bool l_Post = Request.HttpMethod == "POST";
+			Dictionary<Control, object> l_Shown = new Dictionary<Control, object>();
 			foreach (Control l_Control in All().ToList())
 			{
 				object[] l_Value;
@@ -137,10 +145,14 @@ namespace Welririx.UI.Web.Controls
 					if (l_Control is WebControl) ((WebControl)l_Control).Enabled = (bool)l_Value[2];
 				}
 				if (l_Post && l_Control is IStatefulControl)
+				{
+					l_Shown[l_Control] = ValueOf(l_Control).CastToString();
 					((IStatefulControl)l_Control).LoadPosted(Request);
+				}
 			}
 			if (l_Post)
-				Binding.ToComponents(this);
+				Binding.ToComponents(this, l_Shown.Keys.Where(c => !Equals(l_Shown[c], ValueOf(c).CastToString())));
+			m_Members = Binding.Snapshot(this);
 			string l_Target = Request.Form["__EVENTTARGET"];
 			if (l_Post && !string.IsNullOrEmpty(l_Target))
 				Raise(l_Target, Request.Form["__EVENTARGUMENT"] ?? "");
@@ -151,8 +163,8 @@ namespace Welririx.UI.Web.Controls
 				Applet.RunInitialLoad();
 				foreach (TabPane l_Pane in All().OfType<TabPane>().ToList())
 				{
-					TabPage l_First = l_Pane.Controls.OfType<TabPage>().FirstOrDefault();
-					if (l_Pane.SelectedTab == null && l_First != null && !string.IsNullOrEmpty(l_First.Attributes["Event"]))
+					TabPage l_First = l_Pane.Controls.OfType<TabPage>().FirstOrDefault(t => !string.IsNullOrEmpty(t.Attributes["Event"]));
+					if (l_First != null && l_Pane.SelectedTab != l_First.ID)
 						Raise(l_Pane.UniqueID, l_First.ID);
 				}
 			}
@@ -205,6 +217,8 @@ namespace Welririx.UI.Web.Controls
 			{
 				TabPage l_Tab = l_Control.Controls.OfType<TabPage>().FirstOrDefault(t => t.ID == p_Argument);
 				l_Event = l_Tab == null ? null : l_Tab.Attributes["Event"];
+				if (l_Tab != null)
+					((TabPane)l_Control).SelectedTab = l_Tab.ID;
 			}
 			else
 				l_Event = p_Argument == "popup" ? l_Web.Attributes["PopupEvent"] : l_Web.Attributes["Event"];
@@ -234,6 +248,7 @@ namespace Welririx.UI.Web.Controls
 
 		protected override void OnPreRender(EventArgs e)
 		{
+			Binding.ToControls(this, this, m_Members);
 			foreach (PageCommand l_Command in m_Commands)
 				l_Command.Apply(this);
 			m_Commands.Clear();

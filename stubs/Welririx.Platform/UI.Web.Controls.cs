@@ -263,7 +263,21 @@ namespace Welririx.UI.Web.Controls
 
 	public class EditBox : TextBox, IStatefulControl
 	{
-		public enum TextFormats { Text, Numeric }
+		public enum TextFormats { Text, Numeric, Date }
+
+		/// <summary>The typed value: a date box gives a DateTime (DateTime.MinValue when empty).</summary>
+		internal object Value
+		{
+			get
+			{
+				DateTime l_Date;
+				if (FormatType != TextFormats.Date)
+					return Text;
+				if (string.IsNullOrWhiteSpace(Text))
+					return DateTime.MinValue;
+				return DateTime.TryParse(Text, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out l_Date) ? (object)l_Date : Text;
+			}
+		}
 		public TextFormats FormatType { get; set; }
 		public Unit LabelOffset { get; set; }
 		public bool HasPopupButton { get; set; }
@@ -544,8 +558,28 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Adds a control on row p_Row, column p_Column (laid out in order).</summary>
 		public void AddAtPosition(Control p_Control, int p_Row, int p_Column)
 		{
-			m_Owner.Controls.Add(p_Control);
-			m_Owner.Controls.Add(new LiteralControl(" "));
+			Add(m_Owner, p_Control);
+			Page l_Page = (Page)m_Owner.Page;
+			l_Page.Applet.Positioned.RemoveAll(p => p[1] == m_Owner.UniqueID && p[3] == p_Control.ID);
+			l_Page.Applet.Positioned.Add(new[] { l_Page.Key, m_Owner.UniqueID, p_Control.GetType().FullName, p_Control.ID,
+				(p_Control as EditBox)?.LabelText ?? (p_Control as System.Web.UI.WebControls.CheckBox)?.Text, ((WebControl)p_Control).ToolTip });
+		}
+
+		internal static void Add(Control p_Owner, Control p_Control)
+		{
+			p_Owner.Controls.Add(p_Control);
+			p_Owner.Controls.Add(new LiteralControl(" "));
+		}
+
+		/// <summary>Makes again a control added in code on an earlier request.</summary>
+		internal static void Restore(Control p_Owner, string[] p_Entry)
+		{
+			WebControl l_Control = (WebControl)Activator.CreateInstance(typeof(PositionedControlCollection).Assembly.GetType(p_Entry[2]));
+			l_Control.ID = p_Entry[3];
+			l_Control.ToolTip = p_Entry[5];
+			if (l_Control is EditBox) ((EditBox)l_Control).LabelText = p_Entry[4];
+			if (l_Control is System.Web.UI.WebControls.CheckBox) ((System.Web.UI.WebControls.CheckBox)l_Control).Text = p_Entry[4];
+			Add(p_Owner, l_Control);
 		}
 	}
 

@@ -29,6 +29,8 @@ namespace Welririx.UI.Web
 		internal readonly Dictionary<string, Dictionary<string, object[]>> Values = new Dictionary<string, Dictionary<string, object[]>>(StringComparer.OrdinalIgnoreCase);
 		/// <summary>User controls swapped into containers: page, container unique id, control url.</summary>
 		internal readonly List<string[]> Swaps = new List<string[]>();
+		/// <summary>Controls added in code: page, container unique id, type, id, label, tooltip.</summary>
+		internal readonly List<string[]> Positioned = new List<string[]>();
 		internal bool NeedInitialLoad;
 		internal ChildVisualApplet Parent;
 		internal EventDelegate Callback;
@@ -106,6 +108,7 @@ namespace Welririx.UI.Web
 			Views.Add(new[] { p_Url, p_Title });
 			Values.Remove(p_Url);
 			Swaps.RemoveAll(s => string.Equals(s[0], p_Url, StringComparison.OrdinalIgnoreCase));
+			Positioned.RemoveAll(s => string.Equals(s[0], p_Url, StringComparison.OrdinalIgnoreCase));
 			NeedInitialLoad = true;
 			return Result.Success;
 		}
@@ -126,18 +129,18 @@ namespace Welririx.UI.Web
 				return new Result(this, (long)ResultCodesCommon.INVALID_ARGUMENT, ResultSeverity.Error, "No container " + p_Container);
 			Page.LoadInto(l_Container, p_ControlUrl, true);
 			Swaps.RemoveAll(s => s[1] == l_Container.UniqueID);
+			Positioned.RemoveAll(p => p[1].StartsWith(l_Container.UniqueID + "$"));
 			Swaps.Add(new[] { Page.Key, l_Container.UniqueID, p_ControlUrl });
 			return Result.Success;
 		}
 
-		/// <summary>Loads a user control into a tab page, shows that tab and runs InitialLoad(tab pane id).</summary>
+		/// <summary>Loads a user control into a tab page and runs InitialLoad(tab pane id).</summary>
 		public Result FillTab(string p_TabPane, string p_TabPage, string p_ControlUrl)
 		{
 			TabPane l_Pane = FindControl(p_TabPane) as TabPane;
 			Control l_Page = l_Pane == null ? null : l_Pane.Controls.OfType<TabPage>().FirstOrDefault(t => t.ID == p_TabPage);
 			if (l_Page == null)
 				return new Result(this, (long)ResultCodesCommon.INVALID_ARGUMENT, ResultSeverity.Error, "No tab " + p_TabPane + "/" + p_TabPage);
-			l_Pane.SelectedTab = p_TabPage;
 			Result l_r = SwapView(l_Page.UniqueID, p_ControlUrl);
 			l_r += InitialLoad(p_TabPane);
 			return l_r;
