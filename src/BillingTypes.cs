@@ -261,10 +261,10 @@ namespace Welririx.Billing
 
 	public enum LineItemSetupTypeIndicator
 	{
-		ServiceBased = 1, NSF = 2, DishonouredChequeFee = 2, OneOffCharge = 3, OneOff = 3, Adjustment = 4, Deposit = 5, DepositAdjustment = 6,
+		ServiceBased = 1, NSF = 2, DishonouredChequeFee = 2, OneOffCharge = 3, OneOff = 3, Adjustment = 4, TransactionCredit = 4, Deposit = 5, DepositAdjustment = 6, TransactionCredit_NoDisplay = 6,
 		ATCostFee = 7, CDRAtCostFee = 7, InitialDeposit = 8, CDRDeposit = 8, StandardFee = 9, CDRStandardFee = 9, Payment = 10, PaymentReversal = 11,
 		Penalty = 12, Refund = 13, Recurring = 14, BalanceTransfer = 15, BulkCharge = 16, DecisionFactorAdjustment = 17, DepositRefund = 18, Finance = 19,
-		LateFee = 20, PaymentAdjustment = 21, Rebate = 22, TransactionCharge = 23, TransactionCredit = 24, TransactionCredit_NoDisplay = 25, Transfer = 26,
+		LateFee = 20, PaymentAdjustment = 21, Rebate = 22, TransactionCharge = 23, Transfer = 26,
 		WaterRate = 27, FxLevyType = 28, RadioReoccurringType = 29, SurchargeType = 30, LineOptionType = 31, YellowPageType = 32, PeakUsageType = 33,
 		SeizureChargeType = 34, RentalChargeType = 35, BeatDirectoryType = 36, SalesPromotionType = 37, AdminFeeType = 38, LineAllowanceType = 39, CallBackType = 40
 	}

@@ -265,12 +265,15 @@ namespace Welririx.UI.Web.Controls
 	{
 		public enum TextFormats { Text, Numeric, Date }
 
-		/// <summary>The typed value: a date box gives a DateTime (DateTime.MinValue when empty).</summary>
+		/// <summary>The typed value: a date box gives a DateTime (DateTime.MinValue when empty), a numeric box a decimal (0 when empty).</summary>
 		internal object Value
 		{
 			get
 			{
 				DateTime l_Date;
+				decimal l_Number;
+				if (FormatType == TextFormats.Numeric)
+					return string.IsNullOrWhiteSpace(Text) ? 0m : decimal.TryParse(Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out l_Number) ? (object)l_Number : Text;
 				if (FormatType != TextFormats.Date)
 					return Text;
 				if (string.IsNullOrWhiteSpace(Text))
@@ -562,7 +565,7 @@ namespace Welririx.UI.Web.Controls
 			Page l_Page = (Page)m_Owner.Page;
 			l_Page.Applet.Positioned.RemoveAll(p => p[1] == m_Owner.UniqueID && p[3] == p_Control.ID);
 			l_Page.Applet.Positioned.Add(new[] { l_Page.Key, m_Owner.UniqueID, p_Control.GetType().FullName, p_Control.ID,
-				(p_Control as EditBox)?.LabelText ?? (p_Control as System.Web.UI.WebControls.CheckBox)?.Text, ((WebControl)p_Control).ToolTip });
+				(p_Control as EditBox)?.LabelText ?? (p_Control as System.Web.UI.WebControls.CheckBox)?.Text, ((WebControl)p_Control).ToolTip, (p_Control as EditBox)?.FormatType.ToString() });
 		}
 
 		internal static void Add(Control p_Owner, Control p_Control)
@@ -577,7 +580,11 @@ namespace Welririx.UI.Web.Controls
 			WebControl l_Control = (WebControl)Activator.CreateInstance(typeof(PositionedControlCollection).Assembly.GetType(p_Entry[2]));
 			l_Control.ID = p_Entry[3];
 			l_Control.ToolTip = p_Entry[5];
-			if (l_Control is EditBox) ((EditBox)l_Control).LabelText = p_Entry[4];
+			if (l_Control is EditBox)
+			{
+				((EditBox)l_Control).LabelText = p_Entry[4];
+				((EditBox)l_Control).FormatType = (EditBox.TextFormats)Enum.Parse(typeof(EditBox.TextFormats), p_Entry[6]);
+			}
 			if (l_Control is System.Web.UI.WebControls.CheckBox) ((System.Web.UI.WebControls.CheckBox)l_Control).Text = p_Entry[4];
 			Add(p_Owner, l_Control);
 		}
