@@ -380,7 +380,7 @@ namespace Welririx.Billing
                             objResult = Welririx.Core.Result.Success;
                             objResult += this.DisplayMessage("DUPLICATESingleRecordInFuture", Welririx.Core.Business.NullDefault.StringDefault);
                             objResult += new Welririx.Core.Result(this, (long)ResultsApplet.LINEITEMEXISTSFORSINGLERECORDINFUTURE,
-                                 Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("LineItemSetupExistinCurrent"));
+                                 Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("LineItemSetupExistFuture"));
                         }
 
                     }

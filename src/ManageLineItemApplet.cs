@@ -399,6 +399,9 @@ namespace Welririx.Billing
                                 {
                                     l_saveButton.ViewAccessId = (int)AppletAccess.ModifyLineItem;
                                 }
+                                // Without the right to change it the setup opens in View mode, read-only.
+                                if (!CurrentUser.HasAccess((int)AppletAccess.ModifyLineItem))
+                                    l_r += FindChildControl(Page);
                             }
                             EditBox l_ServiceEditBox = FindControl(m_SERVICEEditBox) as EditBox;
                             if (l_ServiceEditBox != null)

@@ -1,0 +1,62 @@
+using Welririx.Core.Data;
+using Xunit;
+
+namespace Welririx.Tests
+{
+	/// <summary>J4: open a stored setup, change it and save it; duplicate periods ask first.</summary>
+	[Collection("Site")]
+	public class ChangeTests
+	{
+		private const string Tab = "tpAssociated_uc$";
+		private readonly Site m_Site;
+		public ChangeTests(Site p_Site) { m_Site = p_Site; }
+
+		private static object Key(string p_Code, string p_Effective)
+		{
+			return Database.Query("SELECT LINEITEMSETUPKEY FROM LINEITEMSETUP WHERE CODE = @p0 AND EFFECTIVEDATE LIKE @p1", p_Code, p_Effective + "%").Rows[0][0];
+		}
+
+		internal static Browser Open(Site p_Site, int p_Family, int p_Type, object p_Key)
+		{
+			Browser l_Browser = new Browser(p_Site);
+			l_Browser.Get("ManageLineItem.aspx");
+			l_Browser.Post("trLineItemSetup", p_Family + "_" + p_Type + "_" + p_Key + "|OnClickOpenLineItemSetup");
+			return l_Browser;
+		}
+
+		[Fact]
+		public void OpenedSetupShowsItsValuesAndSavesTheChange()
+		{
+			SaveTests.Save(m_Site, 3, 12, "ebLineItem", "CHPEN", "ebLineItemdescription", "Before", Tab + "ebeffectiveDate", "2024-03-01");
+			Browser l_Browser = Open(m_Site, 3, 12, Key("CHPEN", "2024-03-01"));
+			Assert.Contains("Update", l_Browser.Html);
+			Assert.Matches("value=\"Before\"[^>]*id=\"ebLineItemdescription\"", l_Browser.Html);
+			Assert.Matches("value=\"2024-03-01\"[^>]*id=\"tpAssociated_uc_ebeffectiveDate\"", l_Browser.Html);
+			l_Browser.Post("btnSave", "", "ebLineItemdescription", "After");
+			Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
+			Assert.Matches("value=\"After\"[^>]*id=\"ebLineItemdescription\"", Open(m_Site, 3, 12, Key("CHPEN", "2024-03-01")).Html);
+		}
+
+		[Fact]
+		public void ClashingPeriodAsksAndOnlyYesSaves()
+		{
+			SaveTests.Save(m_Site, 3, 13, "ebLineItem", "CHREF", Tab + "ebeffectiveDate", "2024-01-01");
+			Browser l_Browser = TypePageTests.Create(m_Site, 3, 13);
+			l_Browser.Post("btnSave", "", "ebLineItem", "CHREF", Tab + "ebeffectiveDate", "2024-06-01");
+			Assert.Contains("__doPostBack('__MSGBOX','No')", l_Browser.Html);
+			l_Browser.Post("__MSGBOX", "No");
+			Assert.Equal(1, SaveTests.Stored("CHREF").Rows.Count);
+			l_Browser.Post("btnSave", "", "ebLineItem", "CHREF", Tab + "ebeffectiveDate", "2024-06-01");
+			l_Browser.Post("__MSGBOX", "Yes");
+			Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
+			Assert.Equal(2, SaveTests.Stored("CHREF").Rows.Count);
+			Assert.Equal(new System.DateTime(2024, 5, 31), System.Convert.ToDateTime(Database.Query("SELECT EXPIREDATE FROM LINEITEMSETUP WHERE LINEITEMSETUPKEY = @p0", Key("CHREF", "2024-01-01")).Rows[0][0]));
+
+			l_Browser = Open(m_Site, 3, 13, Key("CHREF", "2024-01-01"));
+			l_Browser.Post("btnSave", "", Tab + "ebeffectiveDate", "2023-01-01", Tab + "ebExpireDate", "");
+			Assert.Contains("id=\"messagebox\"", l_Browser.Html);
+			l_Browser.Post("__MSGBOX", "Yes");
+			Assert.Equal(new System.DateTime(2023, 1, 1), System.Convert.ToDateTime(Database.Query("SELECT EFFECTIVEDATE FROM LINEITEMSETUP WHERE CODE = 'CHREF' ORDER BY EFFECTIVEDATE").Rows[0][0]));
+		}
+	}
+}
