@@ -538,7 +538,7 @@ namespace Welririx.Billing
                                     , true
                                     , BillingFamily.ClientChar
                                     , objLineItemSetup
-                                    , LineItemSetupOneOffOption.NotApplicable);
+                                    , new object[] { LineItemSetupOneOffOption.NotApplicable });
 
             return result;
         }

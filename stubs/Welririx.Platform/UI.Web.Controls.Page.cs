@@ -55,7 +55,7 @@ namespace Welririx.UI.Web.Controls
 		internal Control FindContaining(string p_Part)
 		{
 			string l_Part = p_Part.Split('!')[0];
-			return All().FirstOrDefault(c => c is IStatefulControl && c.ClientID.Contains(l_Part));
+			return All().FirstOrDefault(c => c is IStatefulControl && !(c is GridColumn) && c.ClientID.Contains(l_Part));
 		}
 
 		// Values --------------------------------------------------------------------------------

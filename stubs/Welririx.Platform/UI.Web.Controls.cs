@@ -314,8 +314,12 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class GridColumn : WebControl
+	public class GridColumn : WebControl, IStatefulControl
 	{
+		object IStatefulControl.SaveValue() { return HideAlways; }
+		void IStatefulControl.LoadValue(object p_Value) { HideAlways = (bool)p_Value; }
+		void IStatefulControl.LoadPosted(HttpRequest p_Request) { }
+
 		public bool HideAlways { get; set; }
 		public string Text { get; set; }
 		private string m_DataField;
@@ -382,7 +386,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			GridState l_State = new GridState(Columns);
 			l_State.AddData(Data);
-			l_State.Select(SelectedKey);
+			l_State.Select(SelectedKey, KeyField);
 			return l_State;
 		}
 

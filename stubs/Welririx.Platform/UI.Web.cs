@@ -260,27 +260,37 @@ namespace Welririx.UI.Web
 		}
 	}
 
-	/// <summary>A search popup: criteria controls, a Search button and a result grid.</summary>
+	/// <summary>
+	/// A search popup: the search window (SearchWindow.aspx) hosts the applet's user control with
+	/// its criteria, a Search button, the result grid and Select / Cancel.
+	/// </summary>
 	public abstract class SearchApplet : ChildVisualApplet
 	{
+		private const string m_SearchOnLoad = "SearchApplet.SearchOnLoad";
+
 		public string DefaultTitle { get; set; }
 
-		public Result InitView(bool p_ShowGrid, bool p_SearchOnLoad, string p_Url)
+		/// <summary>Opens the search window with the user control; p_SearchOnLoad runs the search on first load.</summary>
+		public Result InitView(bool p_ShowGrid, bool p_SearchOnLoad, string p_ControlUrl)
 		{
-			SaveStateValue("SearchApplet.SearchOnLoad", p_SearchOnLoad);
-			return OpenModalWindow(p_Url, 0, 0, DefaultTitle);
+			string l_Window = PagePath + "/SearchWindow.aspx";
+			SaveStateValue(m_SearchOnLoad, p_SearchOnLoad);
+			Result l_r = OpenModalWindow(l_Window, 0, 0, DefaultTitle);
+			Swaps.Add(new[] { l_Window, "uccSearch", p_ControlUrl });
+			return l_r;
 		}
 
 		protected override Result InitialLoad()
 		{
 			Result l_r = base.InitialLoad();
-			if (true.Equals(GetStateValue("SearchApplet.SearchOnLoad")))
+			if (true.Equals(GetStateValue(m_SearchOnLoad)))
 				l_r += OnSearch();
 			return l_r;
 		}
 
 		public Result OnSearch() { return PerformSearch(new DBOperativeCollection(), false); }
 
+		/// <summary>Closes the window with the result grid's state (its selected row).</summary>
 		public Result OnSelect()
 		{
 			Grid l_Grid = Page.All().OfType<Grid>().FirstOrDefault();
@@ -289,9 +299,17 @@ namespace Welririx.UI.Web
 
 		public Result OnCancel() { return CloseModalView(); }
 
+		/// <summary>Fills the result grid with the rows of its object's table that meet the conditions.</summary>
 		protected virtual Result PerformSearch(DBOperativeCollection p_Conditions, bool p_Substitute)
 		{
-			return new Result(this, (long)ResultCodesCommon.APP_NOT_FOUND, ResultSeverity.Error, "No search defined");
+			Grid l_Grid = Page.All().OfType<Grid>().FirstOrDefault();
+			List<string> l_Fields = l_Grid.Columns.List.Select(c => c.DataField).Where(f => f.Contains(".")).ToList();
+			string l_Table = IDOperativeByCommonID.Table(l_Fields[0]);
+			List<object> l_Args = new List<object>();
+			string l_Sql = "SELECT " + string.Join(", ", l_Fields.Select(f => l_Table + "." + f.Split('.')[1].ToUpperInvariant() + " AS \"" + f + "\"")) +
+				" FROM " + l_Table + " WHERE " + p_Conditions.ToSql(l_Table, l_Args) + " ORDER BY 2";
+			l_Grid.SelectedKey = null;
+			return l_Grid.AddData(Database.Query(l_Sql, l_Args.ToArray()));
 		}
 	}
 

@@ -1,0 +1,53 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Welririx.Tests
+{
+	/// <summary>J6: looking up a line item setup with LineItemSearchApplet.</summary>
+	[Collection("Site")]
+	public class SearchTests
+	{
+		private const string Tab = "tpAssociated_uc$";
+		private const string Search = "uccSearch_uc$";
+		private readonly Site m_Site;
+		public SearchTests(Site p_Site) { m_Site = p_Site; }
+
+		private static string Codes(string p_Html) { return string.Join(" ", Regex.Matches(p_Html, @"<td>(SR[A-Z0-9]+)</td>").Cast<Match>().Select(m => m.Groups[1].Value)); }
+
+		/// <summary>Opens the default adjustment lookup from a new one-off setup of the family.</summary>
+		private Browser Lookup(int p_Family)
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, p_Family, 3);
+			l_Browser.Post(Tab + "ebDefaultAdj", "popup");
+			Assert.EndsWith("/SearchWindow.aspx", l_Browser.Url);
+			return l_Browser;
+		}
+
+		[Fact]
+		public void DefaultAdjustmentLookupListsTheFamilysAdjustmentsAndFillsThePick()
+		{
+			SaveTests.Save(m_Site, 11, 4, "ebLineItem", "SRADJ1", "ebLineItemdescription", "Meter fix", Tab + "ebeffectiveDate", "2024-01-01");
+			SaveTests.Save(m_Site, 12, 4, "ebLineItem", "SRADJ2", Tab + "ebeffectiveDate", "2024-01-01");
+			Browser l_Browser = Lookup(11);
+			Assert.Equal("SRADJ1", Codes(l_Browser.Html));
+			l_Browser.Post(Search + "grdLineItemSetup", SaveTests.Stored("SRADJ1").Rows[0]["LINEITEMSETUPKEY"] + "|OnSelect");
+			Assert.EndsWith("/LineItemOneoffChargeInformation.aspx", l_Browser.Url);
+			Assert.Matches("value=\"SRADJ1\"[^>]*id=\"tpAssociated_uc_ebDefaultAdj\"", l_Browser.Html);
+		}
+
+		[Fact]
+		public void CodeDescriptionAndEffectiveOnlySelectTheRows()
+		{
+			SaveTests.Save(m_Site, 13, 4, "ebLineItem", "SRA1", "ebLineItemdescription", "Meter fix", Tab + "ebeffectiveDate", "2024-01-01");
+			SaveTests.Save(m_Site, 13, 4, "ebLineItem", "SRB2", "ebLineItemdescription", "Meter read", Tab + "ebeffectiveDate", "2024-01-01");
+			SaveTests.Save(m_Site, 13, 4, "ebLineItem", "SRA3", "ebLineItemdescription", "Old fix", Tab + "ebeffectiveDate", "2020-01-01", Tab + "ebExpireDate", "2020-12-31");
+			SaveTests.Save(m_Site, 13, 4, "ebLineItem", "SRA4", "ebLineItemdescription", "Undated");
+			Browser l_Browser = Lookup(13);
+			Assert.Equal("SRA1 SRB2", Codes(l_Browser.Html));
+			Assert.Equal("SRA1", Codes(l_Browser.Post(Search + "btnSearch", "", Search + "SearchEdit_ebLineItemSetup", "a", Search + "SearchCheck_ckEffectiveOnly", "on")));
+			Assert.Equal("SRA1 SRA3", Codes(l_Browser.Post(Search + "btnSearch", "", Search + "SearchEdit_ebLineItemSetup", "", Search + "SearchEdit_ebDescription", "fix")));
+			Assert.Equal("SRB2", Codes(l_Browser.Post(Search + "btnSearch", "", Search + "SearchEdit_ebLineItemSetup", "", Search + "SearchEdit_ebDescription", "read", Search + "SearchCheck_ckEffectiveOnly", "on")));
+		}
+	}
+}
