@@ -343,6 +343,8 @@ namespace Welririx.UI.Web.Controls
 	{
 		internal DataTable Data = new DataTable();
 		internal string SelectedKey;
+		/// <summary>The editor row's cell texts by column id.</summary>
+		internal Dictionary<string, string> Editor = new Dictionary<string, string>();
 		public int AddAccessID { get; set; }
 		public int DeleteAccessID { get; set; }
 		public int EditAccessID { get; set; }
@@ -354,24 +356,25 @@ namespace Welririx.UI.Web.Controls
 
 		public Result AddData(DataTable p_Data) { return AddData(p_Data, true); }
 
+		/// <summary>Shows these rows (added to the rows shown unless p_Clear); the editor row is emptied.</summary>
 		public Result AddData(DataTable p_Data, bool p_Clear)
 		{
 			if (p_Clear || Data.Columns.Count == 0)
 				Data = p_Data.Copy();
 			else
 				Data.Merge(p_Data);
+			Editor.Clear();
 			return Result.Success;
 		}
 
-		/// <summary>Sets a cell of the selected row (or the last row).</summary>
+		/// <summary>Sets a cell of the editor row.</summary>
 		internal void SetSelectedCell(string p_Column, object p_Value)
 		{
 			GridColumn l_Column = Columns[p_Column];
-			string l_Field = l_Column == null ? p_Column : l_Column.DataField;
-			DataRow l_Row = Data.Rows.Cast<DataRow>().FirstOrDefault(r => KeyOf(r) == SelectedKey) ?? Data.Rows.Cast<DataRow>().LastOrDefault();
-			if (l_Row != null && Data.Columns.Contains(l_Field))
-				l_Row[l_Field] = p_Value ?? DBNull.Value;
+			Editor[l_Column == null ? p_Column : l_Column.ID] = p_Value.CastToString();
 		}
+
+		private bool IsCommand(GridColumn p_Column) { return !string.IsNullOrEmpty(p_Column.Attributes["Event"]); }
 
 		internal string KeyField { get { GridColumn l_Key = Columns[KeyColumn ?? ""]; return l_Key != null ? l_Key.DataField : KeyColumn; } }
 
@@ -382,17 +385,55 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>The grid's rows as a GridState, with the selected row.</summary>
+		/// <remarks>
+		/// The editor row is the added row; the selected row with the editor's non-empty cells over
+		/// it is the updated row, and its key the deleted key, for the grid's commands to read.
+		/// </remarks>
 		internal GridState State()
 		{
-			GridState l_State = new GridState(Columns);
-			l_State.AddData(Data);
+			GridState l_State = new GridState(Columns) { Owner = this };
+			l_State.Data = Data;
 			l_State.Select(SelectedKey, KeyField);
+			DataTable l_EditorTable = new DataTable();
+			foreach (GridColumn l_Column in Columns.List.Where(c => !IsCommand(c) && !l_EditorTable.Columns.Contains(c.DataField)))
+				l_EditorTable.Columns.Add(l_Column.DataField);
+			DataRow l_Editor = l_EditorTable.NewRow();
+			foreach (GridColumn l_Column in Columns.List.Where(c => !IsCommand(c)))
+			{
+				string l_Text;
+				if (Editor.TryGetValue(l_Column.ID, out l_Text))
+					l_Editor[l_Column.DataField] = l_Text;
+			}
+			if (Editor.Values.Any(v => !string.IsNullOrEmpty(v)))
+				l_State.AddedRows.Add(new GridState.GridRow(l_State, l_Editor));
+			DataRow l_Selected = Data.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && KeyOf(r) == SelectedKey);
+			if (l_Selected != null)
+			{
+				DataRow l_Updated = Data.NewRow();
+				l_Updated.ItemArray = l_Selected.ItemArray;
+				foreach (GridColumn l_Column in Columns.List.Where(c => !IsCommand(c) && Data.Columns.Contains(c.DataField) && c.DataField != KeyField))
+				{
+					string l_Text;
+					if (Editor.TryGetValue(l_Column.ID, out l_Text) && l_Text != "")
+						try { l_Updated[l_Column.DataField] = Convert.ChangeType(l_Text, Data.Columns[l_Column.DataField].DataType, System.Globalization.CultureInfo.InvariantCulture); }
+						catch (FormatException) { }
+				}
+				l_State.UpdatedRows.Add(new GridState.GridRow(l_State, l_Updated));
+				l_State.DeletedKeys.Add(KeyField != null && Data.Columns.Contains(KeyField) ? l_Selected[KeyField] : SelectedKey);
+			}
 			return l_State;
 		}
 
-		object IStatefulControl.SaveValue() { return new object[] { Data, SelectedKey }; }
-		void IStatefulControl.LoadValue(object p_Value) { object[] l_V = (object[])p_Value; Data = (DataTable)l_V[0]; SelectedKey = (string)l_V[1]; }
-		void IStatefulControl.LoadPosted(HttpRequest p_Request) { if (p_Request.Form[UniqueID] != null) SelectedKey = p_Request.Form[UniqueID]; }
+		object IStatefulControl.SaveValue() { return new object[] { Data, SelectedKey, Editor }; }
+		void IStatefulControl.LoadValue(object p_Value) { object[] l_V = (object[])p_Value; Data = (DataTable)l_V[0]; SelectedKey = (string)l_V[1]; Editor = new Dictionary<string, string>((Dictionary<string, string>)l_V[2]); }
+		void IStatefulControl.LoadPosted(HttpRequest p_Request)
+		{
+			if (p_Request.Form[UniqueID] != null)
+				SelectedKey = p_Request.Form[UniqueID];
+			foreach (GridColumn l_Column in Columns.List.Where(c => !IsCommand(c)))
+				if (p_Request.Form[UniqueID + "$edit$" + l_Column.ID] != null)
+					Editor[l_Column.ID] = p_Request.Form[UniqueID + "$edit$" + l_Column.ID];
+		}
 
 		protected override void Render(HtmlTextWriter p_Writer)
 		{
@@ -418,6 +459,17 @@ namespace Welririx.UI.Web.Controls
 					else if (Data.Columns.Contains(l_Column.DataField))
 						p_Writer.Write(HttpUtility.HtmlEncode(l_Row[l_Column.DataField].CastToString()));
 					p_Writer.Write("</td>");
+				}
+				p_Writer.Write("</tr>");
+			}
+			if (Columns.List.Any(IsCommand))
+			{
+				p_Writer.Write("<tr><td></td>");
+				foreach (GridColumn l_Column in l_Columns)
+				{
+					string l_Text;
+					Editor.TryGetValue(l_Column.ID, out l_Text);
+					p_Writer.Write(IsCommand(l_Column) ? "<td></td>" : "<td><input type=\"text\" name=\"" + UniqueID + "$edit$" + l_Column.ID + "\" value=\"" + HttpUtility.HtmlAttributeEncode(l_Text) + "\" /></td>");
 				}
 				p_Writer.Write("</tr>");
 			}
@@ -459,6 +511,7 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		internal DataTable Data = new DataTable();
+		internal Grid Owner;
 
 		public GridState() : this(new GridColumnCollection(new GridColumn[0])) { }
 		internal GridState(GridColumnCollection p_Columns) { Columns = p_Columns; }
@@ -473,9 +526,15 @@ namespace Welririx.UI.Web.Controls
 
 		public Result AddData(DataTable p_Data) { return AddData(p_Data, true); }
 
+		/// <summary>Shows these rows in the grid the state was read from.</summary>
 		public Result AddData(DataTable p_Data, bool p_Clear)
 		{
-			if (p_Clear || Data.Columns.Count == 0)
+			if (Owner != null)
+			{
+				Owner.AddData(p_Data, p_Clear);
+				Data = Owner.Data;
+			}
+			else if (p_Clear || Data.Columns.Count == 0)
 				Data = p_Data.Copy();
 			else
 				Data.Merge(p_Data);
@@ -500,12 +559,11 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		/// <summary>Sets a cell of the row with this key; "_EDITOR_RECORD_" is the row being edited.</summary>
+		/// <summary>Sets a cell of the grid's editor row ("_EDITOR_RECORD_").</summary>
 		public Result SetCellValue(string p_Key, GridColumn p_Column, object p_Value)
 		{
-			GridRow l_Row = p_Key == "_EDITOR_RECORD_" ? UpdatedRows.Concat(AddedRows).FirstOrDefault() : SelectedRows.FirstOrDefault();
-			if (l_Row != null && p_Column != null && l_Row.Row.Table.Columns.Contains(p_Column.DataField))
-				l_Row.Row[p_Column.DataField] = p_Value ?? DBNull.Value;
+			if (p_Column != null && Owner != null)
+				Owner.Editor[p_Column.ID] = p_Value.CastToString();
 			return Result.Success;
 		}
 	}
