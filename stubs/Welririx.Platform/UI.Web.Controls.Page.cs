@@ -264,6 +264,11 @@ namespace Welririx.UI.Web.Controls
 				Form.Controls.AddAt(0, new LiteralControl(l_Html));
 			}
 			base.OnPreRender(e);
+		}
+
+		protected override void Render(HtmlTextWriter p_Writer)
+		{
+			base.Render(p_Writer);
 			Keep();
 		}
 

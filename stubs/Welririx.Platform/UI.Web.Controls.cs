@@ -78,16 +78,21 @@ namespace Welririx.UI.Web.Controls
 			base.OnPreRender(e);
 		}
 
-		object IStatefulControl.SaveValue() { return Checked; }
-		void IStatefulControl.LoadValue(object p_Value) { Checked = (bool)p_Value; }
+		/// <summary>Whether the page last sent showed the box: only a shown box posts its unticked state by its absence.</summary>
+		private bool m_Shown;
+
+		object IStatefulControl.SaveValue() { return new object[] { Checked, m_Shown }; }
+		void IStatefulControl.LoadValue(object p_Value) { Checked = (bool)((object[])p_Value)[0]; m_Shown = (bool)((object[])p_Value)[1]; }
 		void IStatefulControl.LoadPosted(HttpRequest p_Request)
 		{
-			if (Enabled && Visible && p_Request.Form["__EVENTTARGET"] != null)
+			if (p_Request.Form[UniqueID] != null || m_Shown && Enabled && Visible && p_Request.Form["__EVENTTARGET"] != null)
 				Checked = p_Request.Form[UniqueID] != null;
+			m_Shown = false;
 		}
 
 		protected override void Render(HtmlTextWriter p_Writer)
 		{
+			m_Shown = true;
 			base.Render(p_Writer);
 			Html.Message(p_Writer, this);
 		}
