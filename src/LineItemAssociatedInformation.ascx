@@ -9,7 +9,7 @@
 <w:EditBox ID="ebPenaltyCode" runat="server" Bind="LineItemSetup.PenaltyCode.Code" LabelText="Penalty code" HasPopupButton="true" PopupEvent="OnPenaltyCodePopup" /><br />
 <w:GroupArea ID="gaBillOptions" runat="server" Text="Billing options">
 	<w:Label ID="lblBillingOptions" runat="server" Text="Billing options" /><br />
-	<w:CheckBox ID="cbServiceBased" runat="server" Text="Service based" Event="OnSelectedServiceBasedTypeChange" /><br />
+	<w:CheckBox ID="cbServiceBased" runat="server" Text="Service based (fixed charge)" Bind="LineItemSetup.ServiceBasedTypeIndicator" Event="OnSelectedServiceBasedTypeChange" /><br />
 	<w:CheckBox ID="cbReadingBased" runat="server" Text="Reading based" Event="OnSelectedServiceBasedTypeChange" /><br />
 	<w:CheckBox ID="cbPropertyBased" runat="server" Text="Property based" /><br />
 	<w:CheckBox ID="cbSurcharge" runat="server" Text="Surcharge" /><br />

@@ -9,7 +9,7 @@
 			<w:GridColumn ID="gcIntName" runat="server" Text="Key" HideAlways="true" />
 			<w:GridColumn ID="gcDispName" runat="server" Text="Formula" />
 			<w:GridColumn ID="gcEdit" runat="server" Text="Edit" Event="OnClickEditFormula" />
-			<w:GridColumn ID="gcDelete" runat="server" Text="Delete" Event="OnClickDeleteFormula" />
+			<w:GridColumn ID="gcDelete" runat="server" Text="Delete" Event="OnClickDeleteFormula" Delete="true" />
 		</w:Grid>
 		<w:Button ID="btnNew" runat="server" Text="New" Event="OnClickNewFormula" />
 		<w:Button ID="btnSelect" runat="server" Text="Select" Event="OnNavigationSelect" />

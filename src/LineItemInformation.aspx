@@ -23,7 +23,6 @@
 			</w:TabPane>
 		</w:GroupArea>
 		<w:Button ID="btnSave" runat="server" Text="Save" Event="OnClickSave" />
-		<w:Button ID="btnClose" runat="server" Text="Close" Event="OnCloseManageLineItem" />
 	</form>
 </body>
 </html>

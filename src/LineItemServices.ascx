@@ -8,7 +8,7 @@
 	<w:GridColumn ID="gcValueFormulaCode" runat="server" Text="Value formula" />
 	<w:GridColumn ID="gcValueUOM" runat="server" Text="Unit of measure" />
 	<w:GridColumn ID="gcEditService" runat="server" Text="Edit" Event="OnEditServices" />
-	<w:GridColumn ID="gcDeleteService" runat="server" Text="Delete" Event="OnDeleteService" />
+	<w:GridColumn ID="gcDeleteService" runat="server" Text="Delete" Event="OnDeleteService" Delete="true" />
 </w:Grid>
 <w:Button ID="btnAddService" runat="server" Text="Add" Event="OnAddServices" />
 <w:Button ID="btnServiceDefinition" runat="server" Text="Service" Event="OnServiceDefinitionPopUp" />

@@ -292,3 +292,23 @@ INSERT INTO EVENTHANDLER (FAMILYNAME, BUSINESSOBJECTNAME, EVENTNAME, DISPLAYNAME
 	('Welririx.Billing', 'LineItemSetup', 'LineItemConditionFormula', 'ResidentialOnly', 'Account.Class = "RES"'),
 	('Welririx.Billing', 'LineItemSetup', 'LineItemValueFormula', 'FlatTen', '10'),
 	('Welririx.Billing', 'LineItemSetup', 'LineItemSetupServiceDefinitionsValueFormula', 'PerUnit', 'Quantity * Rate');
+-- The service definition's value formula belongs to the object the module names for it
+-- (Welririx.Billing.LineItemSetupServiceDefinitions), and one more condition formula.
+INSERT INTO EVENTHANDLER (FAMILYNAME, BUSINESSOBJECTNAME, EVENTNAME, DISPLAYNAME, FORMULATEXT) VALUES
+	('Welririx.Billing', 'LineItemSetupServiceDefinitions', 'LineItemSetupServiceDefinitionsValueFormula', 'PerUnit', 'Quantity * Rate'),
+	('Welririx.Billing', 'LineItemSetup', 'LineItemConditionFormula', 'CommercialOnly', 'Account.Class = "COM"');
+
+-- Translations of the texts of translatable fields (platform stand-in, Welririx Core's language
+-- translator): a line item's print text is the field 'Welririx.Billing.LineItem.PrintText'.
+CREATE TABLE TEXTTRANSLATION (
+	TEXTTRANSLATIONKEY INTEGER PRIMARY KEY AUTOINCREMENT,
+	FIELDNAME TEXT NOT NULL,
+	TEXT TEXT NOT NULL,
+	LANGUAGE TEXT NOT NULL,
+	TRANSLATION TEXT NOT NULL DEFAULT '',
+	UNIQUE (FIELDNAME, TEXT, LANGUAGE)
+);
+INSERT INTO TEXTTRANSLATION (FIELDNAME, TEXT, LANGUAGE, TRANSLATION) VALUES
+	('Welririx.Billing.LineItem.PrintText', 'Late payment penalty', 'es', 'Recargo por mora'),
+	('Welririx.Billing.LineItem.PrintText', 'Late payment penalty', 'fr', 'Pénalité de retard'),
+	('Welririx.Billing.LineItem.PrintText', 'Water charge', 'es', 'Cargo por agua');

@@ -64,7 +64,7 @@ namespace Welririx.UI.Web.Controls
 				string l_Text = MemberText(p_Page, l_Control);
 				string l_Before;
 				if (l_Text != null && (p_Before == null || !p_Before.TryGetValue(l_Control, out l_Before) || l_Before != l_Text))
-					p_Page.SetValue(l_Control, l_Control is System.Web.UI.WebControls.CheckBox ? (object)(l_Text == "True") : l_Text);
+					p_Page.SetValue(l_Control, l_Control is System.Web.UI.WebControls.CheckBox ? (object)(l_Text == "True" || l_Text == "1") : l_Text);
 			}
 		}
 

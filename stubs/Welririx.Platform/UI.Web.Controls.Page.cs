@@ -168,6 +168,8 @@ namespace Welririx.UI.Web.Controls
 						Raise(l_Pane.UniqueID, l_First.ID);
 				}
 			}
+			if (Applet.CleanUpPending)
+				Applet.RunCleanUp();
 			if (Applet.PendingCallback != null && AppletHost.Top == Applet)
 			{
 				EventDelegate l_Callback = Applet.PendingCallback;
@@ -225,7 +227,9 @@ namespace Welririx.UI.Web.Controls
 			if (string.IsNullOrEmpty(l_Event))
 				return;
 			Applet.VContext.SourceID = l_Control.ID;
-			Invoke(Applet, l_Event, l_Argument);
+			Result l_r = Invoke(Applet, l_Event, l_Argument);
+			if (l_Control is Grid && l_r != null && l_r.IsSuccess)
+				((Grid)l_Control).RemoveIfDeleteCommand(l_Event, l_Parts[0]);
 		}
 
 		/// <summary>Calls a public method of the applet, with the argument where it takes one.</summary>

@@ -201,7 +201,7 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	/// <summary>A message box; its buttons post their answer to the applet's callback.</summary>
+	/// <summary>A message box; its buttons post their answer to the applet's callback. A question asks Yes or No; the button argument is the default one.</summary>
 	public class CmdShowMessageBox : PageCommand
 	{
 		public enum MessageBoxButton { OK, Yes, No, Cancel, OKCancel }
@@ -213,7 +213,7 @@ namespace Welririx.UI.Web.Controls
 		internal CmdShowMessageBox(string p_Text, MessageBoxType p_Type, MessageBoxButton p_Buttons)
 		{
 			Text = p_Text;
-			Buttons = p_Type == MessageBoxType.YesNo ? new[] { "Yes", "No" } : p_Buttons == MessageBoxButton.OKCancel ? new[] { "OK", "Cancel" } : new[] { "OK" };
+			Buttons = p_Type == MessageBoxType.YesNo || p_Type == MessageBoxType.Question ? new[] { "Yes", "No" } : new[] { "OK" };
 		}
 
 		internal override void Apply(Page p_Page) { p_Page.MessageBox = this; }
@@ -359,12 +359,12 @@ namespace Welririx.UI.Web.Controls
 
 		public GridColumnCollection Columns { get { return new GridColumnCollection(Controls.OfType<GridColumn>()); } }
 
-		public Result AddData(DataTable p_Data) { return AddData(p_Data, true); }
+		public Result AddData(DataTable p_Data) { return AddData(p_Data, false); }
 
-		/// <summary>Shows these rows (added to the rows shown unless p_Clear); the editor row is emptied.</summary>
-		public Result AddData(DataTable p_Data, bool p_Clear)
+		/// <summary>Shows these rows (added to the rows shown when p_Append, else in their place); the editor row is emptied.</summary>
+		public Result AddData(DataTable p_Data, bool p_Append)
 		{
-			if (p_Clear || Data.Columns.Count == 0)
+			if (!p_Append || Data.Columns.Count == 0)
 				Data = p_Data.Copy();
 			else
 				Data.Merge(p_Data);
@@ -382,6 +382,16 @@ namespace Welririx.UI.Web.Controls
 		private bool IsCommand(GridColumn p_Column) { return !string.IsNullOrEmpty(p_Column.Attributes["Event"]); }
 
 		internal string KeyField { get { GridColumn l_Key = Columns[KeyColumn ?? ""]; return l_Key != null ? l_Key.DataField : KeyColumn; } }
+
+		/// <summary>After a delete command column's event (Delete="true") succeeded, the row it was raised for goes.</summary>
+		internal void RemoveIfDeleteCommand(string p_Event, string p_Key)
+		{
+			if (!Columns.List.Any(c => c.Attributes["Event"] == p_Event && c.Attributes["Delete"] == "true"))
+				return;
+			DataRow l_Row = Data.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && KeyOf(r) == p_Key);
+			if (l_Row != null)
+				Data.Rows.Remove(l_Row);
+		}
 
 		internal string KeyOf(DataRow p_Row)
 		{
@@ -529,17 +539,17 @@ namespace Welririx.UI.Web.Controls
 		public List<object> DeletedKeys { get; } = new List<object>();
 		public object SelectedKey { get; internal set; }
 
-		public Result AddData(DataTable p_Data) { return AddData(p_Data, true); }
+		public Result AddData(DataTable p_Data) { return AddData(p_Data, false); }
 
 		/// <summary>Shows these rows in the grid the state was read from.</summary>
-		public Result AddData(DataTable p_Data, bool p_Clear)
+		public Result AddData(DataTable p_Data, bool p_Append)
 		{
 			if (Owner != null)
 			{
-				Owner.AddData(p_Data, p_Clear);
+				Owner.AddData(p_Data, p_Append);
 				Data = Owner.Data;
 			}
-			else if (p_Clear || Data.Columns.Count == 0)
+			else if (!p_Append || Data.Columns.Count == 0)
 				Data = p_Data.Copy();
 			else
 				Data.Merge(p_Data);

@@ -37,6 +37,8 @@ namespace Welririx.UI.Web
 		internal EventDelegate PendingCallback;
 		internal object[] PendingArgs;
 		internal EventDelegate MessageBoxCallback;
+		/// <summary>A view closed: the item's state is wiped when the request's event is done.</summary>
+		internal bool CleanUpPending;
 
 		protected ChildVisualApplet() { }
 
@@ -58,6 +60,7 @@ namespace Welririx.UI.Web
 		internal Result RunInitialLoad() { return InitialLoad(); }
 		internal Result RunInitialLoad(string p_Id) { return InitialLoad(p_Id); }
 		internal Result RunSetDefaultValues() { return SetDefaultValues(); }
+		internal void RunCleanUp() { CleanUpPending = false; CleanUpStateSettings(); }
 
 		public object NewComponent(string p_Moniker, IUserPrincipal p_User) { return ServerApplication.NewComponent(p_Moniker); }
 		public T NewComponent<T>() { return ServerApplication.NewComponent<T>(); }
@@ -179,10 +182,10 @@ namespace Welririx.UI.Web
 		/// </summary>
 		public Result CloseModalView(params object[] p_Values)
 		{
+			CleanUpPending = true;
 			if (Views.Count > 1)
 			{
-				Swaps.RemoveAll(s => string.Equals(s[0], ViewUrl, StringComparison.OrdinalIgnoreCase));
-				Views.RemoveAt(Views.Count - 1);
+				CloseViewsAbove(Views.Count - 2);
 				MethodInfo l_Method = p_Values != null && p_Values.Length > 0 && p_Values[0] is string ? GetType().GetMethod((string)p_Values[0], Type.EmptyTypes) : null;
 				if (l_Method != null)
 					PendingCallback = a => (Result)l_Method.Invoke(this, null);
@@ -198,6 +201,17 @@ namespace Welririx.UI.Web
 		}
 
 		public Result CloseModalView(bool p_Saved, params object[] p_Values) { return CloseModalView(p_Values); }
+
+		/// <summary>Closes the views above the one at p_Index, as closing their windows does.</summary>
+		internal void CloseViewsAbove(int p_Index)
+		{
+			while (Views.Count > p_Index + 1)
+			{
+				Swaps.RemoveAll(s => string.Equals(s[0], ViewUrl, StringComparison.OrdinalIgnoreCase));
+				Positioned.RemoveAll(s => string.Equals(s[0], ViewUrl, StringComparison.OrdinalIgnoreCase));
+				Views.RemoveAt(Views.Count - 1);
+			}
+		}
 
 		/// <summary>The generic search window: lists rows of the query its caller's source control names.</summary>
 		public Result OpenGenericSearchWindow(EventDelegate p_Callback, bool p_ShowGrid, bool p_Search)
@@ -254,6 +268,14 @@ namespace Welririx.UI.Web
 				l_Applet.Page = p_Page;
 				l_Applet.RunSetDefaultValues();
 				l_Applet.InitView();
+			}
+			// Asking again for a page shown below the top one closes the windows over it.
+			ChildVisualApplet l_Below = Stack.LastOrDefault(a => a.Views.Any(v => string.Equals(v[0], p_Page.Key, StringComparison.OrdinalIgnoreCase)));
+			if (p_Page.Request.HttpMethod == "GET" && l_Below != null && !string.Equals(l_Below.ViewUrl, p_Page.Key, StringComparison.OrdinalIgnoreCase))
+			{
+				Stack.RemoveRange(Stack.IndexOf(l_Below) + 1, Stack.Count - Stack.IndexOf(l_Below) - 1);
+				l_Below.CloseViewsAbove(l_Below.Views.FindLastIndex(v => string.Equals(v[0], p_Page.Key, StringComparison.OrdinalIgnoreCase)));
+				l_Applet = l_Below;
 			}
 			l_Applet.Page = p_Page;
 			return l_Applet;

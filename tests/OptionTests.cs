@@ -1,0 +1,64 @@
+using Xunit;
+
+namespace Welririx.Tests
+{
+	/// <summary>J11 and J13: the options on a type page, and closing it.</summary>
+	[Collection("Site")]
+	public class OptionTests
+	{
+		private const string Charge = "tpAssociated_uc$cbInitialDepositCharge";
+		private const string Designation = "uccDesignation_uc$ddDesignation";
+		private readonly Site m_Site;
+		public OptionTests(Site p_Site) { m_Site = p_Site; }
+
+		[Fact]
+		public void CreditDesignationLocksThePenaltyCodeAndTransferBalanceDropsTheDesignation()
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, 5, 4);
+			Assert.Matches("name=\"tpAssociated_uc\\$ebPenaltyCode\" disabled", l_Browser.Post(Designation, "", Designation, "CR"));
+			Assert.DoesNotMatch("name=\"tpAssociated_uc\\$ebPenaltyCode\" disabled", l_Browser.Post(Designation, "", Designation, "DR"));
+			string l_Html = l_Browser.Post("cbUseForTransferBalance", "", "cbUseForTransferBalance", "on", Designation, "DR");
+			Assert.Contains("<option value=\"\" selected=\"selected\">", l_Html);
+		}
+
+		[Fact]
+		public void OneOffTypeSwapsTheDiscountAndSurchargeSection()
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, 5, 3);
+			Assert.DoesNotContain("uccOneOffType_uc_ebRebateGroup", l_Browser.Html);
+			Assert.Contains("uccOneOffType_uc_ebRebateGroup", l_Browser.Post("ddOneOffType", "", "ddOneOffType", "8"));
+			Assert.DoesNotContain("uccOneOffType_uc_ebRebateGroup", l_Browser.Post("ddOneOffType", "", "ddOneOffType", "0"));
+		}
+
+		[Fact]
+		public void InitialDepositChargeLocksValueAndQuantityAndUntickingAsksBeforeDroppingServices()
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, 15, 5);
+			string l_Html = l_Browser.Post(Charge, "", Charge, "on");
+			Assert.Matches("id=\"tpAssociated_uc_cbQuantityBased\"(?=[^>]*checked)(?=[^>]*disabled)", l_Html);
+			Assert.Matches("name=\"tpAssociated_uc\\$ebValue\" disabled", l_Html);
+			l_Browser.Post("tpDeposit", "tpServices", Charge, "on");
+			l_Browser.Post("tpServices_uc$btnAddService", "", Charge, "on", "tpServices_uc$gdServices$edit$gcServiceDefinition", "WATER", "tpServices_uc$gdServices$edit$gcIsPrimary", "true");
+			l_Browser.Post("tpDeposit", "tpAssociated");
+			Assert.Contains("__doPostBack('__MSGBOX','No')", l_Browser.Post(Charge));
+			Assert.Matches("id=\"tpAssociated_uc_cbInitialDepositCharge\"[^>]*checked", l_Browser.Post("__MSGBOX", "No"));
+			l_Browser.Post(Charge);
+			l_Browser.Post("__MSGBOX", "Yes");
+			Assert.DoesNotContain("<td>WATER</td>", l_Browser.Post("tpDeposit", "tpServices"));
+		}
+
+		[Fact]
+		public void ClosingTheDepositPageDropsPendingServicesAndShowsTheTree()
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, 16, 5);
+			l_Browser.Post(Charge, "", Charge, "on");
+			l_Browser.Post("tpDeposit", "tpServices", Charge, "on");
+			l_Browser.Post("tpServices_uc$btnAddService", "", Charge, "on", "tpServices_uc$gdServices$edit$gcServiceDefinition", "GAS");
+			l_Browser.Post("btnClose", "", Charge, "on");
+			Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
+			l_Browser.Post("trLineItemSetup", "16_5|OnClickCreateLineItemSetup");
+			l_Browser.Post(Charge, "", Charge, "on");
+			Assert.DoesNotContain("<td>GAS</td>", l_Browser.Post("tpDeposit", "tpServices", Charge, "on"));
+		}
+	}
+}
