@@ -1,13 +1,10 @@
+// The billing business interfaces and enums the module uses.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using System.Linq.Expressions;
-using System.Web.UI;
-using System.Web.UI.WebControls;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Security;
 using Welririx.Resources.RateTable;
 
 namespace Welririx.Billing

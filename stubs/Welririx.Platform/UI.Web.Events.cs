@@ -1,18 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using System.Linq.Expressions;
-using System.Web.UI;
-using System.Web.UI.WebControls;
+// Stand-in for the Welririx event delegate of popups, child applets and message boxes.
 using Welririx.Core;
-using Welririx.Core.Business;
-using Welririx.Core.Configuration;
-using Welririx.Core.Data;
-using Welririx.Core.Security;
-using Welririx.UI.Web;
-using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Events;
 
 namespace Welririx.UI.Web.Events
 {
