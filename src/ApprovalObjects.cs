@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq.Expressions;
@@ -58,43 +57,15 @@ namespace Welririx.Billing
 		public Result Load(Expression<Func<IApprovalGroup, bool>> p0)
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				Func<IApprovalGroup, bool> l_Condition = p0.Compile();
-				bool l_Found = false;
-				foreach (ApprovalGroup l_Group in LoadAll())
+			l_r += BillingData.LoadFirst(this, "ApprovalGroup.Load", p0,
+				l_Row => new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"])),
+				l_Group =>
 				{
-					if (l_Condition(l_Group))
-					{
-						m_ApprovalGroupKey = l_Group.m_ApprovalGroupKey;
-						m_ApprovalGroupName = l_Group.m_ApprovalGroupName;
-						l_Found = true;
-						break;
-					}
-				}
-				if (!l_Found)
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "ApprovalGroup.Load", e);
-			}
+					m_ApprovalGroupKey = l_Group.m_ApprovalGroupKey;
+					m_ApprovalGroupName = l_Group.m_ApprovalGroupName;
+				},
+				"SELECT APPROVALGROUPKEY, APPROVALGROUPNAME FROM APPROVALGROUP WHERE APPROVALGROUPKEY > @p0 ORDER BY APPROVALGROUPKEY", BillingData.m_NOTSetKey);
 			return l_r;
-		}
-
-		/// <summary>Every stored group but the placeholder.</summary>
-		private static List<ApprovalGroup> LoadAll()
-		{
-			List<ApprovalGroup> l_Groups = new List<ApprovalGroup>();
-			DataTable l_Table = Database.Query("SELECT APPROVALGROUPKEY, APPROVALGROUPNAME FROM APPROVALGROUP WHERE APPROVALGROUPKEY > @p0 ORDER BY APPROVALGROUPKEY",
-				BillingData.m_NOTSetKey);
-			foreach (DataRow l_Row in l_Table.Rows)
-			{
-				l_Groups.Add(new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"])));
-			}
-			return l_Groups;
 		}
 		#endregion
 	}
@@ -164,36 +135,18 @@ namespace Welririx.Billing
 		public Result Load(Expression<Func<IApprovalScheme, bool>> p0)
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				Func<IApprovalScheme, bool> l_Condition = p0.Compile();
-				DataTable l_Table = Database.Query(
-					"SELECT S.APPROVALSCHEMEKEY, S.SCHEMENAME, S.APPROVALGROUPKEY, IFNULL(G.APPROVALGROUPNAME, '') AS APPROVALGROUPNAME " +
-					"FROM APPROVALSCHEME S LEFT JOIN APPROVALGROUP G ON G.APPROVALGROUPKEY = S.APPROVALGROUPKEY " +
-					"WHERE S.APPROVALSCHEMEKEY > @p0 ORDER BY S.APPROVALSCHEMEKEY", BillingData.m_NOTSetKey);
-				bool l_Found = false;
-				foreach (DataRow l_Row in l_Table.Rows)
+			l_r += BillingData.LoadFirst(this, "ApprovalScheme.Load", p0,
+				l_Row => new ApprovalScheme(BillingData.ToInt(l_Row["APPROVALSCHEMEKEY"]), BillingData.ToText(l_Row["SCHEMENAME"]),
+					new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"]))),
+				l_Scheme =>
 				{
-					ApprovalScheme l_Scheme = new ApprovalScheme(BillingData.ToInt(l_Row["APPROVALSCHEMEKEY"]), BillingData.ToText(l_Row["SCHEMENAME"]),
-						new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"])));
-					if (l_Condition(l_Scheme))
-					{
-						m_ApprovalSchemeKey = l_Scheme.m_ApprovalSchemeKey;
-						m_SchemeName = l_Scheme.m_SchemeName;
-						m_ApprovalGroup = l_Scheme.m_ApprovalGroup;
-						l_Found = true;
-						break;
-					}
-				}
-				if (!l_Found)
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "ApprovalScheme.Load", e);
-			}
+					m_ApprovalSchemeKey = l_Scheme.m_ApprovalSchemeKey;
+					m_SchemeName = l_Scheme.m_SchemeName;
+					m_ApprovalGroup = l_Scheme.m_ApprovalGroup;
+				},
+				"SELECT S.APPROVALSCHEMEKEY, S.SCHEMENAME, S.APPROVALGROUPKEY, IFNULL(G.APPROVALGROUPNAME, '') AS APPROVALGROUPNAME " +
+				"FROM APPROVALSCHEME S LEFT JOIN APPROVALGROUP G ON G.APPROVALGROUPKEY = S.APPROVALGROUPKEY " +
+				"WHERE S.APPROVALSCHEMEKEY > @p0 ORDER BY S.APPROVALSCHEMEKEY", BillingData.m_NOTSetKey);
 			return l_r;
 		}
 		#endregion
@@ -230,10 +183,21 @@ namespace Welririx.Billing
 			set { m_Name = value ?? NullDefault.StringDefault; }
 		}
 		#endregion
+
+		#region Methods
+		/// <summary>Fills the level from a row with APPROVALLEVELSETUPKEY, NAME and LEVELORDER; returns the level.</summary>
+		internal ApprovalLevelSetup Fill(DataRow p_Row)
+		{
+			m_ApprovalLevelSetupKey = BillingData.ToInt(p_Row["APPROVALLEVELSETUPKEY"]);
+			m_Name = BillingData.ToText(p_Row["NAME"]);
+			m_Order = BillingData.ToInt(p_Row["LEVELORDER"]);
+			return this;
+		}
+		#endregion
 	}
 
 	/// <summary>The approval levels, in the order <see cref="SetOrderBy"/> asks for.</summary>
-	public class ApprovalLevelSetupCollection : IApprovalLevelSetupCollection, IEnumerable<IApprovalLevelSetup>
+	public class ApprovalLevelSetupCollection : BillingCollection<IApprovalLevelSetup>, IApprovalLevelSetupCollection
 	{
 		#region Constants
 		/// <summary>The members a list can be ordered by and their columns.</summary>
@@ -246,16 +210,7 @@ namespace Welririx.Billing
 		#endregion
 
 		#region Fields
-		private readonly List<IApprovalLevelSetup> m_Items = new List<IApprovalLevelSetup>();
 		private string m_OrderBy = "LEVELORDER, APPROVALLEVELSETUPKEY";
-		#endregion
-
-		#region Properties
-		/// <summary>Number of levels loaded.</summary>
-		public int Count
-		{
-			get { return m_Items.Count; }
-		}
 		#endregion
 
 		#region Methods
@@ -288,39 +243,9 @@ namespace Welririx.Billing
 		public Result Load()
 		{
 			Result l_r = Result.Success;
-			m_Items.Clear();
-			try
-			{
-				DataTable l_Table = Database.Query("SELECT APPROVALLEVELSETUPKEY, NAME, LEVELORDER FROM APPROVALLEVELSETUP ORDER BY " + m_OrderBy);
-				foreach (DataRow l_Row in l_Table.Rows)
-				{
-					ApprovalLevelSetup l_Level = new ApprovalLevelSetup();
-					l_Level.ApprovalLevelSetupKey = BillingData.ToInt(l_Row["APPROVALLEVELSETUPKEY"]);
-					l_Level.Name = BillingData.ToText(l_Row["NAME"]);
-					l_Level.Order = BillingData.ToInt(l_Row["LEVELORDER"]);
-					m_Items.Add(l_Level);
-				}
-				if (m_Items.Count == 0)
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "ApprovalLevelSetupCollection.Load", e);
-			}
+			l_r += LoadItems("ApprovalLevelSetupCollection.Load", l_Row => new ApprovalLevelSetup().Fill(l_Row),
+				"SELECT APPROVALLEVELSETUPKEY, NAME, LEVELORDER FROM APPROVALLEVELSETUP ORDER BY " + m_OrderBy);
 			return l_r;
-		}
-
-		/// <summary>The loaded levels.</summary>
-		public IEnumerator<IApprovalLevelSetup> GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
 		}
 		#endregion
 	}
@@ -374,31 +299,20 @@ namespace Welririx.Billing
 		public Result LoadByKey()
 		{
 			Result l_r = Result.Success;
-			try
+			l_r += BillingData.LoadRow(this, "ApprovalLink.LoadByKey", l_Row =>
 			{
-				DataTable l_Table = Database.Query(
-					"SELECT A.AMOUNT, A.COSIGN, IFNULL(V.NAME, '') AS NAME, IFNULL(V.LEVELORDER, 0) AS LEVELORDER " +
-					"FROM APPROVALLINK A LEFT JOIN APPROVALLEVELSETUP V ON V.APPROVALLEVELSETUPKEY = A.APPROVALLEVELSETUPKEY " +
-					"WHERE A.APPROVALLEVELSETUPKEY = @p0 AND A.LINEITEMSETUPKEY = @p1",
-					m_ApprovalLevel.ApprovalLevelSetupKey, m_LineItemSetup.LineItemSetupKey);
-				if (l_Table.Rows.Count > 0)
-				{
-					m_Amount = BillingData.ToDecimal(l_Table.Rows[0]["AMOUNT"]);
-					m_CoSign = BillingData.ToBool(l_Table.Rows[0]["COSIGN"]);
-					m_ApprovalLevel.Name = BillingData.ToText(l_Table.Rows[0]["NAME"]);
-					m_ApprovalLevel.Order = BillingData.ToInt(l_Table.Rows[0]["LEVELORDER"]);
-				}
-				else
-				{
-					m_Amount = NullDefault.DecimalDefault;
-					m_CoSign = NullDefault.BoolDefault;
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
+				m_Amount = BillingData.ToDecimal(l_Row["AMOUNT"]);
+				m_CoSign = BillingData.ToBool(l_Row["COSIGN"]);
+				m_ApprovalLevel.Fill(l_Row);
+			}, () =>
 			{
-				l_r += BillingData.Failed(this, "ApprovalLink.LoadByKey", e);
-			}
+				m_Amount = NullDefault.DecimalDefault;
+				m_CoSign = NullDefault.BoolDefault;
+			},
+				"SELECT A.APPROVALLEVELSETUPKEY, A.AMOUNT, A.COSIGN, IFNULL(V.NAME, '') AS NAME, IFNULL(V.LEVELORDER, 0) AS LEVELORDER " +
+				"FROM APPROVALLINK A LEFT JOIN APPROVALLEVELSETUP V ON V.APPROVALLEVELSETUPKEY = A.APPROVALLEVELSETUPKEY " +
+				"WHERE A.APPROVALLEVELSETUPKEY = @p0 AND A.LINEITEMSETUPKEY = @p1",
+				m_ApprovalLevel.ApprovalLevelSetupKey, m_LineItemSetup.LineItemSetupKey);
 			return l_r;
 		}
 		#endregion
@@ -408,20 +322,13 @@ namespace Welririx.Billing
 	/// A list of approval links the applet fills with Add, then stores: AddApprovalLevels for new
 	/// links, UpdateApprovalLevels for links loaded before.
 	/// </summary>
-	public class ApprovalLinkCollection : IApprovalLinkCollection, IEnumerable<IApprovalLink>
+	public class ApprovalLinkCollection : BillingCollection<IApprovalLink>, IApprovalLinkCollection
 	{
 		#region Fields
-		private readonly List<IApprovalLink> m_Items = new List<IApprovalLink>();
 		private int m_LineItemSetup;
 		#endregion
 
 		#region Properties
-		/// <summary>Number of links in the list.</summary>
-		public int Count
-		{
-			get { return m_Items.Count; }
-		}
-
 		/// <summary>
 		/// Key of the setup the new links belong to; when set (above 0) AddApprovalLevels stores
 		/// every link under it, since a new setup gets its key only when it is saved.
@@ -465,7 +372,7 @@ namespace Welririx.Billing
 		public Result AddApprovalLevels()
 		{
 			Result l_r = Result.Success;
-			try
+			l_r += BillingData.Run(this, "ApprovalLinkCollection.AddApprovalLevels", () =>
 			{
 				foreach (IApprovalLink l_Link in m_Items)
 				{
@@ -476,11 +383,7 @@ namespace Welririx.Billing
 					Database.Execute("INSERT OR REPLACE INTO APPROVALLINK (APPROVALLEVELSETUPKEY, LINEITEMSETUPKEY, AMOUNT, COSIGN) VALUES (@p0, @p1, @p2, @p3)",
 						l_Link.ApprovalLevel.ApprovalLevelSetupKey, l_Link.LineItemSetup.LineItemSetupKey, l_Link.Amount, BillingData.FlagValue(l_Link.CoSign));
 				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "ApprovalLinkCollection.AddApprovalLevels", e);
-			}
+			});
 			return l_r;
 		}
 
@@ -488,30 +391,15 @@ namespace Welririx.Billing
 		public Result UpdateApprovalLevels()
 		{
 			Result l_r = Result.Success;
-			try
+			l_r += BillingData.Run(this, "ApprovalLinkCollection.UpdateApprovalLevels", () =>
 			{
 				foreach (IApprovalLink l_Link in m_Items)
 				{
 					Database.Execute("UPDATE APPROVALLINK SET AMOUNT = @p0, COSIGN = @p1 WHERE APPROVALLEVELSETUPKEY = @p2 AND LINEITEMSETUPKEY = @p3",
 						l_Link.Amount, BillingData.FlagValue(l_Link.CoSign), l_Link.ApprovalLevel.ApprovalLevelSetupKey, l_Link.LineItemSetup.LineItemSetupKey);
 				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "ApprovalLinkCollection.UpdateApprovalLevels", e);
-			}
+			});
 			return l_r;
-		}
-
-		/// <summary>The links in the list.</summary>
-		public IEnumerator<IApprovalLink> GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
 		}
 		#endregion
 	}

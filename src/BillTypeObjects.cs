@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using Welririx.Core;
@@ -86,8 +85,8 @@ namespace Welririx.Billing
 		#endregion
 
 		#region Methods
-		/// <summary>Fills the bill type from a BILLTYPE row (columns BILLTYPEKEY, CODE, DESCRIPTION, BILLINGFAMILY, EFFECTIVEDATE, EXPIREDATE).</summary>
-		internal void Fill(DataRow p_Row)
+		/// <summary>Fills the bill type from a BILLTYPE row (columns BILLTYPEKEY, CODE, DESCRIPTION, BILLINGFAMILY, EFFECTIVEDATE, EXPIREDATE); returns the bill type.</summary>
+		internal BillType Fill(DataRow p_Row)
 		{
 			m_BillTypeKey = BillingData.ToInt(p_Row["BILLTYPEKEY"]);
 			m_Code = BillingData.ToText(p_Row["CODE"]);
@@ -96,63 +95,23 @@ namespace Welririx.Billing
 			m_EffectiveDate = BillingData.ToDate(p_Row["EFFECTIVEDATE"]);
 			m_ExpireDate = BillingData.ToDate(p_Row["EXPIREDATE"]);
 			m_BillTypeLineItemSetups = null;
+			return this;
 		}
 		#endregion
 	}
 
 	/// <summary>Every bill type but the placeholder.</summary>
-	public class BillTypeCollection : IBillTypeCollection, IEnumerable<IBillType>
+	public class BillTypeCollection : BillingCollection<IBillType>, IBillTypeCollection
 	{
-		#region Fields
-		private readonly List<IBillType> m_Items = new List<IBillType>();
-		#endregion
-
-		#region Properties
-		/// <summary>Number of bill types loaded.</summary>
-		public int Count
-		{
-			get { return m_Items.Count; }
-		}
-		#endregion
-
 		#region Methods
 		/// <summary>Loads every bill type (placeholder excluded) by code; NoDataFound when there are none.</summary>
 		public Result Load()
 		{
 			Result l_r = Result.Success;
-			m_Items.Clear();
-			try
-			{
-				DataTable l_Table = Database.Query(
-					"SELECT BILLTYPEKEY, CODE, DESCRIPTION, BILLINGFAMILY, EFFECTIVEDATE, EXPIREDATE FROM BILLTYPE WHERE BILLTYPEKEY > @p0 ORDER BY CODE COLLATE NOCASE",
-					BillingData.m_NOTSetKey);
-				foreach (DataRow l_Row in l_Table.Rows)
-				{
-					BillType l_BillType = new BillType();
-					l_BillType.Fill(l_Row);
-					m_Items.Add(l_BillType);
-				}
-				if (m_Items.Count == 0)
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "BillTypeCollection.Load", e);
-			}
+			l_r += LoadItems("BillTypeCollection.Load", l_Row => new BillType().Fill(l_Row),
+				"SELECT BILLTYPEKEY, CODE, DESCRIPTION, BILLINGFAMILY, EFFECTIVEDATE, EXPIREDATE FROM BILLTYPE WHERE BILLTYPEKEY > @p0 ORDER BY CODE COLLATE NOCASE",
+				BillingData.m_NOTSetKey);
 			return l_r;
-		}
-
-		/// <summary>The loaded bill types.</summary>
-		public IEnumerator<IBillType> GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
 		}
 		#endregion
 	}
@@ -215,27 +174,24 @@ namespace Welririx.Billing
 				string l_Flag = l_Parts.Length > 2 && l_Parts[2].Trim().Length > 0 ? l_Parts[2].Trim() : m_DEFAULTAccountBillType;
 				l_Pairs.Add(new object[] { l_BillTypeKey, l_LineItemSetupKey, l_Flag });
 			}
-			try
+			l_r += BillingData.Run(this, "BillTypeLineItemSetup.AddBillTypeLineItemSetup", () =>
 			{
 				foreach (object[] l_Pair in l_Pairs)
 				{
 					Database.Execute("INSERT OR IGNORE INTO BILLTYPELINEITEMSETUP (BILLTYPEKEY, LINEITEMSETUPKEY, ISACCOUNTBILLTYPE) VALUES (@p0, @p1, @p2)", l_Pair);
 				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "BillTypeLineItemSetup.AddBillTypeLineItemSetup", e);
-			}
+			});
 			return l_r;
 		}
 
-		/// <summary>Fills the use from a row of the collection's query.</summary>
-		internal void Fill(DataRow p_Row)
+		/// <summary>Fills the use from a row of the collection's query; returns the use.</summary>
+		internal BillTypeLineItemSetup Fill(DataRow p_Row)
 		{
 			m_BillType.Fill(p_Row);
 			m_LineItemSetup.LineItemSetupKey = BillingData.ToInt(p_Row["LINEITEMSETUPKEY"]);
 			m_LineItemSetup.Code = BillingData.ToText(p_Row["LINEITEMSETUPCODE"]);
 			m_IsAccountBillType = BillingData.ToText(p_Row["ISACCOUNTBILLTYPE"]);
+			return this;
 		}
 		#endregion
 	}
@@ -244,26 +200,15 @@ namespace Welririx.Billing
 	/// The bill type uses of one line item setup (<see cref="LineItemSetup"/>) or of one bill type
 	/// (the collection a BillType gives); with both filters set, the one pair.
 	/// </summary>
-	public class BillTypeLineItemSetupCollection : IBillTypeLineItemSetupCollection, IEnumerable<IBillTypeLineItemSetup>
+	public class BillTypeLineItemSetupCollection : BillingCollection<IBillTypeLineItemSetup>, IBillTypeLineItemSetupCollection
 	{
 		#region Fields
-		private readonly List<IBillTypeLineItemSetup> m_Items = new List<IBillTypeLineItemSetup>();
 		private int m_LineItemSetup;
 		private int m_BillTypeKey;
 		private bool m_IsLoaded;
 		#endregion
 
 		#region Properties
-		/// <summary>Number of uses loaded.</summary>
-		public int Count
-		{
-			get
-			{
-				EnsureLoaded();
-				return m_Items.Count;
-			}
-		}
-
 		/// <summary>Filter: key of the line item setup (0 for any).</summary>
 		public int LineItemSetup
 		{
@@ -292,50 +237,23 @@ namespace Welririx.Billing
 		public Result Load()
 		{
 			Result l_r = Result.Success;
-			m_Items.Clear();
 			m_IsLoaded = true;
-			try
-			{
-				DataTable l_Table = Database.Query(
-					"SELECT B.BILLTYPEKEY, B.CODE, B.DESCRIPTION, B.BILLINGFAMILY, B.EFFECTIVEDATE, B.EXPIREDATE, " +
-					"T.LINEITEMSETUPKEY, T.ISACCOUNTBILLTYPE, IFNULL(L.CODE, '') AS LINEITEMSETUPCODE " +
-					"FROM BILLTYPELINEITEMSETUP T JOIN BILLTYPE B ON B.BILLTYPEKEY = T.BILLTYPEKEY " +
-					"LEFT JOIN LINEITEMSETUP L ON L.LINEITEMSETUPKEY = T.LINEITEMSETUPKEY " +
-					"WHERE (@p0 = 0 OR T.LINEITEMSETUPKEY = @p0) AND (@p1 = 0 OR T.BILLTYPEKEY = @p1) " +
-					"ORDER BY B.CODE COLLATE NOCASE, T.LINEITEMSETUPKEY",
-					m_LineItemSetup, m_BillTypeKey);
-				foreach (DataRow l_Row in l_Table.Rows)
-				{
-					BillTypeLineItemSetup l_Use = new BillTypeLineItemSetup();
-					l_Use.Fill(l_Row);
-					m_Items.Add(l_Use);
-				}
-				if (m_Items.Count == 0)
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "BillTypeLineItemSetupCollection.Load", e);
-			}
+			l_r += LoadItems("BillTypeLineItemSetupCollection.Load", l_Row => new BillTypeLineItemSetup().Fill(l_Row),
+				"SELECT B.BILLTYPEKEY, B.CODE, B.DESCRIPTION, B.BILLINGFAMILY, B.EFFECTIVEDATE, B.EXPIREDATE, " +
+				"T.LINEITEMSETUPKEY, T.ISACCOUNTBILLTYPE, IFNULL(L.CODE, '') AS LINEITEMSETUPCODE " +
+				"FROM BILLTYPELINEITEMSETUP T JOIN BILLTYPE B ON B.BILLTYPEKEY = T.BILLTYPEKEY " +
+				"LEFT JOIN LINEITEMSETUP L ON L.LINEITEMSETUPKEY = T.LINEITEMSETUPKEY " +
+				"WHERE (@p0 = 0 OR T.LINEITEMSETUPKEY = @p0) AND (@p1 = 0 OR T.BILLTYPEKEY = @p1) " +
+				"ORDER BY B.CODE COLLATE NOCASE, T.LINEITEMSETUPKEY",
+				m_LineItemSetup, m_BillTypeKey);
 			return l_r;
 		}
 
-		/// <summary>The loaded uses; the first enumeration loads them when Load was not called.</summary>
-		public IEnumerator<IBillTypeLineItemSetup> GetEnumerator()
-		{
-			EnsureLoaded();
-			return m_Items.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return GetEnumerator();
-		}
-
-		/// <summary>Loads the uses once, for callers that enumerate without loading.</summary>
-		private void EnsureLoaded()
+		/// <summary>
+		/// Loads the uses once, for callers that count or enumerate without loading (the first
+		/// enumeration loads them when Load was not called).
+		/// </summary>
+		protected override void EnsureLoaded()
 		{
 			if (!m_IsLoaded && (m_LineItemSetup > NullDefault.IntDefault || m_BillTypeKey > NullDefault.IntDefault))
 			{

@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq.Expressions;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
@@ -126,6 +129,159 @@ namespace Welririx.Billing
 		internal static Result Failed(object p_Sender, string p_Where, Exception p_Exception)
 		{
 			return new Result(p_Sender, m_FAILEDDatabase, ResultSeverity.Error, p_Where + " failed: " + p_Exception.Message, p_Exception);
+		}
+
+		/// <summary>Runs database work; an exception is returned as the failure of <paramref name="p_Where"/>.</summary>
+		internal static Result Run(object p_Sender, string p_Where, Action p_Work)
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				p_Work();
+			}
+			catch (Exception e)
+			{
+				l_r += Failed(p_Sender, p_Where, e);
+			}
+			return l_r;
+		}
+
+		/// <summary>
+		/// Loads one object: the first row of the query goes to <paramref name="p_Found"/>; with no
+		/// row, <paramref name="p_Missing"/> (when given) empties the object and the result is
+		/// NoDataFound. An exception is returned as the failure of <paramref name="p_Where"/>.
+		/// </summary>
+		internal static Result LoadRow(object p_Sender, string p_Where, Action<DataRow> p_Found, Action p_Missing, string p_Sql, params object[] p_Args)
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				DataTable l_Table = Database.Query(p_Sql, p_Args);
+				if (l_Table.Rows.Count > 0)
+				{
+					p_Found(l_Table.Rows[0]);
+				}
+				else
+				{
+					if (p_Missing != null)
+					{
+						p_Missing();
+					}
+					l_r += Result.NoDataFound;
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += Failed(p_Sender, p_Where, e);
+			}
+			return l_r;
+		}
+
+		/// <summary>
+		/// Loads the first object, in the order of the query, for which the condition holds: each row
+		/// is made into an item by <paramref name="p_Make"/>, and the first item that meets
+		/// <paramref name="p_Condition"/> goes to <paramref name="p_Take"/>; NoDataFound when none does.
+		/// An exception is returned as the failure of <paramref name="p_Where"/>.
+		/// </summary>
+		internal static Result LoadFirst<TFace, TItem>(object p_Sender, string p_Where, Expression<Func<TFace, bool>> p_Condition,
+			Func<DataRow, TItem> p_Make, Action<TItem> p_Take, string p_Sql, params object[] p_Args) where TItem : TFace
+		{
+			Result l_r = Result.Success;
+			try
+			{
+				Func<TFace, bool> l_Condition = p_Condition.Compile();
+				foreach (DataRow l_Row in Database.Query(p_Sql, p_Args).Rows)
+				{
+					TItem l_Item = p_Make(l_Row);
+					if (l_Condition(l_Item))
+					{
+						p_Take(l_Item);
+						return l_r;
+					}
+				}
+				l_r += Result.NoDataFound;
+			}
+			catch (Exception e)
+			{
+				l_r += Failed(p_Sender, p_Where, e);
+			}
+			return l_r;
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// The list plumbing shared by the billing collections: the loaded items, their number and
+	/// their enumeration, and a load that makes one item a row. Only this module derives from it.
+	/// </summary>
+	public abstract class BillingCollection<T> : IEnumerable<T>
+	{
+		#region Fields
+		/// <summary>The loaded items.</summary>
+		protected readonly List<T> m_Items = new List<T>();
+		#endregion
+
+		#region Constructor
+		/// <summary>An empty list.</summary>
+		internal BillingCollection()
+		{
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>Number of items loaded.</summary>
+		public int Count
+		{
+			get
+			{
+				EnsureLoaded();
+				return m_Items.Count;
+			}
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>The loaded items.</summary>
+		public IEnumerator<T> GetEnumerator()
+		{
+			EnsureLoaded();
+			return m_Items.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
+		/// <summary>Loads the list before it is read, for a list that loads itself on first use; nothing here.</summary>
+		protected virtual void EnsureLoaded()
+		{
+		}
+
+		/// <summary>
+		/// Replaces the list with the items <paramref name="p_Make"/> makes of the rows of the query;
+		/// NoDataFound when there are none. An exception is returned as the failure of <paramref name="p_Where"/>.
+		/// </summary>
+		protected Result LoadItems(string p_Where, Func<DataRow, T> p_Make, string p_Sql, params object[] p_Args)
+		{
+			Result l_r = Result.Success;
+			m_Items.Clear();
+			try
+			{
+				foreach (DataRow l_Row in Database.Query(p_Sql, p_Args).Rows)
+				{
+					m_Items.Add(p_Make(l_Row));
+				}
+				if (m_Items.Count == 0)
+				{
+					l_r += Result.NoDataFound;
+				}
+			}
+			catch (Exception e)
+			{
+				l_r += BillingData.Failed(this, p_Where, e);
+			}
+			return l_r;
 		}
 		#endregion
 	}

@@ -479,25 +479,12 @@ namespace Welririx.Billing
 		public Result LoadByKey()
 		{
 			Result l_r = Result.Success;
-			try
+			l_r += BillingData.LoadRow(this, "LineItemSetup.LoadByKey", l_Row => Fill(l_Row), () =>
 			{
-				DataTable l_Table = Database.Query(m_SELECTLineItemSetup + " WHERE L.LINEITEMSETUPKEY = @p0", m_LineItemSetupKey);
-				if (l_Table.Rows.Count > 0)
-				{
-					Fill(l_Table.Rows[0]);
-				}
-				else
-				{
-					int l_Key = m_LineItemSetupKey;
-					l_r += Clear();
-					m_LineItemSetupKey = l_Key;
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "LineItemSetup.LoadByKey", e);
-			}
+				int l_Key = m_LineItemSetupKey;
+				Clear();
+				m_LineItemSetupKey = l_Key;
+			}, m_SELECTLineItemSetup + " WHERE L.LINEITEMSETUPKEY = @p0", m_LineItemSetupKey);
 			return l_r;
 		}
 
@@ -564,17 +551,13 @@ namespace Welririx.Billing
 			Result l_r = Result.Success;
 			if (m_LineItemSetupKey > BillingData.m_NOTSetKey)
 			{
-				try
+				l_r += BillingData.Run(this, "LineItemSetup.DeleteLineItemSetupDetails", () =>
 				{
 					Database.Execute("DELETE FROM APPROVALLINK WHERE LINEITEMSETUPKEY = @p0", m_LineItemSetupKey);
 					Database.Execute("DELETE FROM LINEITEMSETUPSERVICEDEFINITIONS WHERE LINEITEMSETUPKEY = @p0", m_LineItemSetupKey);
 					Database.Execute("DELETE FROM BILLTYPELINEITEMSETUP WHERE LINEITEMSETUPKEY = @p0", m_LineItemSetupKey);
 					Database.Execute("DELETE FROM LINEITEMSETUP WHERE LINEITEMSETUPKEY = @p0", m_LineItemSetupKey);
-				}
-				catch (Exception e)
-				{
-					l_r += BillingData.Failed(this, "LineItemSetup.DeleteLineItemSetupDetails", e);
-				}
+				});
 			}
 			else
 			{
@@ -767,8 +750,8 @@ namespace Welririx.Billing
 		#endregion
 
 		#region Helpers
-		/// <summary>Fills the setup from a row of <see cref="m_SELECTLineItemSetup"/>.</summary>
-		internal void Fill(DataRow p_Row)
+		/// <summary>Fills the setup from a row of <see cref="m_SELECTLineItemSetup"/>; returns the setup.</summary>
+		internal LineItemSetup Fill(DataRow p_Row)
 		{
 			Clear();
 			m_LineItemSetupKey = BillingData.ToInt(p_Row["LINEITEMSETUPKEY"]);
@@ -813,6 +796,7 @@ namespace Welririx.Billing
 			m_ServiceOption = new ServiceOption();
 			m_ServiceOption.Fill(BillingData.ToInt(p_Row["SERVICEOPTIONSKEY"]), BillingData.ToInt(p_Row["SERVICEDEFINITIONKEY"]),
 				BillingData.ToText(p_Row["SERVICE"]), BillingData.ToText(p_Row["SERVICEDISTRICTCODE"]), BillingData.ToText(p_Row["SERVICECLASSCODE"]));
+			return this;
 		}
 
 		/// <summary>The values a save writes, in the order of <see cref="m_SAVEDColumns"/>.</summary>

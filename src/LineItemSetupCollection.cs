@@ -1,6 +1,4 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -12,7 +10,7 @@ namespace Welririx.Billing
 	/// A list of line item setups loaded by one of its Load methods, enumerated as ILineItemSetup.
 	/// Each load replaces the list; a load that finds nothing returns NoDataFound.
 	/// </summary>
-	public class LineItemSetupCollection : ILineItemSetupCollection, IEnumerable<ILineItemSetup>
+	public class LineItemSetupCollection : BillingCollection<ILineItemSetup>, ILineItemSetupCollection
 	{
 		#region Constants
 		/// <summary>Order of every list: by code, then by effective date (undated last).</summary>
@@ -20,18 +18,11 @@ namespace Welririx.Billing
 		#endregion
 
 		#region Fields
-		private readonly List<ILineItemSetup> m_Items = new List<ILineItemSetup>();
 		private int m_DefaultAdjustmentSetup;
 		private bool m_IsDefaultAdjustmentSetupSet;
 		#endregion
 
 		#region Properties
-		/// <summary>Number of setups loaded.</summary>
-		public int Count
-		{
-			get { return m_Items.Count; }
-		}
-
 		/// <summary>
 		/// Filter of <see cref="Load"/>: the key of a default adjustment. Once set, Load lists the
 		/// setups that use that adjustment as their default adjustment (none for key 0 or 1).
@@ -159,44 +150,11 @@ namespace Welririx.Billing
 		}
 		#endregion
 
-		#region Enumeration
-		/// <summary>The loaded setups.</summary>
-		public IEnumerator<ILineItemSetup> GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
-		}
-		#endregion
-
 		#region Helpers
 		/// <summary>Replaces the list with the setups the WHERE clause selects.</summary>
 		private Result Fill(string p_Where, string p_Filter, params object[] p_Args)
 		{
-			Result l_r = Result.Success;
-			m_Items.Clear();
-			try
-			{
-				DataTable l_Table = Database.Query(LineItemSetup.m_SELECTLineItemSetup + p_Filter + m_ORDERBy, p_Args);
-				foreach (DataRow l_Row in l_Table.Rows)
-				{
-					LineItemSetup l_Setup = new LineItemSetup();
-					l_Setup.Fill(l_Row);
-					m_Items.Add(l_Setup);
-				}
-				if (m_Items.Count == 0)
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, p_Where, e);
-			}
-			return l_r;
+			return LoadItems(p_Where, l_Row => new LineItemSetup().Fill(l_Row), LineItemSetup.m_SELECTLineItemSetup + p_Filter + m_ORDERBy, p_Args);
 		}
 		#endregion
 	}

@@ -1,6 +1,3 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -85,17 +82,10 @@ namespace Welririx.Billing
 		public Result Add()
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				m_LineItemSetupServiceDefiniKey = (int)Database.Execute(
-					"INSERT INTO LINEITEMSETUPSERVICEDEFINITIONS (LINEITEMSETUPKEY, SERVICEDEFINITIONKEY, ISPRIMARY, VALUEFORMULAKEY, UNITOFMEASURE) VALUES (@p0, @p1, @p2, @p3, @p4)",
-					m_LineItemSetup.LineItemSetupKey, m_ServiceDefinition.ServiceDefinitionKey, BillingData.FlagValue(m_IsPrimary),
-					Formula.Key(m_ValueFormula, m_ValueFormulaKey), m_UnitOfMeasure);
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "LineItemSetupServiceDefinitions.Add", e);
-			}
+			l_r += BillingData.Run(this, "LineItemSetupServiceDefinitions.Add", () => m_LineItemSetupServiceDefiniKey = (int)Database.Execute(
+				"INSERT INTO LINEITEMSETUPSERVICEDEFINITIONS (LINEITEMSETUPKEY, SERVICEDEFINITIONKEY, ISPRIMARY, VALUEFORMULAKEY, UNITOFMEASURE) VALUES (@p0, @p1, @p2, @p3, @p4)",
+				m_LineItemSetup.LineItemSetupKey, m_ServiceDefinition.ServiceDefinitionKey, BillingData.FlagValue(m_IsPrimary),
+				Formula.Key(m_ValueFormula, m_ValueFormulaKey), m_UnitOfMeasure));
 			return l_r;
 		}
 
@@ -103,18 +93,11 @@ namespace Welririx.Billing
 		public Result Update()
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				Database.Execute(
-					"UPDATE LINEITEMSETUPSERVICEDEFINITIONS SET LINEITEMSETUPKEY = @p0, SERVICEDEFINITIONKEY = @p1, ISPRIMARY = @p2, VALUEFORMULAKEY = @p3, UNITOFMEASURE = @p4 " +
-					"WHERE LINEITEMSETUPSERVICEDEFINIKEY = @p5",
-					m_LineItemSetup.LineItemSetupKey, m_ServiceDefinition.ServiceDefinitionKey, BillingData.FlagValue(m_IsPrimary),
-					Formula.Key(m_ValueFormula, m_ValueFormulaKey), m_UnitOfMeasure, m_LineItemSetupServiceDefiniKey);
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "LineItemSetupServiceDefinitions.Update", e);
-			}
+			l_r += BillingData.Run(this, "LineItemSetupServiceDefinitions.Update", () => Database.Execute(
+				"UPDATE LINEITEMSETUPSERVICEDEFINITIONS SET LINEITEMSETUPKEY = @p0, SERVICEDEFINITIONKEY = @p1, ISPRIMARY = @p2, VALUEFORMULAKEY = @p3, UNITOFMEASURE = @p4 " +
+				"WHERE LINEITEMSETUPSERVICEDEFINIKEY = @p5",
+				m_LineItemSetup.LineItemSetupKey, m_ServiceDefinition.ServiceDefinitionKey, BillingData.FlagValue(m_IsPrimary),
+				Formula.Key(m_ValueFormula, m_ValueFormulaKey), m_UnitOfMeasure, m_LineItemSetupServiceDefiniKey));
 			return l_r;
 		}
 
@@ -122,14 +105,8 @@ namespace Welririx.Billing
 		public Result Delete()
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				Database.Execute("DELETE FROM LINEITEMSETUPSERVICEDEFINITIONS WHERE LINEITEMSETUPSERVICEDEFINIKEY = @p0", m_LineItemSetupServiceDefiniKey);
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "LineItemSetupServiceDefinitions.Delete", e);
-			}
+			l_r += BillingData.Run(this, "LineItemSetupServiceDefinitions.Delete",
+				() => Database.Execute("DELETE FROM LINEITEMSETUPSERVICEDEFINITIONS WHERE LINEITEMSETUPSERVICEDEFINIKEY = @p0", m_LineItemSetupServiceDefiniKey));
 			return l_r;
 		}
 
@@ -140,22 +117,8 @@ namespace Welririx.Billing
 		public Result LoadByKey()
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				DataTable l_Table = Database.Query(m_SELECTServiceDefinitions + " WHERE T.LINEITEMSETUPSERVICEDEFINIKEY = @p0", m_LineItemSetupServiceDefiniKey);
-				if (l_Table.Rows.Count > 0)
-				{
-					Fill(l_Table.Rows[0]);
-				}
-				else
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "LineItemSetupServiceDefinitions.LoadByKey", e);
-			}
+			l_r += BillingData.LoadRow(this, "LineItemSetupServiceDefinitions.LoadByKey", l_Row => Fill(l_Row), null,
+				m_SELECTServiceDefinitions + " WHERE T.LINEITEMSETUPSERVICEDEFINIKEY = @p0", m_LineItemSetupServiceDefiniKey);
 			return l_r;
 		}
 
@@ -166,19 +129,15 @@ namespace Welririx.Billing
 		public Result GetUnitOFMeasurementList(ref DataTable p0)
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				p0 = Database.Query("SELECT ID AS id, VALUE AS value FROM UNITOFMEASURE ORDER BY SORTORDER, ID");
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "LineItemSetupServiceDefinitions.GetUnitOFMeasurementList", e);
-			}
+			DataTable l_List = p0;
+			l_r += BillingData.Run(this, "LineItemSetupServiceDefinitions.GetUnitOFMeasurementList",
+				() => l_List = Database.Query("SELECT ID AS id, VALUE AS value FROM UNITOFMEASURE ORDER BY SORTORDER, ID"));
+			p0 = l_List;
 			return l_r;
 		}
 
-		/// <summary>Fills the service from a row of <see cref="m_SELECTServiceDefinitions"/>.</summary>
-		internal void Fill(DataRow p_Row)
+		/// <summary>Fills the service from a row of <see cref="m_SELECTServiceDefinitions"/>; returns the service.</summary>
+		internal LineItemSetupServiceDefinitions Fill(DataRow p_Row)
 		{
 			m_LineItemSetupServiceDefiniKey = BillingData.ToInt(p_Row["LINEITEMSETUPSERVICEDEFINIKEY"]);
 			m_LineItemSetup.LineItemSetupKey = BillingData.ToInt(p_Row["LINEITEMSETUPKEY"]);
@@ -188,50 +147,21 @@ namespace Welririx.Billing
 			m_UnitOfMeasure = BillingData.ToText(p_Row["UNITOFMEASURE"]);
 			m_ValueFormulaKey = BillingData.ToInt(p_Row["VALUEFORMULAKEY"]);
 			m_ValueFormula = null;
+			return this;
 		}
 		#endregion
 	}
 
 	/// <summary>The services of one setup.</summary>
-	public class LineItemSetupServiceDefinitionsCollection : ILineItemSetupServiceDefinitionsCollection, IEnumerable<ILineItemSetupServiceDefinitions>
+	public class LineItemSetupServiceDefinitionsCollection : BillingCollection<ILineItemSetupServiceDefinitions>, ILineItemSetupServiceDefinitionsCollection
 	{
-		#region Fields
-		private readonly List<ILineItemSetupServiceDefinitions> m_Items = new List<ILineItemSetupServiceDefinitions>();
-		#endregion
-
-		#region Properties
-		/// <summary>Number of services loaded.</summary>
-		public int Count
-		{
-			get { return m_Items.Count; }
-		}
-		#endregion
-
 		#region Methods
 		/// <summary>Loads the services of the setup with key <paramref name="p0"/>; NoDataFound when it has none.</summary>
 		public Result GetAllLineItemSetupServiceDefinitions(int p0)
 		{
 			Result l_r = Result.Success;
-			m_Items.Clear();
-			try
-			{
-				DataTable l_Table = Database.Query(LineItemSetupServiceDefinitions.m_SELECTServiceDefinitions +
-					" WHERE T.LINEITEMSETUPKEY = @p0 ORDER BY T.ISPRIMARY DESC, T.LINEITEMSETUPSERVICEDEFINIKEY", p0);
-				foreach (DataRow l_Row in l_Table.Rows)
-				{
-					LineItemSetupServiceDefinitions l_Service = new LineItemSetupServiceDefinitions();
-					l_Service.Fill(l_Row);
-					m_Items.Add(l_Service);
-				}
-				if (m_Items.Count == 0)
-				{
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "LineItemSetupServiceDefinitionsCollection.GetAllLineItemSetupServiceDefinitions", e);
-			}
+			l_r += LoadItems("LineItemSetupServiceDefinitionsCollection.GetAllLineItemSetupServiceDefinitions", l_Row => new LineItemSetupServiceDefinitions().Fill(l_Row),
+				LineItemSetupServiceDefinitions.m_SELECTServiceDefinitions + " WHERE T.LINEITEMSETUPKEY = @p0 ORDER BY T.ISPRIMARY DESC, T.LINEITEMSETUPSERVICEDEFINIKEY", p0);
 			return l_r;
 		}
 
@@ -248,17 +178,6 @@ namespace Welririx.Billing
 				m_Items.Clear();
 			}
 			return l_r;
-		}
-
-		/// <summary>The loaded services.</summary>
-		public IEnumerator<ILineItemSetupServiceDefinitions> GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return m_Items.GetEnumerator();
 		}
 		#endregion
 	}

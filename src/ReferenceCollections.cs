@@ -300,26 +300,16 @@ namespace Welririx.Billing
 		public Result LoadByID()
 		{
 			Result l_r = Result.Success;
-			try
+			l_r += BillingData.LoadRow(this, "PenaltyCode.LoadByID", l_Row =>
 			{
-				DataTable l_Table = Database.Query("SELECT PENALTYCODEKEY, CODE, DESCRIPTION FROM PENALTYCODE WHERE CODE = @p0 COLLATE NOCASE ORDER BY PENALTYCODEKEY", m_Code);
-				if (l_Table.Rows.Count > 0)
-				{
-					m_PenaltyCodeKey = BillingData.ToInt(l_Table.Rows[0]["PENALTYCODEKEY"]);
-					m_Code = BillingData.ToText(l_Table.Rows[0]["CODE"]);
-					m_Description = BillingData.ToText(l_Table.Rows[0]["DESCRIPTION"]);
-				}
-				else
-				{
-					m_PenaltyCodeKey = NullDefault.IntDefault;
-					m_Description = NullDefault.StringDefault;
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
+				m_PenaltyCodeKey = BillingData.ToInt(l_Row["PENALTYCODEKEY"]);
+				m_Code = BillingData.ToText(l_Row["CODE"]);
+				m_Description = BillingData.ToText(l_Row["DESCRIPTION"]);
+			}, () =>
 			{
-				l_r += BillingData.Failed(this, "PenaltyCode.LoadByID", e);
-			}
+				m_PenaltyCodeKey = NullDefault.IntDefault;
+				m_Description = NullDefault.StringDefault;
+			}, "SELECT PENALTYCODEKEY, CODE, DESCRIPTION FROM PENALTYCODE WHERE CODE = @p0 COLLATE NOCASE ORDER BY PENALTYCODEKEY", m_Code);
 			return l_r;
 		}
 		#endregion
@@ -352,15 +342,15 @@ namespace Welririx.Billing
 		#endregion
 	}
 
-	/// <summary>A service district (SERVICEDISTRICT).</summary>
-	public class ServiceDistrict : IServiceDistrict
+	/// <summary>A reference of a service option that is only a code: its district or its class.</summary>
+	public abstract class ServiceOptionCode
 	{
 		#region Fields
 		private string m_Code = NullDefault.StringDefault;
 		#endregion
 
 		#region Properties
-		/// <summary>Code of the district.</summary>
+		/// <summary>Code of the district or class.</summary>
 		public string Code
 		{
 			get { return m_Code; }
@@ -369,21 +359,14 @@ namespace Welririx.Billing
 		#endregion
 	}
 
-	/// <summary>A service class (SERVICECLASS).</summary>
-	public class ServiceClass : IServiceClass
+	/// <summary>A service district (SERVICEDISTRICT).</summary>
+	public class ServiceDistrict : ServiceOptionCode, IServiceDistrict
 	{
-		#region Fields
-		private string m_Code = NullDefault.StringDefault;
-		#endregion
+	}
 
-		#region Properties
-		/// <summary>Code of the class.</summary>
-		public string Code
-		{
-			get { return m_Code; }
-			set { m_Code = value ?? NullDefault.StringDefault; }
-		}
-		#endregion
+	/// <summary>A service class (SERVICECLASS).</summary>
+	public class ServiceClass : ServiceOptionCode, IServiceClass
+	{
 	}
 
 	/// <summary>A service option (SERVICEOPTION): a service in a district for a class of customer.</summary>
@@ -431,30 +414,15 @@ namespace Welririx.Billing
 		public Result LoadByKey()
 		{
 			Result l_r = Result.Success;
-			try
-			{
-				DataTable l_Table = Database.Query(
-					"SELECT O.SERVICEDEFINITIONKEY, IFNULL(D.SERVICE, '') AS SERVICE, IFNULL(DI.CODE, '') AS DISTRICTCODE, IFNULL(C.CODE, '') AS CLASSCODE " +
-					"FROM SERVICEOPTION O LEFT JOIN SERVICEDEFINITION D ON D.SERVICEDEFINITIONKEY = O.SERVICEDEFINITIONKEY " +
-					"LEFT JOIN SERVICEDISTRICT DI ON DI.SERVICEDISTRICTKEY = O.SERVICEDISTRICTKEY " +
-					"LEFT JOIN SERVICECLASS C ON C.SERVICECLASSKEY = O.SERVICECLASSKEY WHERE O.SERVICEOPTIONSKEY = @p0",
-					m_ServiceOptionsKey);
-				if (l_Table.Rows.Count > 0)
-				{
-					DataRow l_Row = l_Table.Rows[0];
-					Fill(m_ServiceOptionsKey, BillingData.ToInt(l_Row["SERVICEDEFINITIONKEY"]), BillingData.ToText(l_Row["SERVICE"]),
-						BillingData.ToText(l_Row["DISTRICTCODE"]), BillingData.ToText(l_Row["CLASSCODE"]));
-				}
-				else
-				{
-					Fill(m_ServiceOptionsKey, NullDefault.IntDefault, NullDefault.StringDefault, NullDefault.StringDefault, NullDefault.StringDefault);
-					l_r += Result.NoDataFound;
-				}
-			}
-			catch (Exception e)
-			{
-				l_r += BillingData.Failed(this, "ServiceOption.LoadByKey", e);
-			}
+			l_r += BillingData.LoadRow(this, "ServiceOption.LoadByKey",
+				l_Row => Fill(m_ServiceOptionsKey, BillingData.ToInt(l_Row["SERVICEDEFINITIONKEY"]), BillingData.ToText(l_Row["SERVICE"]),
+					BillingData.ToText(l_Row["DISTRICTCODE"]), BillingData.ToText(l_Row["CLASSCODE"])),
+				() => Fill(m_ServiceOptionsKey, NullDefault.IntDefault, NullDefault.StringDefault, NullDefault.StringDefault, NullDefault.StringDefault),
+				"SELECT O.SERVICEDEFINITIONKEY, IFNULL(D.SERVICE, '') AS SERVICE, IFNULL(DI.CODE, '') AS DISTRICTCODE, IFNULL(C.CODE, '') AS CLASSCODE " +
+				"FROM SERVICEOPTION O LEFT JOIN SERVICEDEFINITION D ON D.SERVICEDEFINITIONKEY = O.SERVICEDEFINITIONKEY " +
+				"LEFT JOIN SERVICEDISTRICT DI ON DI.SERVICEDISTRICTKEY = O.SERVICEDISTRICTKEY " +
+				"LEFT JOIN SERVICECLASS C ON C.SERVICECLASSKEY = O.SERVICECLASSKEY WHERE O.SERVICEOPTIONSKEY = @p0",
+				m_ServiceOptionsKey);
 			return l_r;
 		}
 
