@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="false" Inherits="Welririx.Billing.LineItemServices" %>
 <w:Grid ID="gdServices" runat="server" KeyColumn="gcLineItemSetupServiceDefinitionKey">
 	<w:GridColumn ID="gcLineItemSetupServiceDefinitionKey" runat="server" Text="Key" HideAlways="true" />
-	<w:GridColumn ID="gcServiceDefinition" runat="server" Text="Service" />
+	<w:GridColumn ID="gcServiceDefinition" runat="server" Text="Service" PopupEvent="OnServiceDefinitionPopUp" />
 	<w:GridColumn ID="gcServiceDefinitionCode" runat="server" Text="Service key" HideAlways="true" />
 	<w:GridColumn ID="gcIsPrimary" runat="server" Text="Primary" />
 	<w:GridColumn ID="gcValueFormulaKey" runat="server" Text="Formula key" HideAlways="true" />
@@ -11,7 +11,6 @@
 	<w:GridColumn ID="gcDeleteService" runat="server" Text="Delete" Event="OnDeleteService" Delete="true" />
 </w:Grid>
 <w:Button ID="btnAddService" runat="server" Text="Add" Event="OnAddServices" />
-<w:Button ID="btnServiceDefinition" runat="server" Text="Service" Event="OnServiceDefinitionPopUp" />
 <w:Button ID="btnValueFormula" runat="server" Text="Value formula" Event="OnClickLineItemServiceDefinitionsValueFormulaPopup" />
 <w:Button ID="btnUOM" runat="server" Text="Unit of measure" Event="OnClickUOMPopUp" /><br />
 <w:EditBox ID="ebQuantity" runat="server" Bind="LineItemSetup.DefaultQuantity" LabelText="Quantity" /><br />

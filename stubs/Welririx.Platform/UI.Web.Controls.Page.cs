@@ -209,6 +209,14 @@ namespace Welririx.UI.Web.Controls
 				l_Event = l_Parts.Length > 1 ? l_Parts[1] : l_Web.Attributes["Event"];
 				l_Argument = l_Parts[0];
 			}
+			else if (l_Control is Grid && p_Argument.StartsWith("!"))
+			{
+				// An editor cell's popup: the source is "grid!column", where the pick goes back.
+				GridColumn l_Column = ((Grid)l_Control).Columns[p_Argument.Substring(1)];
+				Applet.VContext.SourceID = l_Control.ID + p_Argument;
+				Invoke(Applet, l_Column == null ? null : l_Column.Attributes["PopupEvent"], "");
+				return;
+			}
 			else if (l_Control is Grid)
 			{
 				((Grid)l_Control).SelectedKey = l_Parts[0];

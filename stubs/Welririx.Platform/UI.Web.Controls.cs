@@ -484,7 +484,10 @@ namespace Welririx.UI.Web.Controls
 				{
 					string l_Text;
 					Editor.TryGetValue(l_Column.ID, out l_Text);
-					p_Writer.Write(IsCommand(l_Column) ? "<td></td>" : "<td><input type=\"text\" name=\"" + UniqueID + "$edit$" + l_Column.ID + "\" value=\"" + HttpUtility.HtmlAttributeEncode(l_Text) + "\" /></td>");
+					p_Writer.Write(IsCommand(l_Column) ? "<td></td>" : "<td><input type=\"text\" name=\"" + UniqueID + "$edit$" + l_Column.ID + "\" value=\"" + HttpUtility.HtmlAttributeEncode(l_Text) + "\" />");
+					if (!string.IsNullOrEmpty(l_Column.Attributes["PopupEvent"]))
+						Html.Link(p_Writer, this, "!" + l_Column.ID, "...");
+					p_Writer.Write(IsCommand(l_Column) ? "" : "</td>");
 				}
 				p_Writer.Write("</tr>");
 			}

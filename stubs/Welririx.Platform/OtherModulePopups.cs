@@ -1,0 +1,214 @@
+// Stand-in for popups of other Welririx modules, which cannot be had, that the billing module
+// opens: the rate table module's rate code lookup (Welririx.Resources.RateTable.RateCodePopupApplet),
+// Core's language translator (Welririx.Core.LangTranslationApplet) and the platform's generic search
+// window (Welririx.UI.Web.GenericSearchApplet, opened by ChildVisualApplet.OpenGenericSearchWindow).
+// Their markup (RateCodePopup.ascx, LangTranslation.aspx, GenericSearch.ascx) is in the web root.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Resources.RateTable
+{
+	/// <summary>
+	/// Looks up a rate code (RateCodePopup.ascx in the search window): lists the stored rate codes
+	/// of the type the caller chose (every type for AllRateCodeType) whose code contains the text
+	/// of the code box; the box starts with the caller's code. Select returns the grid's state,
+	/// whose selected row has the cells "RateCode.RateCodeKey", "RateCode.RateCode" and
+	/// "RateCode.Description".
+	/// </summary>
+	public class RateCodePopupApplet : SearchApplet
+	{
+		private const string m_PAGEURL = "/RateCodePopup.ascx";
+		private const string m_FAMILY = "Resources";
+		private const string m_TITLE = "Rate Codes";
+		/// <summary>State keys of the caller's code and rate code type.</summary>
+		private const string m_STATECode = "RateCode";
+		private const string m_STATEType = "RateCodeType";
+		private const string m_CODEEditBox = "SearchEdit_ebRateCode";
+
+		/// <summary>The search control, beside the module's pages.</summary>
+		protected override string PageUrl
+		{
+			get { return PagePath + m_PAGEURL; }
+		}
+
+		/// <summary>Opens the search window on the rate codes of one type.</summary>
+		/// <param name="p_RateCode">the code in the caller's rate code box ("" for every code)</param>
+		/// <param name="p_RateCodeType">type of the rate codes listed</param>
+		public Result InitView(object p_RateCode, RateCodeType p_RateCodeType)
+		{
+			Result l_r = Result.Success;
+			SaveStateValue(m_STATECode, p_RateCode.CastToString().Trim());
+			SaveStateValue(m_STATEType, p_RateCodeType);
+			DefaultTitle = m_TITLE;
+			l_r += base.InitView(true, true, PageUrl);
+			return l_r;
+		}
+
+		/// <summary>Puts the caller's code in the code box, then runs the first search.</summary>
+		protected override Result InitialLoad()
+		{
+			Result l_r = Result.Success;
+			l_r += SetControlValue(m_CODEEditBox, GetStateValue(m_STATECode).CastToString());
+			l_r += base.InitialLoad();
+			return l_r;
+		}
+
+		/// <summary>Lists, by code, the rate codes of the type that contain the code box's text.</summary>
+		protected override Result PerformSearch(DBOperativeCollection p_Conditions, bool p_Substitute)
+		{
+			Result l_r = Result.Success;
+			DBOperativeCollection l_Conditions = new DBOperativeCollection();
+			RateCodeType l_Type = (RateCodeType)GetStateValue(m_STATEType);
+			if (l_Type != RateCodeType.AllRateCodeType)
+				l_Conditions.Add(new IDOperativeByCommonID(m_FAMILY, "RateCode.RateCodeType", ComparisonOperator.Equal, l_Type));
+			string l_Code = GetControlValueContaining(m_CODEEditBox).CastToString().Trim();
+			if (l_Code.Length > 0)
+				l_Conditions.Add(new IDOperativeByCommonID(m_FAMILY, "RateCode.RateCode", ComparisonOperator.Contains, l_Code));
+			l_r += base.PerformSearch(l_Conditions, false);
+			return l_r;
+		}
+	}
+}
+
+namespace Welririx.Core
+{
+	/// <summary>
+	/// The language translator (LangTranslation.aspx): shows a text of a translatable field and
+	/// lists its stored translations by language (table TEXTTRANSLATION). Close returns nothing.
+	/// </summary>
+	public class LangTranslationApplet : ChildVisualApplet
+	{
+		private const string m_PAGEURL = "/LangTranslation.aspx";
+		private const string m_TITLE = "Language Translator";
+		/// <summary>State keys of the field and its text.</summary>
+		private const string m_STATEField = "Field";
+		private const string m_STATEText = "Text";
+		private const string m_FIELDEditBox = "ebField";
+		private const string m_TEXTEditBox = "ebText";
+		private const string m_TRANSLATIONGrid = "grdTranslation";
+		/// <summary>The translations of one text of one field; @p0 is the field, @p1 the text.</summary>
+		private const string m_TRANSLATIONSql =
+			"SELECT LANGUAGE AS gcLanguage, TRANSLATION AS gcTranslation FROM TEXTTRANSLATION WHERE FIELDNAME = @p0 AND TEXT = @p1 ORDER BY LANGUAGE";
+
+		/// <summary>Result codes of this applet.</summary>
+		public struct ResultCodesApplet
+		{
+			public const long NOTFOUNDControl = 1;
+		}
+
+		/// <summary>The page, beside the module's pages.</summary>
+		protected override string PageUrl
+		{
+			get { return PagePath + m_PAGEURL; }
+		}
+
+		/// <summary>Opens the translator on a text of a field.</summary>
+		/// <param name="p_Field">the translatable field, e.g. "Welririx.Billing.LineItem.PrintText"</param>
+		/// <param name="p_Text">the text to translate</param>
+		public Result InitView(string p_Field, object p_Text)
+		{
+			Result l_r = Result.Success;
+			SaveStateValue(m_STATEField, p_Field);
+			SaveStateValue(m_STATEText, p_Text.CastToString());
+			l_r += OpenModalWindow(PageUrl, 500, 300, m_TITLE);
+			return l_r;
+		}
+
+		/// <summary>First load: shows the field and the text, and lists the text's translations.</summary>
+		protected override Result InitialLoad()
+		{
+			Result l_r = Result.Success;
+			Grid l_Grid = FindControl(m_TRANSLATIONGrid) as Grid;
+			if (l_Grid == null)
+				return new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "No control " + m_TRANSLATIONGrid);
+			string l_Field = GetStateValue(m_STATEField).CastToString();
+			string l_Text = GetStateValue(m_STATEText).CastToString();
+			l_r += SetControlValue(m_FIELDEditBox, l_Field);
+			l_r += SetControlValue(m_TEXTEditBox, l_Text);
+			l_r += l_Grid.AddData(Database.Query(m_TRANSLATIONSql, l_Field, l_Text));
+			return l_r;
+		}
+
+		/// <summary>Closes the translator; the caller gets no values.</summary>
+		public Result OnClickClose()
+		{
+			Result l_r = Result.Success;
+			l_r += CloseModalView();
+			return l_r;
+		}
+	}
+}
+
+namespace Welririx.UI.Web
+{
+	/// <summary>
+	/// The generic search window (GenericSearch.ascx in the search window): lists the rows of the
+	/// query that its caller's source control names, the key in the first column and the text in
+	/// the second. Select returns the grid's state: cell 0 of the selected row is the key, cell 1
+	/// the text. The one query the module needs lists the service definitions (a source control
+	/// whose id names "ServiceDefinition").
+	/// </summary>
+	public class GenericSearchApplet : SearchApplet
+	{
+		private const string m_PAGEURL = "/GenericSearch.ascx";
+		private const string m_GRID = "grdGenericSearch";
+		/// <summary>State key of the query of the caller's source control.</summary>
+		private const string m_STATEQuery = "Query";
+
+		/// <summary>Result codes of this applet.</summary>
+		public struct ResultCodesApplet
+		{
+			public const long NOTFOUNDQuery = 1;
+			public const long NOTFOUNDControl = 2;
+		}
+
+		/// <summary>
+		/// The queries by the business object a source control's id names: title, then SQL giving
+		/// key (gcKey), text (gcText) and description (gcDescription).
+		/// </summary>
+		private static readonly Dictionary<string, string[]> m_Queries = new Dictionary<string, string[]>
+		{
+			{ "ServiceDefinition", new[] { "Service Definitions", "SELECT SERVICEDEFINITIONKEY AS gcKey, SERVICE AS gcText, DESCRIPTION AS gcDescription FROM SERVICEDEFINITION ORDER BY SERVICE" } },
+		};
+
+		/// <summary>The search control, beside the module's pages.</summary>
+		protected override string PageUrl
+		{
+			get { return PagePath + m_PAGEURL; }
+		}
+
+		/// <summary>Opens the search window on the query the source control names.</summary>
+		/// <param name="p_SourceID">id of the control that raised the caller's event</param>
+		public Result InitView(string p_SourceID)
+		{
+			Result l_r = Result.Success;
+			string l_Name = m_Queries.Keys.FirstOrDefault(k => (p_SourceID ?? "").IndexOf(k, StringComparison.OrdinalIgnoreCase) >= 0);
+			if (l_Name == null)
+			{
+				l_r += CloseModalView();
+				l_r += new Result(this, ResultCodesApplet.NOTFOUNDQuery, ResultSeverity.Error, "No generic search for " + p_SourceID);
+				return l_r;
+			}
+			SaveStateValue(m_STATEQuery, l_Name);
+			DefaultTitle = m_Queries[l_Name][0];
+			l_r += base.InitView(true, true, PageUrl);
+			return l_r;
+		}
+
+		/// <summary>Fills the grid with the rows of the query.</summary>
+		protected override Result PerformSearch(DBOperativeCollection p_Conditions, bool p_Substitute)
+		{
+			Result l_r = Result.Success;
+			Grid l_Grid = FindControl(m_GRID) as Grid;
+			if (l_Grid == null)
+				return new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "No control " + m_GRID);
+			l_r += l_Grid.AddData(Database.Query(m_Queries[GetStateValue(m_STATEQuery).CastToString()][1]));
+			return l_r;
+		}
+	}
+}
