@@ -8,6 +8,95 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.Billing
 {
+	#region Search popup
+	/// <summary>
+	/// What the module's search popups share: the caller's texts kept in state by InitView and put
+	/// back in their boxes on first load, and a grid filled with the rows of a query.
+	/// </summary>
+	public abstract class BillingSearchPopupApplet : SearchApplet
+	{
+		#region ResultCodesApplet
+		/// <summary>Result codes raised by this applet.</summary>
+		public struct ResultCodesApplet
+		{
+			public const long NOTFOUNDControl = 1;
+			public const long FAILEDLoad = 2;
+		}
+		#endregion
+
+		#region Properties
+		/// <summary>
+		/// The caller's texts, in the order InitView is given them, a row each: the state key that
+		/// keeps the text and the id of the box it is put in (none unless overridden).
+		/// </summary>
+		protected virtual string[,] CallerTexts
+		{
+			get { return new string[0, 2]; }
+		}
+		#endregion
+
+		#region Methods
+		/// <summary>Keeps the caller's texts in state, trimmed, and opens the search window.</summary>
+		/// <param name="p_Title">title of the window</param>
+		/// <param name="p_Texts">the caller's texts, one for each of <see cref="CallerTexts"/></param>
+		protected Result OpenSearchWindow(string p_Title, params object[] p_Texts)
+		{
+			Result l_r = Result.Success;
+			string[,] l_Texts = CallerTexts;
+			for (int i = 0; i < l_Texts.GetLength(0); i++)
+			{
+				SaveStateValue(l_Texts[i, 0], p_Texts[i].CastToString().Trim());
+			}
+			DefaultTitle = p_Title;
+			l_r += base.InitView(true, true, PageUrl);
+			return l_r;
+		}
+
+		/// <summary>Puts the caller's texts in their boxes, then runs the first search.</summary>
+		protected override Result InitialLoad()
+		{
+			Result l_r = Result.Success;
+			string[,] l_Texts = CallerTexts;
+			for (int i = 0; i < l_Texts.GetLength(0); i++)
+			{
+				l_r += SetControlValue(l_Texts[i, 1], GetStateValue(l_Texts[i, 0]).CastToString());
+			}
+			l_r += base.InitialLoad();
+			return l_r;
+		}
+
+		/// <summary>
+		/// Fills the grid with the rows of a parameterised query; a grid not found, or a query that
+		/// fails, is an error.
+		/// </summary>
+		/// <param name="p_Grid">id of the result grid</param>
+		/// <param name="p_Rows">what the rows are, for the message (e.g. "service options")</param>
+		/// <param name="p_Sql">the query</param>
+		/// <param name="p_Args">gives the query's arguments (read from the search boxes once the grid is found)</param>
+		protected Result QueryIntoGrid(string p_Grid, string p_Rows, string p_Sql, Func<object[]> p_Args)
+		{
+			Result l_r = Result.Success;
+			Grid l_Grid = FindControl(p_Grid) as Grid;
+			if (l_Grid == null)
+			{
+				l_r += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Unable to find Grid control " + p_Grid + " in PerformSearch().");
+				return l_r;
+			}
+			object[] l_Args = p_Args();
+			try
+			{
+				l_r += l_Grid.AddData(Database.Query(p_Sql, l_Args));
+			}
+			catch (Exception e)
+			{
+				l_r += new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, "Unable to load the " + p_Rows + " in PerformSearch(): " + e.Message, e);
+			}
+			return l_r;
+		}
+		#endregion
+	}
+	#endregion
+
 	#region Penalty code
 	/// <summary>
 	/// Looks up a penalty code (ManagePenaltyCodePopup.ascx in the search window). Lists the stored
@@ -16,7 +105,7 @@ namespace Welririx.Billing
 	/// selected row has the cells "PenaltyCode.PenaltyCodeKey", "PenaltyCode.Code" and
 	/// "PenaltyCode.Description".
 	/// </summary>
-	public class ManagePenaltyCodePopupApplet : SearchApplet
+	public class ManagePenaltyCodePopupApplet : BillingSearchPopupApplet
 	{
 		#region Constants
 		private const string m_PAGEURL = "/ManagePenaltyCodePopup.ascx";
@@ -33,6 +122,12 @@ namespace Welririx.Billing
 		{
 			get { return PagePath + m_PAGEURL; }
 		}
+
+		/// <summary>The caller's code, put in the code box.</summary>
+		protected override string[,] CallerTexts
+		{
+			get { return new[,] { { m_STATECode, m_CODEEditBox } }; }
+		}
 		#endregion
 
 		#region Methods
@@ -41,18 +136,7 @@ namespace Welririx.Billing
 		public Result InitView(object p_Code)
 		{
 			Result l_r = Result.Success;
-			SaveStateValue(m_STATECode, p_Code.CastToString().Trim());
-			DefaultTitle = m_TITLE;
-			l_r += base.InitView(true, true, PageUrl);
-			return l_r;
-		}
-
-		/// <summary>Puts the caller's code in the code box, then runs the first search.</summary>
-		protected override Result InitialLoad()
-		{
-			Result l_r = Result.Success;
-			l_r += SetControlValue(m_CODEEditBox, GetStateValue(m_STATECode).CastToString());
-			l_r += base.InitialLoad();
+			l_r += OpenSearchWindow(m_TITLE, p_Code);
 			return l_r;
 		}
 
@@ -82,11 +166,11 @@ namespace Welririx.Billing
 	/// with the caller's group. Select returns the grid's state, whose selected row has the cells
 	/// "gcRebateGroupKey", "gcRebateGroupCode", "gcDescription" and "gcEffectiveDate".
 	/// </summary>
-	public class RebateGroupPopupApplet : SearchApplet
+	public class RebateGroupPopupApplet : BillingSearchPopupApplet
 	{
 		#region ResultCodesApplet
 		/// <summary>Result codes raised by this applet.</summary>
-		public struct ResultCodesApplet
+		public new struct ResultCodesApplet
 		{
 			public const long NULLComponent = 1;
 			public const long NOTFOUNDControl = 2;
@@ -109,6 +193,12 @@ namespace Welririx.Billing
 		{
 			get { return PagePath + m_PAGEURL; }
 		}
+
+		/// <summary>The caller's rebate group, put in the code box.</summary>
+		protected override string[,] CallerTexts
+		{
+			get { return new[,] { { m_STATERebateGroup, m_CODEEditBox } }; }
+		}
 		#endregion
 
 		#region Methods
@@ -117,18 +207,7 @@ namespace Welririx.Billing
 		public Result InitView(string p_RebateGroup)
 		{
 			Result l_r = Result.Success;
-			SaveStateValue(m_STATERebateGroup, p_RebateGroup.CastToString().Trim());
-			DefaultTitle = m_TITLE;
-			l_r += base.InitView(true, true, PageUrl);
-			return l_r;
-		}
-
-		/// <summary>Puts the caller's rebate group in the code box, then runs the first search.</summary>
-		protected override Result InitialLoad()
-		{
-			Result l_r = Result.Success;
-			l_r += SetControlValue(m_CODEEditBox, GetStateValue(m_STATERebateGroup).CastToString());
-			l_r += base.InitialLoad();
+			l_r += OpenSearchWindow(m_TITLE, p_RebateGroup);
 			return l_r;
 		}
 
@@ -169,17 +248,8 @@ namespace Welririx.Billing
 	/// "ApprovalScheme.ApprovalSchemeKey", "ApprovalScheme.SchemeName",
 	/// "ApprovalScheme.ApprovalGroup.ApprovalGroupKey" and "ApprovalScheme.ApprovalGroup.ApprovalGroupName".
 	/// </summary>
-	public class ApprovalSchemePopupApplet : SearchApplet
+	public class ApprovalSchemePopupApplet : BillingSearchPopupApplet
 	{
-		#region ResultCodesApplet
-		/// <summary>Result codes raised by this applet.</summary>
-		public struct ResultCodesApplet
-		{
-			public const long NOTFOUNDControl = 1;
-			public const long FAILEDLoad = 2;
-		}
-		#endregion
-
 		#region Constants
 		private const string m_PAGEURL = "/ApprovalSchemePopup.ascx";
 		/// <summary>State keys of the caller's group and scheme names.</summary>
@@ -207,6 +277,12 @@ namespace Welririx.Billing
 		{
 			get { return PagePath + m_PAGEURL; }
 		}
+
+		/// <summary>The caller's group and scheme names, put in their boxes.</summary>
+		protected override string[,] CallerTexts
+		{
+			get { return new[,] { { m_STATEGroup, m_GROUPEditBox }, { m_STATEScheme, m_SCHEMEEditBox } }; }
+		}
 		#endregion
 
 		#region Methods
@@ -217,20 +293,7 @@ namespace Welririx.Billing
 		public Result InitView(string p_ApprovalGroup, string p_ApprovalScheme, string p_Title)
 		{
 			Result l_r = Result.Success;
-			SaveStateValue(m_STATEGroup, p_ApprovalGroup.CastToString().Trim());
-			SaveStateValue(m_STATEScheme, p_ApprovalScheme.CastToString().Trim());
-			DefaultTitle = p_Title;
-			l_r += base.InitView(true, true, PageUrl);
-			return l_r;
-		}
-
-		/// <summary>Puts the caller's names in the boxes, then runs the first search.</summary>
-		protected override Result InitialLoad()
-		{
-			Result l_r = Result.Success;
-			l_r += SetControlValue(m_GROUPEditBox, GetStateValue(m_STATEGroup).CastToString());
-			l_r += SetControlValue(m_SCHEMEEditBox, GetStateValue(m_STATEScheme).CastToString());
-			l_r += base.InitialLoad();
+			l_r += OpenSearchWindow(p_Title, p_ApprovalGroup, p_ApprovalScheme);
 			return l_r;
 		}
 
@@ -238,23 +301,12 @@ namespace Welririx.Billing
 		protected override Result PerformSearch(DBOperativeCollection p_Conditions, bool p_Substitute)
 		{
 			Result l_r = Result.Success;
-			Grid l_Grid = FindControl(m_SCHEMEGrid) as Grid;
-			if (l_Grid == null)
+			l_r += QueryIntoGrid(m_SCHEMEGrid, "approval schemes", m_SCHEMESql, () =>
 			{
-				l_r += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Unable to find Grid control " + m_SCHEMEGrid + " in PerformSearch().");
-				return l_r;
-			}
-			string l_Group = GetControlValueContaining(m_GROUPEditBox).CastToString().Trim();
-			string l_Scheme = GetControlValueContaining(m_SCHEMEEditBox).CastToString().Trim();
-			try
-			{
-				l_r += l_Grid.AddData(Database.Query(m_SCHEMESql, BillingData.m_NOTSetKey,
-					l_Group, BillingData.ContainsPattern(l_Group), l_Scheme, BillingData.ContainsPattern(l_Scheme)));
-			}
-			catch (Exception e)
-			{
-				l_r += new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, "Unable to load the approval schemes in PerformSearch(): " + e.Message, e);
-			}
+				string l_Group = GetControlValueContaining(m_GROUPEditBox).CastToString().Trim();
+				string l_Scheme = GetControlValueContaining(m_SCHEMEEditBox).CastToString().Trim();
+				return new object[] { BillingData.m_NOTSetKey, l_Group, BillingData.ContainsPattern(l_Group), l_Scheme, BillingData.ContainsPattern(l_Scheme) };
+			});
 			return l_r;
 		}
 		#endregion
@@ -268,17 +320,8 @@ namespace Welririx.Billing
 	/// contains the text of the service box. Select returns the picked option's key
 	/// (ServiceOptionsKey, an int) as the only value; Cancel returns nothing.
 	/// </summary>
-	public class ManageServiceDefinitionApplet : SearchApplet
+	public class ManageServiceDefinitionApplet : BillingSearchPopupApplet
 	{
-		#region ResultCodesApplet
-		/// <summary>Result codes raised by this applet.</summary>
-		public struct ResultCodesApplet
-		{
-			public const long NOTFOUNDControl = 1;
-			public const long FAILEDLoad = 2;
-		}
-		#endregion
-
 		#region Constants
 		private const string m_PAGEURL = "/ManageServiceDefinition.ascx";
 		private const string m_SERVICEEditBox = "SearchEdit_ebService";
@@ -312,8 +355,7 @@ namespace Welririx.Billing
 		public Result InitView(string p_Title)
 		{
 			Result l_r = Result.Success;
-			DefaultTitle = p_Title;
-			l_r += base.InitView(true, true, PageUrl);
+			l_r += OpenSearchWindow(p_Title);
 			return l_r;
 		}
 
@@ -321,21 +363,11 @@ namespace Welririx.Billing
 		protected override Result PerformSearch(DBOperativeCollection p_Conditions, bool p_Substitute)
 		{
 			Result l_r = Result.Success;
-			Grid l_Grid = FindControl(m_SERVICEOPTIONGrid) as Grid;
-			if (l_Grid == null)
+			l_r += QueryIntoGrid(m_SERVICEOPTIONGrid, "service options", m_SERVICEOPTIONSql, () =>
 			{
-				l_r += new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "Unable to find Grid control " + m_SERVICEOPTIONGrid + " in PerformSearch().");
-				return l_r;
-			}
-			string l_Service = GetControlValueContaining(m_SERVICEEditBox).CastToString().Trim();
-			try
-			{
-				l_r += l_Grid.AddData(Database.Query(m_SERVICEOPTIONSql, l_Service, BillingData.ContainsPattern(l_Service)));
-			}
-			catch (Exception e)
-			{
-				l_r += new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, "Unable to load the service options in PerformSearch(): " + e.Message, e);
-			}
+				string l_Service = GetControlValueContaining(m_SERVICEEditBox).CastToString().Trim();
+				return new object[] { l_Service, BillingData.ContainsPattern(l_Service) };
+			});
 			return l_r;
 		}
 

@@ -123,14 +123,10 @@ namespace Welririx.Core
 		protected override Result InitialLoad()
 		{
 			Result l_r = Result.Success;
-			Grid l_Grid = FindControl(m_TRANSLATIONGrid) as Grid;
-			if (l_Grid == null)
-				return new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "No control " + m_TRANSLATIONGrid);
 			string l_Field = GetStateValue(m_STATEField).CastToString();
 			string l_Text = GetStateValue(m_STATEText).CastToString();
-			l_r += SetControlValue(m_FIELDEditBox, l_Field);
-			l_r += SetControlValue(m_TEXTEditBox, l_Text);
-			l_r += l_Grid.AddData(Database.Query(m_TRANSLATIONSql, l_Field, l_Text));
+			l_r += StandInPopups.ListRows(this, m_TRANSLATIONGrid, ResultCodesApplet.NOTFOUNDControl, m_TRANSLATIONSql,
+				new[] { m_FIELDEditBox, m_TEXTEditBox }, l_Field, l_Text);
 			return l_r;
 		}
 
@@ -146,6 +142,32 @@ namespace Welririx.Core
 
 namespace Welririx.UI.Web
 {
+	/// <summary>What the stand-in popups share: a grid of their page listing the rows of a query.</summary>
+	internal static class StandInPopups
+	{
+		/// <summary>
+		/// Shows values in boxes of the applet's page and lists in its grid the rows a parameterised
+		/// query gives for them; a page without the grid is an error, and then nothing is shown.
+		/// </summary>
+		/// <param name="p_Applet">the popup</param>
+		/// <param name="p_Grid">id of the grid</param>
+		/// <param name="p_NOTFOUNDControl">the popup's result code for a control not found</param>
+		/// <param name="p_Sql">the query, whose @p0, @p1 and so on are the values</param>
+		/// <param name="p_Boxes">ids of the boxes that show the first values, one a value (none to show none)</param>
+		/// <param name="p_Values">the query's arguments</param>
+		internal static Result ListRows(ChildVisualApplet p_Applet, string p_Grid, long p_NOTFOUNDControl, string p_Sql, string[] p_Boxes, params object[] p_Values)
+		{
+			Result l_r = Result.Success;
+			Grid l_Grid = p_Applet.FindControl(p_Grid) as Grid;
+			if (l_Grid == null)
+				return new Result(p_Applet, p_NOTFOUNDControl, ResultSeverity.Error, "No control " + p_Grid);
+			for (int i = 0; i < p_Boxes.Length; i++)
+				l_r += p_Applet.SetControlValue(p_Boxes[i], p_Values[i]);
+			l_r += l_Grid.AddData(Database.Query(p_Sql, p_Values));
+			return l_r;
+		}
+	}
+
 	/// <summary>
 	/// The generic search window (GenericSearch.ascx in the search window): lists the rows of the
 	/// query that its caller's source control names, the key in the first column and the text in
@@ -204,10 +226,7 @@ namespace Welririx.UI.Web
 		protected override Result PerformSearch(DBOperativeCollection p_Conditions, bool p_Substitute)
 		{
 			Result l_r = Result.Success;
-			Grid l_Grid = FindControl(m_GRID) as Grid;
-			if (l_Grid == null)
-				return new Result(this, ResultCodesApplet.NOTFOUNDControl, ResultSeverity.Error, "No control " + m_GRID);
-			l_r += l_Grid.AddData(Database.Query(m_Queries[GetStateValue(m_STATEQuery).CastToString()][1]));
+			l_r += StandInPopups.ListRows(this, m_GRID, ResultCodesApplet.NOTFOUNDControl, m_Queries[GetStateValue(m_STATEQuery).CastToString()][1], new string[0]);
 			return l_r;
 		}
 	}
