@@ -148,9 +148,6 @@ namespace WebHost
             query = q < 0 ? "" : rawUrl.Substring(q + 1);
             path = Uri.UnescapeDataString(q < 0 ? rawUrl : rawUrl.Substring(0, q));
             if (!path.StartsWith("/")) path = "/" + path;
-            if (path.EndsWith("/") && Directory.Exists(MapPath(path)))  // default document, as xsp does
-                foreach (string doc in new[] { "Default.aspx", "default.aspx", "index.aspx", "index.html", "index.htm" })
-                    if (File.Exists(Path.Combine(MapPath(path), doc))) { path += doc; break; }
             // Split /dir/page.aspx/extra into file path /dir/page.aspx and path info /extra.
             filePath = path; pathInfo = "";
             for (int i = path.IndexOf('/', 1); i > 0; i = path.IndexOf('/', i + 1))

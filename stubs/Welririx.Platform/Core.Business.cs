@@ -69,18 +69,29 @@ namespace Welririx.Core.Business
 		/// <summary>Creates the one concrete class that implements <typeparamref name="T"/>.</summary>
 		public static T NewComponent<T>()
 		{
-			foreach (System.Reflection.Assembly l_Assembly in AppDomain.CurrentDomain.GetAssemblies())
+			return Implementation<T>.Type == null ? default(T) : (T)Activator.CreateInstance(Implementation<T>.Type);
+		}
+
+		/// <summary>The class that implements T, looked up once.</summary>
+		private static class Implementation<T>
+		{
+			public static readonly Type Type = Find();
+
+			private static Type Find()
 			{
-				if (l_Assembly.IsDynamic || l_Assembly.GlobalAssemblyCache)
-					continue;
-				Type[] l_Types;
-				try { l_Types = l_Assembly.GetTypes(); }
-				catch (System.Reflection.ReflectionTypeLoadException e) { l_Types = e.Types.Where(t => t != null).ToArray(); }
-				Type l_Type = l_Types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null);
-				if (l_Type != null)
-					return (T)Activator.CreateInstance(l_Type);
+				foreach (System.Reflection.Assembly l_Assembly in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					if (l_Assembly.IsDynamic || l_Assembly.GlobalAssemblyCache)
+						continue;
+					Type[] l_Types;
+					try { l_Types = l_Assembly.GetTypes(); }
+					catch (System.Reflection.ReflectionTypeLoadException e) { l_Types = e.Types.Where(t => t != null).ToArray(); }
+					Type l_Type = l_Types.FirstOrDefault(t => typeof(T).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(System.Type.EmptyTypes) != null);
+					if (l_Type != null)
+						return l_Type;
+				}
+				return null;
 			}
-			return default(T);
 		}
 
 		public static T NewComponent<T>(IUserPrincipal p_User) { return NewComponent<T>(); }

@@ -18,7 +18,7 @@ namespace Welririx.Core
 			int l_Value;
 			if (p_Value == null || p_Value is DBNull)
 				return 0;
-			if (p_Value is Enum || p_Value is IConvertible && !(p_Value is string))
+			if (p_Value is IConvertible && !(p_Value is string))
 				return Convert.ToInt32(p_Value, CultureInfo.InvariantCulture);
 			return int.TryParse(p_Value.ToString(), out l_Value) ? l_Value : 0;
 		}

@@ -45,7 +45,7 @@ namespace Welririx.UI.Web.Controls
 				return null;
 			object l_Value = l_Property.GetValue(l_Owner);
 			if (l_Value is DateTime)
-				return (DateTime)l_Value == DateTime.MinValue ? "" : ((DateTime)l_Value).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+				return EditBox.DateText((DateTime)l_Value);
 			if (l_Value is Enum)
 				return Convert.ToInt32(l_Value).ToString();
 			return Convert.ToString(l_Value, CultureInfo.InvariantCulture) ?? "";

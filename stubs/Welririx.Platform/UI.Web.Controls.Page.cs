@@ -74,7 +74,7 @@ namespace Welririx.UI.Web.Controls
 
 		internal Result SetValue(Control p_Control, object p_Value, string p_Path = null)
 		{
-			if (p_Control is EditBox) ((EditBox)p_Control).Text = p_Value is DateTime ? ((DateTime)p_Value == DateTime.MinValue ? "" : ((DateTime)p_Value).ToString("yyyy-MM-dd")) : p_Value.CastToString();
+			if (p_Control is EditBox) ((EditBox)p_Control).Text = p_Value is DateTime ? EditBox.DateText((DateTime)p_Value) : p_Value.CastToString();
 			else if (p_Control is System.Web.UI.WebControls.CheckBox) ((System.Web.UI.WebControls.CheckBox)p_Control).Checked = p_Value is bool ? (bool)p_Value : Converter.StringToBoolean(p_Value.CastToString());
 			else if (p_Control is DropDownBox) ((DropDownBox)p_Control).SelectedValue = p_Value.CastToString();
 			else if (p_Control is Grid && p_Value is GridState) ((Grid)p_Control).Data = ((GridState)p_Value).Data;

@@ -270,6 +270,12 @@ namespace Welririx.UI.Web.Controls
 	{
 		public enum TextFormats { Text, Numeric, Date }
 
+		/// <summary>A date as a date box shows it: yyyy-MM-dd, empty for DateTime.MinValue.</summary>
+		internal static string DateText(DateTime p_Date)
+		{
+			return p_Date == DateTime.MinValue ? "" : p_Date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		/// <summary>The typed value: a date box gives a DateTime (DateTime.MinValue when empty), a numeric box a decimal (0 when empty).</summary>
 		internal object Value
 		{
@@ -309,11 +315,8 @@ namespace Welririx.UI.Web.Controls
 		protected override void Render(HtmlTextWriter p_Writer)
 		{
 			Html.Label(p_Writer, this, LabelText);
-			string l_Popup = Attributes["PopupEvent"];
-			Attributes.Remove("PopupEvent");
 			base.Render(p_Writer);
-			Attributes["PopupEvent"] = l_Popup;
-			if (HasPopupButton && Enabled && !string.IsNullOrEmpty(l_Popup))
+			if (HasPopupButton && Enabled && !string.IsNullOrEmpty(Attributes["PopupEvent"]))
 				Html.Link(p_Writer, this, "popup", "...");
 			Html.Message(p_Writer, this);
 		}
