@@ -462,6 +462,9 @@ namespace Welririx.Billing
 			{
 				l_r += PopulateOneOffChargeTypeDropDownBox();
 			}
+			// A tab loaded in View mode is read-only as well.
+			if (m_MODIFY.Equals(GetStateValue(m_ACTION)) && !CurrentUser.HasAccess((int)AppletAccess.ModifyLineItem))
+				l_r += FindChildControl(Page);
 			
 			return l_r;
 		}
@@ -471,9 +474,9 @@ namespace Welririx.Billing
 		{
 			Result l_r = Result.Success;
 			
-			// This walks the control tree depth first. Only direct children of a GroupArea are
-			// disabled; any other control is searched recursively, so nested group areas are
-			// reached wherever they sit.
+			// This walks the control tree depth first. Every control inside a GroupArea is
+			// disabled, however deep; any other control is searched recursively, so group areas
+			// are reached wherever they sit.
 			if(l_r.IsSuccess && p_Parent != null)
 			{
 				foreach(System.Web.UI.Control l_Child in p_Parent.Controls)
@@ -484,7 +487,7 @@ namespace Welririx.Billing
 						if(l_Child is GroupArea)
 						{
 							IEnumerator l_enum;
-							l_enum = l_Child.Controls.GetEnumerator();
+							l_enum = Descendants(l_Child).GetEnumerator();
 							// Each child of the group area is passed to DisableControls through
 							// the live enumerator, which reads Current. The walk stops at the
 							// first failure because the loop checks IsSuccess.
@@ -507,6 +510,17 @@ namespace Welririx.Billing
 			return l_r;
 		}
 		
+		/// <summary>The controls under p_Parent, at any depth.</summary>
+		private static System.Collections.Generic.IEnumerable<System.Web.UI.Control> Descendants(System.Web.UI.Control p_Parent)
+		{
+			foreach (System.Web.UI.Control l_Child in p_Parent.Controls)
+			{
+				yield return l_Child;
+				foreach (System.Web.UI.Control l_Grandchild in Descendants(l_Child))
+					yield return l_Grandchild;
+			}
+		}
+
 		//idDictionaryEnum
 		private Result DisableControls(IEnumerator idDictionaryEnum)
 		{

@@ -32,6 +32,7 @@ namespace Welririx.Tests
 			Assert.Contains("Update", l_Browser.Html);
 			Assert.Matches("value=\"Before\"[^>]*id=\"ebLineItemdescription\"", l_Browser.Html);
 			Assert.Matches("value=\"2024-03-01\"[^>]*id=\"tpAssociated_uc_ebeffectiveDate\"", l_Browser.Html);
+			Assert.Contains("__doPostBack(&#39;ebLineItem&#39;,&#39;popup&#39;)", l_Browser.Post("tbRefund", "tpComments"));
 			l_Browser.Post("btnSave", "", "ebLineItemdescription", "After");
 			Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
 			Assert.Matches("value=\"After\"[^>]*id=\"ebLineItemdescription\"", Open(m_Site, 3, 12, Key("CHPEN", "2024-03-01")).Html);

@@ -49,13 +49,41 @@ namespace Welririx.Tests
 		}
 
 		[Fact]
-		public void ExpireDateMustFollowAnEffectiveDate()
+		public void DatesMustParseAndExpireDateMustFollowAnEffectiveDate()
 		{
 			Browser l_Browser = Save(m_Site, 2, 12, "ebLineItem", "SVEXP1", Tab + "ebeffectiveDate", "2024-02-01", Tab + "ebExpireDate", "2024-01-01");
 			Assert.Contains("ebExpireDate_msg", l_Browser.Html);
 			l_Browser = Save(m_Site, 2, 12, "ebLineItem", "SVEXP2", Tab + "ebExpireDate", "2024-01-01");
 			Assert.Contains("ebExpireDate_msg", l_Browser.Html);
-			Assert.Equal(0, Stored("SVEXP1").Rows.Count + Stored("SVEXP2").Rows.Count);
+			l_Browser = Save(m_Site, 2, 12, "ebLineItem", "SVEXP3", Tab + "ebeffectiveDate", "2024-13-45");
+			Assert.Contains("ebeffectiveDate_msg", l_Browser.Html);
+			Assert.Equal(0, Stored("SVEXP1").Rows.Count + Stored("SVEXP2").Rows.Count + Stored("SVEXP3").Rows.Count);
+		}
+
+		[Fact]
+		public void WhatTheHandlersSetOnThePageIsStored()
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, 4, 5);
+			l_Browser.Post(Tab + "cbInitialDepositCharge", "", Tab + "cbInitialDepositCharge", "on");
+			l_Browser.Post("btnSave", "", "ebLineItem", "SVIDC", Tab + "ebeffectiveDate", "2024-01-01");
+			DataRow l_Row = Stored("SVIDC").Rows[0];
+			Assert.Equal("1 1 1 100", l_Row["ISVALUEBASED"] + " " + l_Row["ISQUANTITYBASED"] + " " + l_Row["DEFAULTQUANTITY"] + " " + l_Row["ROUNDTO"]);
+
+			l_Browser = TypePageTests.Create(m_Site, 4, 3);
+			l_Browser.Post(Tab + "cbDelinquencyExempt", "", Tab + "cbDelinquencyExempt", "on");
+			l_Browser.Post("ddOneOffType", "", "ddOneOffType", "8");
+			l_Browser.Post("btnSave", "", "ebLineItem", "SVSUR", Tab + "ebeffectiveDate", "2024-01-01", "ddOneOffType", "8");
+			Assert.Equal(0L, Stored("SVSUR").Rows[0]["ISDELINQUENCYEXEMPT"]);
+
+			// Allowing variance makes the settle line item required; unticking the budget box unticks variance.
+			l_Browser = TypePageTests.Create(m_Site, 4, 1);
+			l_Browser.Post(Tab + "cbIncludeInBudgetedAmount", "", Tab + "cbIncludeInBudgetedAmount", "on");
+			l_Browser.Post(Tab + "cbAllowsVariance", "", Tab + "cbIncludeInBudgetedAmount", "on", Tab + "cbAllowsVariance", "on");
+			Assert.Contains("ebSettleLineItem_msg", l_Browser.Post("btnSave", "", "ebLineItem", "SVBUD", Tab + "ebeffectiveDate", "2024-01-01", Tab + "cbIncludeInBudgetedAmount", "on", Tab + "cbAllowsVariance", "on"));
+			Assert.Equal(0, Stored("SVBUD").Rows.Count);
+			l_Browser.Post(Tab + "cbIncludeInBudgetedAmount", "", Tab + "cbAllowsVariance", "on");
+			l_Browser.Post("btnSave", "", "ebLineItem", "SVBUD", Tab + "ebeffectiveDate", "2024-01-01");
+			Assert.Equal(0L, Stored("SVBUD").Rows[0]["ISBUDGETBILLINGVARIANT"]);
 		}
 
 		[Fact]

@@ -51,6 +51,13 @@ namespace Welririx.UI.Web.Controls
 			return Convert.ToString(l_Value, CultureInfo.InvariantCulture) ?? "";
 		}
 
+		/// <summary>The control's value as MemberText shows a property.</summary>
+		internal static string ShownText(Page p_Page, Control p_Control)
+		{
+			object l_Value = p_Page.ValueOf(p_Control);
+			return l_Value is DateTime ? EditBox.DateText((DateTime)l_Value) : l_Value.CastToString();
+		}
+
 		internal static IEnumerable<Control> Bound(Page p_Page, Control p_Root)
 		{
 			return new[] { p_Root }.Concat(p_Page.AllUnder(p_Root)).Where(c => PathOf(c) != null);

@@ -93,7 +93,11 @@ namespace Welririx.UI.Web.Controls
 			l_Control.ID = p_Container.ID + "_uc";
 			p_Container.Controls.Add(l_Control);
 			if (p_Bind)
+			{
 				Binding.ToControls(this, l_Control);
+				foreach (Control l_Bound in Binding.Bound(this, l_Control))
+					m_Members[l_Bound] = Binding.MemberText(this, l_Bound);
+			}
 		}
 
 		private Dictionary<string, object[]> Kept
@@ -264,6 +268,8 @@ namespace Welririx.UI.Web.Controls
 			foreach (PageCommand l_Command in m_Commands)
 				l_Command.Apply(this);
 			m_Commands.Clear();
+			// What a handler or its commands left in a bound control is what the component holds.
+			Binding.ToComponents(this, Binding.Bound(this, this).Where(c => Binding.MemberText(this, c) != null && Binding.MemberText(this, c) != Binding.ShownText(this, c)).ToList());
 			if (Header != null && Applet.ViewTitle != null)
 				Title = Applet.ViewTitle;
 			if (Form != null)

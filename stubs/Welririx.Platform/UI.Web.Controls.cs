@@ -47,11 +47,15 @@ namespace Welririx.UI.Web.Controls
 		}
 	}
 
-	public class Button : System.Web.UI.WebControls.Button
+	public class Button : System.Web.UI.WebControls.Button, IStatefulControl
 	{
 		public int ViewAccessId { get; set; }
 
 		public Button() { UseSubmitBehavior = false; }
+
+		object IStatefulControl.SaveValue() { return ViewAccessId; }
+		void IStatefulControl.LoadValue(object p_Value) { ViewAccessId = (int)p_Value; }
+		void IStatefulControl.LoadPosted(HttpRequest p_Request) { }
 
 		protected override void Render(HtmlTextWriter p_Writer)
 		{
@@ -302,8 +306,15 @@ namespace Welririx.UI.Web.Controls
 		public string Moniker { get; set; }
 		public string RangeMinValid { get; set; }
 
-		object IStatefulControl.SaveValue() { return Text; }
-		void IStatefulControl.LoadValue(object p_Value) { Text = (string)p_Value; }
+		object IStatefulControl.SaveValue() { return new object[] { Text, HasPopupButton, MaxLength, Attributes["Required"] }; }
+		void IStatefulControl.LoadValue(object p_Value)
+		{
+			object[] l_V = (object[])p_Value;
+			Text = (string)l_V[0];
+			HasPopupButton = (bool)l_V[1];
+			MaxLength = (int)l_V[2];
+			if (l_V[3] != null) Attributes["Required"] = (string)l_V[3];
+		}
 		void IStatefulControl.LoadPosted(HttpRequest p_Request) { if (p_Request.Form[UniqueID] != null) Text = p_Request.Form[UniqueID]; }
 
 		protected override void OnPreRender(EventArgs e)

@@ -83,16 +83,19 @@ namespace Welririx.UI.Web
 		public Result SetControlValueContaining(string p_Part, object p_Value) { return Page.SetValue(Page.FindContaining(p_Part), p_Value, p_Part); }
 		public Result SetControlAttribute(string p_Id, string p_Attribute, object p_Value) { return Page.AddCommand(new CmdSetControlAttribute(p_Id, p_Attribute, Convert.ToBoolean(p_Value))); }
 
-		/// <summary>True when every required edit box has a value; else marks the empty ones.</summary>
+		/// <summary>True when every required edit box has a value and every date or numeric box parses; else marks the others.</summary>
 		public bool ValidatePageControls()
 		{
 			bool l_Valid = true;
-			foreach (Controls.EditBox l_Box in Page.All().OfType<Controls.EditBox>())
-				if (l_Box.Visible && l_Box.Attributes["Required"] == "True" && string.IsNullOrWhiteSpace(l_Box.Text))
+			foreach (Controls.EditBox l_Box in Page.All().OfType<Controls.EditBox>().Where(b => b.Visible))
+			{
+				string l_Message = l_Box.Attributes["Required"] == "True" && string.IsNullOrWhiteSpace(l_Box.Text) ? "RequiredField" : l_Box.FormatType != Controls.EditBox.TextFormats.Text && l_Box.Value is string ? "InvalidFormat" : null;
+				if (l_Message != null)
 				{
 					l_Valid = false;
-					Page.AddCommand(new CmdSetValidationMsg(l_Box.ClientID, ServerApplication.Strings.LoadLocalString("RequiredField")));
+					Page.AddCommand(new CmdSetValidationMsg(l_Box.ClientID, ServerApplication.Strings.LoadLocalString(l_Message)));
 				}
+			}
 			return l_Valid;
 		}
 
