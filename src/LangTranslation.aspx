@@ -12,6 +12,9 @@
 			<w:GridColumn ID="gcLanguage" runat="server" Text="Language" />
 			<w:GridColumn ID="gcTranslation" runat="server" Text="Translation" />
 		</w:Grid>
+		<w:EditBox ID="ebLanguage" runat="server" LabelText="Language" Required="True" /><br />
+		<w:EditBox ID="ebTranslation" runat="server" LabelText="Translation" Required="True" /><br />
+		<w:Button ID="btnSave" runat="server" Text="Save" Event="OnClickSave" />
 		<w:Button ID="btnClose" runat="server" Text="Close" Event="OnClickClose" />
 	</form>
 </body>

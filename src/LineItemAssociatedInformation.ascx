@@ -10,7 +10,7 @@
 <w:GroupArea ID="gaBillOptions" runat="server" Text="Billing options">
 	<w:Label ID="lblBillingOptions" runat="server" Text="Billing options" /><br />
 	<w:CheckBox ID="cbServiceBased" runat="server" Text="Service based (fixed charge)" Bind="LineItemSetup.ServiceBasedTypeIndicator" Event="OnSelectedServiceBasedTypeChange" /><br />
-	<w:CheckBox ID="cbReadingBased" runat="server" Text="Reading based" Event="OnSelectedServiceBasedTypeChange" /><br />
+	<w:CheckBox ID="cbReadingBased" runat="server" Text="Reading based" Bind="LineItemSetup.IsReadingBased" Event="OnSelectedServiceBasedTypeChange" /><br />
 	<w:CheckBox ID="cbPropertyBased" runat="server" Text="Property based" /><br />
 	<w:CheckBox ID="cbSurcharge" runat="server" Text="Surcharge" /><br />
 	<w:CheckBox ID="cbDiscount" runat="server" Text="Discount" /><br />
@@ -26,6 +26,6 @@
 </w:GroupArea>
 <w:GroupArea ID="gaBudgetBilling" runat="server" Text="Budget billing">
 	<w:CheckBox ID="cbIncludeInBudgetedAmount" runat="server" Bind="LineItemSetup.IncludeInBudgetedAmount" Text="Include in budgeted amount" Event="OnSelectionChangeInCludeBudgetedAmount" /><br />
-	<w:CheckBox ID="cbAllowsVariance" runat="server" Bind="LineItemSetup.IsBudgetBillingVariant" Text="Allows variance" Event="OnSelectionChangeAllowsVariance" /><br />
-	<w:EditBox ID="ebSettleLineItem" runat="server" Bind="LineItemSetup.SettlementLineItemSetup.Code" LabelText="Settle line item" HasPopupButton="true" PopupEvent="OnClickSettlementLineItemSetupPopup" /><br />
+	<w:CheckBox ID="cbAllowsVariance" runat="server" Bind="LineItemSetup.IsBudgetBillingVariant" Text="Allows variance" Event="OnSelectionChangeAllowsVariance" Enabled="false" /><br />
+	<w:EditBox ID="ebSettleLineItem" runat="server" Bind="LineItemSetup.SettlementLineItemSetup.Code" LabelText="Settle line item" HasPopupButton="true" PopupEvent="OnClickSettlementLineItemSetupPopup" Enabled="false" /><br />
 </w:GroupArea>

@@ -7,7 +7,7 @@
 	<form id="form1" runat="server">
 		<w:NavigationBar ID="nbLineItemSetup" runat="server" Text="Deposit Line Item Setup" />
 		<w:GroupArea ID="GaDepositInformation" runat="server" Text="Line Item">
-			<w:EditBox ID="ebLineItem" runat="server" Bind="LineItemSetup.Code" LabelText="Line Item" PopupEvent="OnLineItemPopUp" /><br />
+			<w:EditBox ID="ebLineItem" runat="server" Bind="LineItemSetup.Code" LabelText="Line Item" PopupEvent="OnLineItemPopUp" Required="True" /><br />
 			<w:EditBox ID="ebLineItemdescription" runat="server" Bind="LineItemSetup.Description" LabelText="Description" /><br />
 			<w:EditBox ID="ebPrintText" runat="server" Bind="LineItemSetup.PrintText" LabelText="Print Text" HasPopupButton="true" PopupEvent="OnLanguageTranslatorPopup" Event="OnOnLanguageTranslatorChange" /><br />
 			<w:CheckBox ID="cbMultiDistributional" runat="server" Text="Multi-distributional" /><br />

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Collections;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
@@ -634,6 +635,14 @@ namespace Welririx.Billing
                 EditBox ebLineItemSetup = (EditBox)FindControl("SearchEdit_ebLineItemSetup");
                 if (ebLineItemSetup != null)
                     ebLineItemSetup.Text = actLineItemSetup;
+            }
+
+            // The family list offers each billing family once (aliases share a value).
+            DropDownBox ddBillingFamily = (DropDownBox)FindControl("SearchCombo_ddBillingFamily");
+            if (ddBillingFamily != null)
+            {
+                foreach (int iFamily in Enum.GetValues(typeof(BillingFamily)).Cast<int>().Distinct())
+                    ddBillingFamily.Items.Add(new DropDownItem(Enum.GetName(typeof(BillingFamily), iFamily), Converter.CastToString(iFamily)));
             }
 
             // Load the ProductFamily 

@@ -173,6 +173,13 @@ namespace Welririx.Billing
 			set { m_ServiceBasedTypeIndicator = value; }
 		}
 
+		/// <summary>Whether a service based charge is reading based rather than a fixed charge.</summary>
+		public bool IsReadingBased
+		{
+			get { return m_ServiceBasedTypeIndicator == LineItemSetupSrvBasedOption.ServiceBased; }
+			set { m_ServiceBasedTypeIndicator = value ? LineItemSetupSrvBasedOption.ServiceBased : LineItemSetupSrvBasedOption.FixedCharge; }
+		}
+
 		/// <summary>How a rate change within a bill period is charged.</summary>
 		public RateChangeAlgorithm RateChangeAlgorithm
 		{

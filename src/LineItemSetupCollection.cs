@@ -63,7 +63,7 @@ namespace Welririx.Billing
 		/// Loads the setups of one family and type for the tree. A non-empty code keeps those whose
 		/// code contains it (any case). The show option chooses the periods:
 		/// <list type="bullet">
-		/// <item>Both (0): the setups that are not expired, current and future;</item>
+		/// <item>Both (0): the current ones only (not expired, effective date on or before today);</item>
 		/// <item>Expired (1): the expired ones only (expiry date before today);</item>
 		/// <item>Applicable (2): the future ones only (not expired, effective date after today or not set).</item>
 		/// </list>
@@ -79,7 +79,7 @@ namespace Welririx.Billing
 			switch ((ShowOption)p3)
 			{
 				case ShowOption.Both:
-					l_Period = " AND (L.EXPIREDATE IS NULL OR L.EXPIREDATE >= @p3)";
+					l_Period = " AND (L.EXPIREDATE IS NULL OR L.EXPIREDATE >= @p3) AND L.EFFECTIVEDATE <= @p3";
 					break;
 				case ShowOption.Expired:
 					l_Period = " AND L.EXPIREDATE IS NOT NULL AND L.EXPIREDATE < @p3";

@@ -528,7 +528,7 @@ namespace Welririx.Billing
 		{
 			Result rslt = Result.Success;
 
-			DropDownBox lobjDropDownBox = FindControl(m_DESIGNATIONComboBox)as DropDownBox;
+			DropDownBox lobjDropDownBox = (FindControl(m_DESIGNATIONComboBox) ?? FindControl(m_REFUNDDESIGNATORComboBox))as DropDownBox;
 
 			if (lobjDropDownBox != null)
 			{

@@ -634,7 +634,8 @@ namespace Welririx.Billing
 							}
 						}
 						
-						if (blnDisplay)
+						// Aliases share a value and come next to each other: each value is listed once.
+						if (blnDisplay && (i == 0 || !oneOffType.GetValue(i).Equals(oneOffType.GetValue(i - 1))))
 						{
 							ddOneOffType.Items.Add(new DropDownItem(strDisplayText,strValue,""));
 						}

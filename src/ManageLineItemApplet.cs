@@ -109,6 +109,7 @@ namespace Welririx.Billing
 		private const string m_DISCOUNTEDLineItemSetupGrid                   = "grdDiscounted";
 		private const string m_EXPIREDATEEditBox                             = "ebExpireDate";
 		private const string m_DESIGNATIONComboBox                           = "ddDesignation";
+		private const string m_REFUNDDESIGNATORComboBox                      = "ddRefundDesignator";
 		private const string m_SEARCHKeyword                                 = "ebSearch";
 		private const string m_EFFECTIVEDATEEditBox                          = "ebeffectiveDate";
 		private const string m_SHOWExpireCheckBox                            = "cbShowExpire";
@@ -366,6 +367,11 @@ namespace Welririx.Billing
                                         }
                                     }
                                 }
+                            }
+                            // The refund page's designator offers the same designations.
+                            if (l_LineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.Refund)
+                            {
+                                l_r += PopulateDesignations(l_LineItemSetup.Designation);
                             }
                             // Items outside the standard charge family limit the line item code to
                             // 15 characters. The box is widened to 259 except for deposit

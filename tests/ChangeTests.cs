@@ -38,6 +38,16 @@ namespace Welririx.Tests
 		}
 
 		[Fact]
+		public void OpenedServiceSetupShowsReadingBasedAndEnablesVarianceWhenIncluded()
+		{
+			SaveTests.Save(m_Site, 4, 1, "ebLineItem", "CHRDG", Tab + "ebeffectiveDate", "2024-01-01", Tab + "cbReadingBased", "on", Tab + "cbIncludeInBudgetedAmount", "on");
+			Browser l_Browser = Open(m_Site, 4, 1, Key("CHRDG", "2024-01-01"));
+			Assert.Matches("id=\"tpAssociated_uc_cbReadingBased\"[^>]*checked", l_Browser.Html);
+			Assert.DoesNotMatch("id=\"tpAssociated_uc_cbServiceBased\"[^>]*checked", l_Browser.Html);
+			Assert.DoesNotMatch("id=\"tpAssociated_uc_cbAllowsVariance\"[^>]*disabled", l_Browser.Html);
+		}
+
+		[Fact]
 		public void ClashingPeriodAsksAndOnlyYesSaves()
 		{
 			SaveTests.Save(m_Site, 3, 13, "ebLineItem", "CHREF", Tab + "ebeffectiveDate", "2024-01-01");

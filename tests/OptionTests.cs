@@ -1,3 +1,6 @@
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Welririx.Tests
@@ -6,6 +9,7 @@ namespace Welririx.Tests
 	[Collection("Site")]
 	public class OptionTests
 	{
+		private const string Tab = "tpAssociated_uc$";
 		private const string Charge = "tpAssociated_uc$cbInitialDepositCharge";
 		private const string Designation = "uccDesignation_uc$ddDesignation";
 		private readonly Site m_Site;
@@ -22,9 +26,32 @@ namespace Welririx.Tests
 		}
 
 		[Fact]
-		public void OneOffTypeSwapsTheDiscountAndSurchargeSection()
+		public void RefundDesignatorListsTheDesignationsAndShowsTheStoredOne()
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, 4, 13);
+			Assert.Contains("<option value=\"CR\">Credit (CR)</option>", l_Browser.Html);
+			l_Browser.Post("btnSave", "", "ebLineItem", "OPREF", "ddRefundDesignator", "CR", Tab + "ebeffectiveDate", "2024-01-01");
+			DataRow l_Row = SaveTests.Stored("OPREF").Rows[0];
+			Assert.Equal("CR", l_Row["DESIGNATION"]);
+			Assert.Contains("<option value=\"CR\" selected=\"selected\">", ChangeTests.Open(m_Site, 4, 13, l_Row["LINEITEMSETUPKEY"]).Html);
+		}
+
+		[Fact]
+		public void BudgetBoxesStartDisabledUntilIncludeIsTicked()
+		{
+			Browser l_Browser = TypePageTests.Create(m_Site, 4, 1);
+			Assert.Matches("id=\"tpAssociated_uc_cbAllowsVariance\"[^>]*disabled", l_Browser.Html);
+			Assert.Matches("name=\"tpAssociated_uc\\$ebSettleLineItem\" disabled", l_Browser.Html);
+			string l_Html = l_Browser.Post(Tab + "cbIncludeInBudgetedAmount", "", Tab + "cbIncludeInBudgetedAmount", "on");
+			Assert.DoesNotMatch("id=\"tpAssociated_uc_cbAllowsVariance\"[^>]*disabled", l_Html);
+		}
+
+		[Fact]
+		public void OneOffTypesAreListedOnceAndSwapTheDiscountAndSurchargeSection()
 		{
 			Browser l_Browser = TypePageTests.Create(m_Site, 5, 3);
+			string[] l_Types = Regex.Matches(Regex.Match(l_Browser.Html, "id=\"ddOneOffType\".*?</select>").Value, "value=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+			Assert.Equal(l_Types.Distinct(), l_Types);
 			Assert.DoesNotContain("uccOneOffType_uc_ebRebateGroup", l_Browser.Html);
 			Assert.Contains("uccOneOffType_uc_ebRebateGroup", l_Browser.Post("ddOneOffType", "", "ddOneOffType", "8"));
 			Assert.DoesNotContain("uccOneOffType_uc_ebRebateGroup", l_Browser.Post("ddOneOffType", "", "ddOneOffType", "0"));

@@ -82,6 +82,9 @@ namespace Welririx.Tests
 			Assert.EndsWith("/LangTranslation.aspx", l_Browser.Url);
 			Assert.Matches("value=\"Late payment penalty\"[^>]*id=\"ebText\"", l_Browser.Html);
 			Assert.Contains("<td>es</td><td>Recargo por mora</td>", l_Browser.Html);
+			Assert.Contains("id=\"ebLanguage_msg\">This field is required.", l_Browser.Post("btnSave", "", "ebLanguage", "", "ebTranslation", "Multa"));
+			Assert.Contains("<td>es</td><td>Multa por mora</td>", l_Browser.Post("btnSave", "", "ebLanguage", "es", "ebTranslation", "Multa por mora"));
+			Assert.Equal("Multa por mora", Database.Query("SELECT TRANSLATION FROM TEXTTRANSLATION WHERE TEXT = 'Late payment penalty' AND LANGUAGE = 'es'").Rows[0][0]);
 			l_Browser.Post("btnClose");
 			Assert.EndsWith("/LineItemPenaltyInformation.aspx", l_Browser.Url);
 		}

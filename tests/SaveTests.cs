@@ -49,6 +49,14 @@ namespace Welririx.Tests
 		}
 
 		[Fact]
+		public void EmptyCodeIsRequired()
+		{
+			Browser l_Browser = Save(m_Site, 2, 12, "ebLineItem", "", Tab + "ebeffectiveDate", "2024-02-01");
+			Assert.Contains("id=\"ebLineItem_msg\">This field is required.", l_Browser.Html);
+			Assert.Equal(0, Stored("").Rows.Count);
+		}
+
+		[Fact]
 		public void ExpireDateMustFollowAnEffectiveDate()
 		{
 			Browser l_Browser = Save(m_Site, 2, 12, "ebLineItem", "SVEXP1", Tab + "ebeffectiveDate", "2024-02-01", Tab + "ebExpireDate", "2024-01-01");

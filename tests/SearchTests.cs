@@ -31,6 +31,7 @@ namespace Welririx.Tests
 			SaveTests.Save(m_Site, 12, 4, "ebLineItem", "SRADJ2", Tab + "ebeffectiveDate", "2024-01-01");
 			Browser l_Browser = Lookup(11);
 			Assert.Equal("SRADJ1", Codes(l_Browser.Html));
+			Assert.Contains("<option value=\"11\" selected=\"selected\">Garbage</option>", l_Browser.Html);
 			l_Browser.Post(Search + "grdLineItemSetup", SaveTests.Stored("SRADJ1").Rows[0]["LINEITEMSETUPKEY"] + "|OnSelect");
 			Assert.EndsWith("/LineItemOneoffChargeInformation.aspx", l_Browser.Url);
 			Assert.Matches("value=\"SRADJ1\"[^>]*id=\"tpAssociated_uc_ebDefaultAdj\"", l_Browser.Html);

@@ -40,7 +40,7 @@ namespace Welririx.Tests
 			Store(13, "RF");
 			Browser l_Browser = new Browser(m_Site);
 			l_Browser.Get("ManageLineItem.aspx");
-			Assert.Equal("RFCUR ( RFFUT (", Nodes(l_Browser.Post("trLineItemSetup", "2_13")));
+			Assert.Equal("RFCUR (", Nodes(l_Browser.Post("trLineItemSetup", "2_13")));
 			l_Browser.Post("cbShowExpire", "", "cbShowExpire", "on");
 			Assert.Equal("RFOLD (", Nodes(l_Browser.Post("trLineItemSetup", "2_13", "cbShowExpire", "on")));
 			string l_Html = l_Browser.Post("cbShowFuture", "", "cbShowFuture", "on", "cbShowExpire", "on");

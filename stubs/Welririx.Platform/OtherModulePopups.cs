@@ -79,7 +79,8 @@ namespace Welririx.Core
 {
 	/// <summary>
 	/// The language translator (LangTranslation.aspx): shows a text of a translatable field and
-	/// lists its stored translations by language (table TEXTTRANSLATION). Close returns nothing.
+	/// lists its stored translations by language (table TEXTTRANSLATION); Save stores the
+	/// translation for a language. Close returns nothing.
 	/// </summary>
 	public class LangTranslationApplet : ChildVisualApplet
 	{
@@ -91,9 +92,14 @@ namespace Welririx.Core
 		private const string m_FIELDEditBox = "ebField";
 		private const string m_TEXTEditBox = "ebText";
 		private const string m_TRANSLATIONGrid = "grdTranslation";
+		private const string m_LANGUAGEEditBox = "ebLanguage";
+		private const string m_TRANSLATIONEditBox = "ebTranslation";
 		/// <summary>The translations of one text of one field; @p0 is the field, @p1 the text.</summary>
 		private const string m_TRANSLATIONSql =
 			"SELECT LANGUAGE AS gcLanguage, TRANSLATION AS gcTranslation FROM TEXTTRANSLATION WHERE FIELDNAME = @p0 AND TEXT = @p1 ORDER BY LANGUAGE";
+		/// <summary>Stores or replaces a translation; @p0 field, @p1 text, @p2 language, @p3 translation.</summary>
+		private const string m_SAVESql =
+			"INSERT OR REPLACE INTO TEXTTRANSLATION (FIELDNAME, TEXT, LANGUAGE, TRANSLATION) VALUES (@p0, @p1, @p2, @p3)";
 
 		/// <summary>Result codes of this applet.</summary>
 		public struct ResultCodesApplet
@@ -127,6 +133,23 @@ namespace Welririx.Core
 			string l_Text = GetStateValue(m_STATEText).CastToString();
 			l_r += StandInPopups.ListRows(this, m_TRANSLATIONGrid, ResultCodesApplet.NOTFOUNDControl, m_TRANSLATIONSql,
 				new[] { m_FIELDEditBox, m_TEXTEditBox }, l_Field, l_Text);
+			return l_r;
+		}
+
+		/// <summary>
+		/// Stores the translation of the text for the language (replacing one stored) and lists the
+		/// translations again; an empty language or translation gets its message instead.
+		/// </summary>
+		public Result OnClickSave()
+		{
+			Result l_r = Result.Success;
+			if (ValidatePageControls())
+			{
+				string l_Field = GetStateValue(m_STATEField).CastToString();
+				string l_Text = GetStateValue(m_STATEText).CastToString();
+				Database.Execute(m_SAVESql, l_Field, l_Text, GetControlValue(m_LANGUAGEEditBox).CastToString(), GetControlValue(m_TRANSLATIONEditBox).CastToString());
+				l_r += StandInPopups.ListRows(this, m_TRANSLATIONGrid, ResultCodesApplet.NOTFOUNDControl, m_TRANSLATIONSql, new string[0], l_Field, l_Text);
+			}
 			return l_r;
 		}
 
