@@ -302,9 +302,8 @@ namespace Welririx.Billing
 						}
 						//Close the modal/ modeless view
 						//depending on the page from which this page is called.
-						object paramCalledFromBillType = GetStateValue(m_CALLEDFROMBillType);
+						object paramCalledFromBillType = GetStateValue(m_CALLEDFROMBillType) ?? false;
 						bool valCalledFromBillType = false;
-						// With no state value recorded the view stays open.
 						if (paramCalledFromBillType != null)
 						{
 							valCalledFromBillType = (Boolean)paramCalledFromBillType;					

@@ -222,6 +222,7 @@ namespace Welririx.Billing
 			ClearStateValue(m_CDRRecordExists);
 			ClearStateValue(m_SVLINEITEMSETUPSERVICEDEFNSDATATable);
 			ClearStateValue(m_SVLINEITEMSETUPPENALTYCODE);
+			ClearStateValue("gcValueFormulaKey");
 
 
 			base.CleanUpStateSettings();

@@ -1,4 +1,6 @@
+using Welririx.Core;
 using Welririx.Core.Data;
+using Welririx.UI.Web;
 using Xunit;
 
 namespace Welririx.Tests
@@ -57,6 +59,42 @@ namespace Welririx.Tests
 			Assert.Contains("id=\"messagebox\"", l_Browser.Html);
 			l_Browser.Post("__MSGBOX", "Yes");
 			Assert.Equal(new System.DateTime(2023, 1, 1), System.Convert.ToDateTime(Database.Query("SELECT EFFECTIVEDATE FROM LINEITEMSETUP WHERE CODE = 'CHREF' ORDER BY EFFECTIVEDATE").Rows[0][0]));
+		}
+
+		/// <summary>Another module's bill type page opens a setup by key; the save closes back to it with "Save".</summary>
+		[Fact]
+		public void SetupOpenedFromABillTypeIsSavedAndClosesBackWithSave()
+		{
+			SaveTests.Save(m_Site, 3, 12, "ebLineItem", "CHBILL", "ebLineItemdescription", "Before", Tab + "ebeffectiveDate", "2024-04-01");
+			using (Site l_Site = new Site("StartApplet", typeof(BillTypeCaller).FullName))
+			{
+				Browser l_Browser = new Browser(l_Site);
+				l_Browser.Get("ManageLineItem.aspx?key=" + Key("CHBILL", "2024-04-01"));
+				Assert.Contains("Update", l_Browser.Html);
+				Assert.Matches("value=\"Before\"[^>]*id=\"ebLineItemdescription\"", l_Browser.Html);
+				Assert.Contains("Closed with [Save]", l_Browser.Post("btnSave", "", "ebLineItemdescription", "After"));
+			}
+			Assert.Equal("After", SaveTests.Stored("CHBILL").Rows[0]["DESCRIPTION"]);
+		}
+	}
+
+	/// <summary>
+	/// Plays another module's bill type page: started in place of the start applet, it keeps the
+	/// page it was started from as its view and opens the setup whose key the query names.
+	/// </summary>
+	public class BillTypeCaller : ChildVisualApplet
+	{
+		public override Result InitView()
+		{
+			Result l_r = SetViewPage(Page.Request.FilePath);
+			l_r += CallChildApplet("Welririx.Billing.ManageLineItemApplet", OnLineItemClosed, Page.Request.QueryString["key"]);
+			return l_r;
+		}
+
+		/// <summary>Shows the values the setup's view closed with.</summary>
+		public Result OnLineItemClosed(params object[] p_Values)
+		{
+			return OpenMessageBox("Closed with [" + string.Join(",", p_Values) + "]");
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using Welririx.Core.Data;
 using Xunit;
 
 namespace Welririx.Tests
@@ -47,18 +48,32 @@ namespace Welririx.Tests
 			Assert.DoesNotContain("<td>WATER</td>", l_Browser.Post("tpDeposit", "tpServices"));
 		}
 
+		/// <summary>Closing the deposit page, or going back to the tree, drops its pending services and picked value formula.</summary>
 		[Fact]
-		public void ClosingTheDepositPageDropsPendingServicesAndShowsTheTree()
+		public void ClosingOrLeavingTheDepositPageDropsPendingServicesAndFormulaAndShowsTheTree()
 		{
-			Browser l_Browser = TypePageTests.Create(m_Site, 16, 5);
-			l_Browser.Post(Charge, "", Charge, "on");
-			l_Browser.Post("tpDeposit", "tpServices", Charge, "on");
-			l_Browser.Post("tpServices_uc$btnAddService", "", Charge, "on", "tpServices_uc$gdServices$edit$gcServiceDefinition", "GAS");
-			l_Browser.Post("btnClose", "", Charge, "on");
-			Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
-			l_Browser.Post("trLineItemSetup", "16_5|OnClickCreateLineItemSetup");
-			l_Browser.Post(Charge, "", Charge, "on");
-			Assert.DoesNotContain("<td>GAS</td>", l_Browser.Post("tpDeposit", "tpServices", Charge, "on"));
+			Browser l_Browser = new Browser(m_Site);
+			l_Browser.Get("ManageLineItem.aspx");
+			foreach (string l_Code in new[] { "OPCLOSE", "OPBACK" })
+			{
+				l_Browser.Post("trLineItemSetup", "16_5|OnClickCreateLineItemSetup");
+				l_Browser.Post(Charge, "", Charge, "on");
+				l_Browser.Post("tpDeposit", "tpServices", Charge, "on");
+				l_Browser.Post("tpServices_uc$btnAddService", "", Charge, "on", "tpServices_uc$gdServices$edit$gcServiceDefinition", "GAS");
+				l_Browser.Post("tpServices_uc$btnValueFormula", "", Charge, "on");
+				l_Browser.Post("grdFormulas", Database.Query("SELECT HANDLERKEY FROM EVENTHANDLER WHERE BUSINESSOBJECTNAME = 'LineItemSetupServiceDefinitions'").Rows[0][0] + "|OnSelectFormula");
+				if (l_Code == "OPCLOSE")
+					l_Browser.Post("btnClose", "", Charge, "on");
+				else
+					l_Browser.Get("ManageLineItem.aspx");
+				Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
+				l_Browser.Post("trLineItemSetup", "16_5|OnClickCreateLineItemSetup");
+				l_Browser.Post(Charge, "", Charge, "on", "tpAssociated_uc$ebeffectiveDate", "2024-01-01");
+				Assert.DoesNotContain("<td>GAS</td>", l_Browser.Post("tpDeposit", "tpServices", Charge, "on"));
+				l_Browser.Post("tpServices_uc$btnAddService", "", Charge, "on", "tpServices_uc$gdServices$edit$gcServiceDefinition", "WATER", "tpServices_uc$gdServices$edit$gcIsPrimary", "true");
+				l_Browser.Post("btnSave", "", Charge, "on", "ebLineItem", l_Code);
+				Assert.Equal(0L, Database.Query("SELECT VALUEFORMULAKEY FROM LINEITEMSETUPSERVICEDEFINITIONS WHERE LINEITEMSETUPKEY = @p0", SaveTests.Stored(l_Code).Rows[0]["LINEITEMSETUPKEY"]).Rows[0][0]);
+			}
 		}
 	}
 }

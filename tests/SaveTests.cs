@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using Welririx.Core.Data;
 using Xunit;
 
@@ -38,6 +39,24 @@ namespace Welririx.Tests
 			Assert.Equal(1L, l_Row["ISDELINQUENCYEXEMPT"]);
 			Assert.Equal(2L, l_Row["BILLINGFAMILY"]);
 			Assert.Equal(12L, l_Row["TYPEINDICATOR"]);
+		}
+
+		/// <summary>In one session every save, of a new setup or a change, returns to the tree.</summary>
+		[Fact]
+		public void EverySaveOfASessionReturnsToTheTree()
+		{
+			Browser l_Browser = new Browser(m_Site);
+			l_Browser.Get("ManageLineItem.aspx");
+			foreach (string l_Code in new[] { "SVSES1", "SVSES2", "SVSES3" })
+			{
+				l_Browser.Post("trLineItemSetup", "2_12|OnClickCreateLineItemSetup");
+				l_Browser.Post("btnSave", "", "ebLineItem", l_Code, Tab + "ebeffectiveDate", "2024-01-01");
+				Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
+			}
+			l_Browser.Post("trLineItemSetup", "2_12_" + Stored("SVSES1").Rows[0]["LINEITEMSETUPKEY"] + "|OnClickOpenLineItemSetup");
+			l_Browser.Post("btnSave", "", "ebLineItemdescription", "Changed");
+			Assert.EndsWith("/ManageLineItem.aspx", l_Browser.Url);
+			Assert.Equal(new[] { "SVSES1:Changed", "SVSES2:", "SVSES3:" }, new[] { "SVSES1", "SVSES2", "SVSES3" }.Select(c => c + ":" + Stored(c).Rows[0]["DESCRIPTION"]).ToArray());
 		}
 
 		[Fact]

@@ -268,6 +268,14 @@ namespace Welririx.UI.Web
 				l_Applet.Page = p_Page;
 				l_Applet.RunSetDefaultValues();
 				l_Applet.InitView();
+				// A start applet that opens no view (the user lacks its right) gives no screen.
+				if (Top.ViewUrl == null)
+				{
+					Stack.Clear();
+					p_Page.Response.StatusCode = 403;
+					p_Page.Response.Write("You have no access to this screen.");
+					p_Page.Response.End();
+				}
 			}
 			// Asking again for a page shown below the top one closes the windows over it.
 			ChildVisualApplet l_Below = Stack.LastOrDefault(a => a.Views.Any(v => string.Equals(v[0], p_Page.Key, StringComparison.OrdinalIgnoreCase)));
@@ -275,6 +283,7 @@ namespace Welririx.UI.Web
 			{
 				Stack.RemoveRange(Stack.IndexOf(l_Below) + 1, Stack.Count - Stack.IndexOf(l_Below) - 1);
 				l_Below.CloseViewsAbove(l_Below.Views.FindLastIndex(v => string.Equals(v[0], p_Page.Key, StringComparison.OrdinalIgnoreCase)));
+				l_Below.CleanUpPending = true;
 				l_Applet = l_Below;
 			}
 			l_Applet.Page = p_Page;
