@@ -223,6 +223,7 @@ namespace Welririx.Billing
 			ClearStateValue(m_CDRRecordExists);
 			ClearStateValue(m_SVLINEITEMSETUPSERVICEDEFNSDATATable);
 			ClearStateValue(m_SVLINEITEMSETUPPENALTYCODE);
+			ClearStateValue("gcValueFormulaKey");
 
 
 			base.CleanUpStateSettings();
