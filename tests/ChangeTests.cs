@@ -72,6 +72,22 @@ namespace Welririx.Tests
 			Assert.Equal(new System.DateTime(2023, 1, 1), System.Convert.ToDateTime(Database.Query("SELECT EFFECTIVEDATE FROM LINEITEMSETUP WHERE CODE = 'CHREF' ORDER BY EFFECTIVEDATE").Rows[0][0]));
 		}
 
+		/// <summary>Without the update right (9812) a setup opens in View mode: no input or lookup of the page or its tabs is enabled.</summary>
+		[Fact]
+		public void WithoutTheUpdateRightASetupOpensReadOnly()
+		{
+			const string l_Enabled = "<(input|select|textarea)(?![^>]*(disabled|type=\"hidden\"))|&#39;popup&#39;";
+			SaveTests.Save(m_Site, 3, 3, "ebLineItem", "CHVIEW", Tab + "ebeffectiveDate", "2024-05-01");
+			using (Site l_Site = new Site("AccessIds", "9806,9807,9811,9813"))
+			{
+				Browser l_Browser = Open(l_Site, 3, 3, Key("CHVIEW", "2024-05-01"));
+				Assert.Contains("View One-off Charge Setup", l_Browser.Html);
+				Assert.DoesNotMatch(l_Enabled, l_Browser.Html);
+				Assert.DoesNotMatch(l_Enabled, l_Browser.Post("tpOneoffCharge", "tpComments"));
+				Assert.DoesNotMatch(l_Enabled, l_Browser.Post("tpOneoffCharge", "tpAssociated"));
+			}
+		}
+
 		/// <summary>Another module's bill type page opens a setup by key; the save closes back to it with "Save".</summary>
 		[Fact]
 		public void SetupOpenedFromABillTypeIsSavedAndClosesBackWithSave()

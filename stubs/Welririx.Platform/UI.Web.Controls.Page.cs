@@ -19,6 +19,8 @@ namespace Welririx.UI.Web.Controls
 		internal CmdShowMessageBox MessageBox;
 		internal ChildVisualApplet Applet;
 		private Dictionary<Control, string> m_Members = new Dictionary<Control, string>();
+		/// <summary>Tabs filled by this request's event, whose InitialLoad(tab pane id) is still to run.</summary>
+		internal readonly List<KeyValuePair<ChildVisualApplet, string>> TabLoads = new List<KeyValuePair<ChildVisualApplet, string>>();
 
 		internal string Key { get { return Request.FilePath; } }
 
@@ -180,6 +182,14 @@ namespace Welririx.UI.Web.Controls
 				Applet.PendingCallback = null;
 				l_Callback(Applet.PendingArgs ?? new object[0]);
 			}
+			// A tab loads once the event that filled it is done and its commands are applied.
+			while (TabLoads.Count > 0)
+			{
+				KeyValuePair<ChildVisualApplet, string> l_Load = TabLoads[0];
+				TabLoads.RemoveAt(0);
+				ApplyCommands();
+				l_Load.Key.RunInitialLoad(l_Load.Value);
+			}
 			ChildVisualApplet l_Top = AppletHost.Top;
 			if (l_Top != null && l_Top.ViewUrl != null && !string.Equals(l_Top.ViewUrl, Key, StringComparison.OrdinalIgnoreCase))
 			{
@@ -265,9 +275,7 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnPreRender(EventArgs e)
 		{
 			Binding.ToControls(this, this, m_Members);
-			foreach (PageCommand l_Command in m_Commands)
-				l_Command.Apply(this);
-			m_Commands.Clear();
+			ApplyCommands();
 			// What a handler or its commands left in a bound control is what the component holds.
 			Binding.ToComponents(this, Binding.Bound(this, this).Where(c => Binding.MemberText(this, c) != null && Binding.MemberText(this, c) != Binding.ShownText(this, c)).ToList());
 			if (Header != null && Applet.ViewTitle != null)
@@ -282,6 +290,13 @@ namespace Welririx.UI.Web.Controls
 				Form.Controls.AddAt(0, new LiteralControl(l_Html));
 			}
 			base.OnPreRender(e);
+		}
+
+		private void ApplyCommands()
+		{
+			foreach (PageCommand l_Command in m_Commands)
+				l_Command.Apply(this);
+			m_Commands.Clear();
 		}
 
 		protected override void Render(HtmlTextWriter p_Writer)

@@ -140,7 +140,7 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		/// <summary>Loads a user control into a tab page and runs InitialLoad(tab pane id).</summary>
+		/// <summary>Loads a user control into a tab page; InitialLoad(tab pane id) runs once the event is done.</summary>
 		public Result FillTab(string p_TabPane, string p_TabPage, string p_ControlUrl)
 		{
 			TabPane l_Pane = FindControl(p_TabPane) as TabPane;
@@ -148,7 +148,7 @@ namespace Welririx.UI.Web
 			if (l_Page == null)
 				return new Result(this, (long)ResultCodesCommon.INVALID_ARGUMENT, ResultSeverity.Error, "No tab " + p_TabPane + "/" + p_TabPage);
 			Result l_r = SwapView(l_Page.UniqueID, p_ControlUrl);
-			l_r += InitialLoad(p_TabPane);
+			Page.TabLoads.Add(new KeyValuePair<ChildVisualApplet, string>(this, p_TabPane));
 			return l_r;
 		}
 
