@@ -52,10 +52,16 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>The control's value as MemberText shows a property.</summary>
-		internal static string ShownText(Page p_Page, Control p_Control)
+		private static string ShownText(Page p_Page, Control p_Control)
 		{
 			object l_Value = p_Page.ValueOf(p_Control);
 			return l_Value is DateTime ? EditBox.DateText((DateTime)l_Value) : l_Value.CastToString();
+		}
+
+		/// <summary>Writes to their bound properties the values that the controls show and the properties do not hold.</summary>
+		public static void ShownToComponents(Page p_Page)
+		{
+			ToComponents(p_Page, Bound(p_Page, p_Page).Where(c => { string l_Member = MemberText(p_Page, c); return l_Member != null && l_Member != ShownText(p_Page, c); }).ToList());
 		}
 
 		internal static IEnumerable<Control> Bound(Page p_Page, Control p_Root)

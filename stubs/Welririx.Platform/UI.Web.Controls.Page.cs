@@ -277,7 +277,7 @@ namespace Welririx.UI.Web.Controls
 			Binding.ToControls(this, this, m_Members);
 			ApplyCommands();
 			// What a handler or its commands left in a bound control is what the component holds.
-			Binding.ToComponents(this, Binding.Bound(this, this).Where(c => Binding.MemberText(this, c) != null && Binding.MemberText(this, c) != Binding.ShownText(this, c)).ToList());
+			Binding.ShownToComponents(this);
 			if (Header != null && Applet.ViewTitle != null)
 				Title = Applet.ViewTitle;
 			if (Form != null)
