@@ -254,7 +254,7 @@ namespace Welririx.Billing
                     }
 
                     if (oResult.IsSuccess)
-                        oEventHandler.CommitTransaction();
+                        oResult += oEventHandler.CommitTransaction();
                     else
                         oEventHandler.RollBackTransaction();
                 }

@@ -208,8 +208,8 @@ namespace Welririx.Billing
                     String sTitlePrefix = NullDefault.StringDefault;
 
                     // This overload has no Settlement case and saves no parent setup, so a
-                    // Settlement option falls back to an empty prefix and PerformSearch finds no
-                    // parent to read.
+                    // Settlement option falls back to an empty prefix and PerformSearch does not
+                    // restrict the bill types.
                     if (p_eOneOffOption.Length == 1)
                     {
                         LineItemSetupOneOffOption oneOffOption =
@@ -517,8 +517,7 @@ namespace Welririx.Billing
             Result rslt = Result.Success;
             try
             {
-                // When the type is null, nothing is saved, the title is not set and base.InitView
-                // is not called, so the method returns Success without setting up a view.
+                // When the type is null, nothing is saved and the view opens without the grid.
                 if (p_enLineItemSetupTypeIndicator != null)
                 {
                     LineItemSetupTypeIndicator selLineItemSetupTypeIndicator = (LineItemSetupTypeIndicator)System.Enum.Parse(typeof(LineItemSetupTypeIndicator), Converter.CastToString(p_enLineItemSetupTypeIndicator));
@@ -537,6 +536,11 @@ namespace Welririx.Billing
                     // or null", unlike the adjustment type key, which is matched by equality only.
                     SaveStateValue(m_ADJUSTMENTTYPESetup, p_enLineItemSetupTypeDesignator);
                     rslt += base.InitView(true, true, this.PageUrl); //must display Grid 
+                }
+                else
+                {
+                    this.DefaultTitle = "Line Item Setup";
+                    rslt += base.InitView(true, false, this.PageUrl);
                 }
             }
             catch (Exception e)
@@ -757,7 +761,7 @@ namespace Welririx.Billing
             }
             //Let's handle the OneOffType
             Object[] oOneOffOption = (Object[])GetStateValue(m_STATE_OneOffOptions);
-            if (oOneOffOption != null)
+            if (oOneOffOption != null && oOneOffOption.Length > 0)
             {
                 DBOperativeCollection ConditionOneOff = new DBOperativeCollection();
                 // Several one-off options are combined as (Option = a OR Option = b ...) in one
@@ -786,11 +790,11 @@ namespace Welririx.Billing
                     Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.OneOffTypeIndicator", ComparisonOperator.Equal, oneOffOption));
                 }
 
-                //Case that the user wants a settlement
+                //Case that the user wants a settlement for a parent setup
                 if ((LineItemSetupOneOffOption)System.Enum.Parse(
                                             typeof(LineItemSetupOneOffOption),
                                             Converter.CastToString(oOneOffOption[0])) ==
-                    LineItemSetupOneOffOption.Settlement)
+                    LineItemSetupOneOffOption.Settlement && GetStateValue(m_STATE_ParentLineItemSetup) != null)
                 {
                     // Get the parent (Credit Invoice Line Item Setup)
                     ILineItemSetup lineItemSetup = (ILineItemSetup)GetStateValue(m_STATE_ParentLineItemSetup);

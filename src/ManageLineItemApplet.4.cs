@@ -172,10 +172,10 @@ namespace Welririx.Billing
             if (p_objgState != null && p_objgState.Length > 0)
             {
                 GridState gsgState = p_objgState[0] as GridState;
-                if (gsgState != null)
+                if (gsgState != null && gsgState.SelectedRows.Count > 0)
                 {
                     // Cell 1 of the first selected row fills the source control and cell 0 is the
-                    // service definition key. At least one selected row is required here.
+                    // service definition key. Without a selected row the values stay unchanged.
                     SetControlValueContaining(VContext.SourceID, gsgState.SelectedRows[0].Cells[1].Value);
 
                     if (result.IsSuccess)
@@ -183,7 +183,7 @@ namespace Welririx.Billing
                         result += SetServiceDefinitionKey(Converter.CastToInt(gsgState.SelectedRows[0].Cells[0].Value));
                     }
                 }
-                else
+                else if (gsgState == null)
                 {
                     result += new Result(this, ResultCodesApplet.NULLComponent, Result.Severity.Error,
                         "NULL GridState in OnServiceDefinitionPopUpClose().");

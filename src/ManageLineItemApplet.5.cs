@@ -244,12 +244,12 @@ namespace Welririx.Billing
             if (p_objLineitemSetups != null)
             {
                 // The checkbox flags map to load options as follows. Neither checked loads Both.
-                // Expired only loads Expired. Future only loads Applicable.
+                // Expired, alone or with Future, loads Expired. Future only loads Applicable.
                 if (!bShowExpire && !bShowFuture)
                 {
                     oResult += p_objLineitemSetups.LoadLineItemSetup(p_FamilyTypeIndicator, p_TypeIndicator, p_LineItemCode, (int)ShowOption.Both);
                 }
-                else if (bShowExpire && !bShowFuture)
+                else if (bShowExpire)
                 {
                     oResult += p_objLineitemSetups.LoadLineItemSetup(p_FamilyTypeIndicator, p_TypeIndicator, p_LineItemCode, (int)ShowOption.Expired);
                 }

@@ -662,9 +662,10 @@ namespace Welririx.Billing
 						lobjLineItemSetupServiceDefini.LineItemSetupServiceDefiniKey = Converter.CastToInt(ldr_LoadData["gcLineItemSetupServiceDefinitionKey"]);
 						// Modified rows are first loaded by their stored key. The fields are then
 						// overwritten from the grid row and saved with Update.
-						lrslt = lrslt + lobjLineItemSetupServiceDefini.LoadByKey();
+						Result lrsltLoad = lobjLineItemSetupServiceDefini.LoadByKey();
+						lrslt = lrslt + lrsltLoad;
 
-						if (lrslt.IsSuccess)
+						if (lrsltLoad.IsSuccess)
 						{
 							//Update Grid with new values
 							lobjLineItemSetupServiceDefini.LineItemSetup.LineItemSetupKey = p_objLineItemSetup.LineItemSetupKey;

@@ -264,7 +264,8 @@ namespace Welririx.Billing
 																	when type indicator is changed from None(or Adjustment or Payment)
 																	to Charge. At that time blnIsTypeIndicatorChanged is true, otherwise
 																	false */
-						result += objLineItemSetup.SaveLineItemSetupType(blnIsTypeIndicatorChanged, p_FlagCheckFuture);
+						if (result.IsSuccess)
+							result += objLineItemSetup.SaveLineItemSetupType(blnIsTypeIndicatorChanged, p_FlagCheckFuture);
 						//Update/Save the ApprovalLink dependent objects...
 						if (result.IsSuccess && ((objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCharge) ||
 						                         (objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCredit) ||

@@ -740,7 +740,7 @@ namespace Welririx.Billing
 			
 			// The translator opens only when there is print text to translate. Otherwise a
 			// localized message box is shown.
-			if(l_ControlValue != null && l_ControlValue != NullDefault.StringDefault)
+			if(l_ControlValue != null && Converter.CastToString(l_ControlValue) != NullDefault.StringDefault)
 			{
 				
 				l_Result += CallChildApplet(m_LANGUAGETRANSLATORPOPUPApplet, new EventDelegate(OnLanguageTranslatorPopupClosed), 

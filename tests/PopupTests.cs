@@ -60,6 +60,9 @@ namespace Welririx.Tests
 			l_Browser.Post(l_Charge, "", l_Charge, "on", Tab + "ebeffectiveDate", "2024-01-01");
 			l_Browser.Post("tpDeposit", "tpServices", l_Charge, "on");
 			Assert.Equal(new[] { "ELECTRIC", "GARBAGE", "SEWER", "WATER" }, Listed(l_Browser.Post("tpServices_uc$gdServices", "!gcServiceDefinition", l_Charge, "on")));
+			l_Browser.Post(Search + "btnSelect");
+			Assert.EndsWith("/LineItemDepositInformation.aspx", l_Browser.Url);
+			l_Browser.Post("tpServices_uc$gdServices", "!gcServiceDefinition", l_Charge, "on");
 			Assert.Contains("value=\"SEWER\"", l_Browser.Post(Search + "grdGenericSearch", "2|OnSelect"));
 			l_Browser.Post("tpServices_uc$btnAddService", "", l_Charge, "on", "tpServices_uc$gdServices$edit$gcIsPrimary", "true");
 			l_Browser.Post("btnSave", "", l_Charge, "on", "ebLineItem", "PPDEP");

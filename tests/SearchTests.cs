@@ -1,5 +1,8 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.UI.Web;
 using Xunit;
 
 namespace Welririx.Tests
@@ -49,6 +52,33 @@ namespace Welririx.Tests
 			Assert.Equal("SRA1", Codes(l_Browser.Post(Search + "btnSearch", "", Search + "SearchEdit_ebLineItemSetup", "a", Search + "SearchCheck_ckEffectiveOnly", "on")));
 			Assert.Equal("SRA1 SRA3", Codes(l_Browser.Post(Search + "btnSearch", "", Search + "SearchEdit_ebLineItemSetup", "", Search + "SearchEdit_ebDescription", "fix")));
 			Assert.Equal("SRB2", Codes(l_Browser.Post(Search + "btnSearch", "", Search + "SearchEdit_ebLineItemSetup", "", Search + "SearchEdit_ebDescription", "read", Search + "SearchCheck_ckEffectiveOnly", "on")));
+		}
+
+		/// <summary>Another module opens the lookup with one-off options and no parent setup: none filters nothing, Settlement keeps its own.</summary>
+		[Fact]
+		public void LookupWithoutParentOrOneOffOptionsSearches()
+		{
+			Database.Execute("INSERT INTO LINEITEMSETUP (CODE, BILLINGFAMILY, TYPEINDICATOR, ONEOFFTYPEINDICATOR, EFFECTIVEDATE) VALUES ('SRSTL', 10, 4, 9, '2024-01-01 00:00:00'), ('SRPLN', 10, 4, 0, '2024-01-01 00:00:00')");
+			using (Site l_Site = new Site("StartApplet", typeof(SearchCaller).FullName))
+			{
+				Assert.Equal("SRPLN SRSTL", Codes(new Browser(l_Site).Get("ManageLineItem.aspx?options=")));
+				Assert.Equal("SRSTL", Codes(new Browser(l_Site).Get("ManageLineItem.aspx?options=9")));
+			}
+		}
+	}
+
+	/// <summary>
+	/// Plays another module's page: opens the adjustment lookup of the Electric family with the
+	/// one-off options the query lists, and no parent setup.
+	/// </summary>
+	public class SearchCaller : ChildVisualApplet
+	{
+		public override Result InitView()
+		{
+			Result l_r = SetViewPage(Page.Request.FilePath);
+			object[] l_Options = Page.Request.QueryString["options"].Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+			l_r += CallChildApplet("Welririx.Billing.LineItemSearchApplet", null, Billing.LineItemSetupTypeIndicator.Adjustment, "", true, Billing.BillingFamily.Electric, l_Options);
+			return l_r;
 		}
 	}
 }

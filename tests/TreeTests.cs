@@ -43,6 +43,8 @@ namespace Welririx.Tests
 			Assert.Equal("RFCUR (", Nodes(l_Browser.Post("trLineItemSetup", "2_13")));
 			l_Browser.Post("cbShowExpire", "", "cbShowExpire", "on");
 			Assert.Equal("RFOLD (", Nodes(l_Browser.Post("trLineItemSetup", "2_13", "cbShowExpire", "on")));
+			l_Browser.Post("ebSearch", "", "cbShowExpire", "on", "cbShowFuture", "on");
+			Assert.Equal("RFOLD (", Nodes(l_Browser.Post("trLineItemSetup", "2_13", "cbShowExpire", "on", "cbShowFuture", "on")));
 			string l_Html = l_Browser.Post("cbShowFuture", "", "cbShowFuture", "on", "cbShowExpire", "on");
 			Assert.DoesNotMatch("id=\"cbShowExpire\"[^>]*checked", l_Html);
 			Assert.Equal("RFFUT (", Nodes(l_Browser.Post("trLineItemSetup", "2_13", "cbShowFuture", "on")));
