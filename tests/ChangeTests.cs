@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J4: open a stored setup, change it and save it; duplicate periods ask first.</summary>
+	/// <summary>Open a stored setup, change it and save it; duplicate periods ask first.</summary>
 	[Collection("Site")]
 	public class ChangeTests
 	{

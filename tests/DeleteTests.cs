@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J5: deleting a setup, refused while anything uses it.</summary>
+	/// <summary>Deleting a setup, refused while anything uses it.</summary>
 	[Collection("Site")]
 	public class DeleteTests
 	{

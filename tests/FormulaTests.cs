@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J9: choosing, adding, editing and deleting formulas; a typed formula name.</summary>
+	/// <summary>Choosing, adding, editing and deleting formulas; a typed formula name.</summary>
 	[Collection("Site")]
 	public class FormulaTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J11 and J13: the options on a type page, and closing it.</summary>
+	/// <summary>The options on a type page, and closing it.</summary>
 	[Collection("Site")]
 	public class OptionTests
 	{

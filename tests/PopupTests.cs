@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J7: picking a rate code, penalty code, rebate group, service option and service definition from their popups; J8: translating the print text.</summary>
+	/// <summary>Picking a rate code, penalty code, rebate group, service option and service definition from their popups; translating the print text.</summary>
 	[Collection("Site")]
 	public class PopupTests
 	{

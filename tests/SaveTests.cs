@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J3 (second half): saving a new setup, and the rules the save enforces.</summary>
+	/// <summary>Saving a new setup, and the rules the save enforces.</summary>
 	[Collection("Site")]
 	public class SaveTests
 	{

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J6: looking up a line item setup with LineItemSearchApplet.</summary>
+	/// <summary>Looking up a line item setup with LineItemSearchApplet.</summary>
 	[Collection("Site")]
 	public class SearchTests
 	{

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J10: the services of an initial-deposit setup, and the unit-of-measure popup.</summary>
+	/// <summary>The services of an initial-deposit setup, and the unit-of-measure popup.</summary>
 	[Collection("Site")]
 	public class ServiceTests
 	{

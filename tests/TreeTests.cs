@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J2: the setups of a family and type in the tree, behind the licence.</summary>
+	/// <summary>The setups of a family and type in the tree, behind the licence.</summary>
 	[Collection("Site")]
 	public class TreeTests
 	{

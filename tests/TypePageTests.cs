@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Welririx.Tests
 {
-	/// <summary>J3 (first half) and J12: the type pages open in Create mode with their tabs.</summary>
+	/// <summary>The type pages open in Create mode with their tabs.</summary>
 	[Collection("Site")]
 	public class TypePageTests
 	{
