@@ -62,14 +62,14 @@ namespace Welririx.Billing
                         if (Converter.CastToString(selectedRecord.SelectedRows[0].Cells["ApprovalScheme.ApprovalGroup.ApprovalGroupKey"].Value).Length > 0)
                             approvalGroupKey = Converter.CastToInt(selectedRecord.SelectedRows[0].Cells["ApprovalScheme.ApprovalGroup.ApprovalGroupKey"].Value);
 
-                        ILineItemSetup obj = this.CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
-                        if (obj != null)
+                        ILineItemSetup objLineItemSetup = this.CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
+                        if (objLineItemSetup != null)
                         {
                             // The keys are written to the line item in the component list, and the
                             // names go only to the edit boxes. Later scheme lookups depend on this
                             // stored group key, not on the text shown.
-                            obj.ApprovalGroup.ApprovalGroupKey = approvalGroupKey;
-                            obj.ApprovalScheme.ApprovalSchemeKey = approvalSchemeKey;
+                            objLineItemSetup.ApprovalGroup.ApprovalGroupKey = approvalGroupKey;
+                            objLineItemSetup.ApprovalScheme.ApprovalSchemeKey = approvalSchemeKey;
                         }
                         else
                         {

@@ -43,8 +43,8 @@ namespace Welririx.Billing
             // Each step adds its Result with +=, and later steps check IsSuccess, so the first
             // failure stops the rest of the chain.
             Result result = Result.Success;
-            bool IsValidate = true;
-            bool IsAdvancedApproval = false;
+            bool isServicesGridValid = true;
+            bool isValid = false;
 
             // If page control validation fails, result stays Success and the method returns it
             // unchanged.
@@ -61,25 +61,25 @@ namespace Welririx.Billing
 
                 if (result.IsSuccess)
                 {
-                    // When ValidateRebateGroup is not reached, IsAdvancedApproval stays false and
+                    // When ValidateRebateGroup is not reached, isValid stays false and
                     // no later step runs.
-                    result += ValidateRebateGroup(out IsAdvancedApproval);
+                    result += ValidateRebateGroup(out isValid);
                 }
 
-                // IsAdvancedApproval is first set by ValidateRebateGroup, then overwritten by
+                // isValid is first set by ValidateRebateGroup, then overwritten by
                 // ValidateAdvancedApprovalFields. Nothing is saved unless both report true.
-                if (result.IsSuccess && IsAdvancedApproval)
+                if (result.IsSuccess && isValid)
                 {
-                    result += ValidateAdvancedApprovalFields(out IsAdvancedApproval);
+                    result += ValidateAdvancedApprovalFields(out isValid);
                 }
 
-                if (result.IsSuccess && IsAdvancedApproval)
+                if (result.IsSuccess && isValid)
                 {
-                    result += ValidateServicesGridData(out IsValidate);
+                    result += ValidateServicesGridData(out isServicesGridValid);
 
-                    // IsValidate starts true, but the out parameter always replaces it here. Only
-                    // a true value from ValidateServicesGridData lets the save go ahead.
-                    if (result.IsSuccess && IsValidate != false)
+                    // isServicesGridValid starts true, but the out parameter always replaces it here.
+                    // Only a true value from ValidateServicesGridData lets the save go ahead.
+                    if (result.IsSuccess && isServicesGridValid != false)
                     {
                         ILineItemSetup objLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
 
@@ -546,17 +546,17 @@ namespace Welririx.Billing
         /// <summary>
         /// OnLineItemSetupPopupClose
         /// </summary>
-        /// <param name="p_objLineItemSetup">GridState param</param>
+        /// <param name="p_Return">GridState param</param>
         /// <returns>Result</returns>
-        public Result OnLineItemSetupPopupClose(params object[] p_objLineItemSetup)
+        public Result OnLineItemSetupPopupClose(params object[] p_Return)
         {
             Result result = Result.Success;
             // Anything other than a GridState in the first position, including a cancel, leaves
             // the settlement unchanged.
-            if (p_objLineItemSetup != null && p_objLineItemSetup.Length > 0 && p_objLineItemSetup[0] is GridState)
+            if (p_Return != null && p_Return.Length > 0 && p_Return[0] is GridState)
             {
 
-                GridState objGridState = p_objLineItemSetup[0] as GridState;
+                GridState objGridState = p_Return[0] as GridState;
 
                 // Only the first selected row is used. An empty selection changes nothing and
                 // returns Success.
@@ -719,12 +719,12 @@ namespace Welririx.Billing
             result += FillTab(VContext.SourceID, Converter.CastToString(keys[0]), PagePath + m_FEEANDRECURRINGASSOCIATEDTABAscx);
 
             //For CQ# 64869 : Based upon the lineitem code made the field(Penalty) invisible.
-            ILineItemSetup objLineItemSetup1 = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
-            if (objLineItemSetup1 != null)
+            ILineItemSetup objLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
+            if (objLineItemSetup != null)
             {
                 // The penalty box is hidden and emptied for every type except LateFee, so no
                 // penalty is kept for those items. This runs even if FillTab failed.
-                if (objLineItemSetup1.TypeIndicator != LineItemSetupTypeIndicator.LateFee)
+                if (objLineItemSetup.TypeIndicator != LineItemSetupTypeIndicator.LateFee)
                 {
                     EditBox ebPenalty = FindControl(m_PENALTYEditBox) as EditBox;
                     if (ebPenalty != null)
@@ -843,9 +843,9 @@ namespace Welririx.Billing
                     {
                         GridState.GridRow r = State.SelectedRows[0];
                         object key = r.Cells["LineItemSetup.LineItemSetupKey"].Value;
-                        object name = r.Cells["LineItemSetup.Code"].Value;
+                        object code = r.Cells["LineItemSetup.Code"].Value;
                         int LineItemSetupKey = Converter.CastToInt(key);
-                        string strCode = Converter.CastToString(name);
+                        string strCode = Converter.CastToString(code);
 
 
                         ILineItemSetup objLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;

@@ -408,7 +408,7 @@ namespace Welririx.Billing
                                 }
                                 // Without the right to change it the setup opens in View mode, read-only.
                                 if (!CurrentUser.HasAccess((int)AppletAccess.ModifyLineItem))
-                                    l_r += FindChildControl(Page);
+                                    l_r += DisableGroupAreaControls(Page);
                             }
                             EditBox l_ServiceEditBox = FindControl(m_SERVICEEditBox) as EditBox;
                             if (l_ServiceEditBox != null)
@@ -471,13 +471,12 @@ namespace Welririx.Billing
 			}
 			// A tab loaded in View mode is read-only as well.
 			if (m_MODIFY.Equals(GetStateValue(m_ACTION)) && !CurrentUser.HasAccess((int)AppletAccess.ModifyLineItem))
-				l_r += FindChildControl(Page);
+				l_r += DisableGroupAreaControls(Page);
 			
 			return l_r;
 		}
 		
-		//p_Parent control
-		private Result FindChildControl(System.Web.UI.Control p_Parent)
+		private Result DisableGroupAreaControls(System.Web.UI.Control p_Parent)
 		{
 			Result l_r = Result.Success;
 			
@@ -509,7 +508,7 @@ namespace Welririx.Billing
 						}
 							//else call recursively
 	
-						else l_r += FindChildControl(l_Child);
+						else l_r += DisableGroupAreaControls(l_Child);
 					}
 				}
 			}
@@ -528,8 +527,7 @@ namespace Welririx.Billing
 			}
 		}
 
-		//idDictionaryEnum
-		private Result DisableControls(IEnumerator idDictionaryEnum)
+		private Result DisableControls(IEnumerator p_ControlEnum)
 		{
 			Result l_Result = Result.Success;
 			
@@ -537,21 +535,21 @@ namespace Welririx.Billing
 			{
 				// Only edit boxes, drop-downs, check boxes and HTML comments are disabled. Any
 				// other control type is left unchanged.
-				if (idDictionaryEnum.Current  is EditBox)
+				if (p_ControlEnum.Current  is EditBox)
 				{
-					((EditBox)idDictionaryEnum.Current).Enabled = false;
+					((EditBox)p_ControlEnum.Current).Enabled = false;
 				}
-				else if (idDictionaryEnum.Current  is DropDownBox)
+				else if (p_ControlEnum.Current  is DropDownBox)
 				{
-					((DropDownBox)idDictionaryEnum.Current).Enabled = false;
+					((DropDownBox)p_ControlEnum.Current).Enabled = false;
 				}
-				else if (idDictionaryEnum.Current  is CheckBox)
+				else if (p_ControlEnum.Current  is CheckBox)
 				{
-					((CheckBox)idDictionaryEnum.Current).Enabled = false;
+					((CheckBox)p_ControlEnum.Current).Enabled = false;
 				}
-				else if (idDictionaryEnum.Current  is HTMLComments)
+				else if (p_ControlEnum.Current  is HTMLComments)
 				{
-					((HTMLComments)idDictionaryEnum.Current).Enabled = false;
+					((HTMLComments)p_ControlEnum.Current).Enabled = false;
 				}
 			}
 			catch (Exception ex)
@@ -700,11 +698,11 @@ namespace Welririx.Billing
 			// nodes instead of adding to them.
 			l_r += base.Page.AddCommand(new CmdResetNode(m_LINEITEMSETUPTree, m_ROOT));
 
-			object l_Tmp = base.GetControlValue(m_SEARCHKeyword);
+			object l_KeywordValue = base.GetControlValue(m_SEARCHKeyword);
 			// A null keyword value leaves the tree reset and empty, because nothing is loaded.
-			if(l_Tmp != null)
+			if(l_KeywordValue != null)
 			{
-				string l_keyword = Converter.CastToString(l_Tmp);
+				string l_keyword = Converter.CastToString(l_KeywordValue);
 				
 				l_r += LoadLineItemSetupNodes(l_keyword);
 			}
