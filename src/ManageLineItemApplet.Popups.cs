@@ -153,7 +153,7 @@ namespace Welririx.Billing
                 result += ValidateApprovalGroup(out isValid);
                 if (result.IsSuccess)
                 {
-                    if (isValid == true)
+                    if (isValid)
                     {
                         //Validate Approval Scheme Name
                         result += ValidateApprovalScheme(out isValid);

@@ -79,7 +79,7 @@ namespace Welririx.Billing
 
                     // isServicesGridValid starts true, but the out parameter always replaces it here.
                     // Only a true value from ValidateServicesGridData lets the save go ahead.
-                    if (result.IsSuccess && isServicesGridValid != false)
+                    if (result.IsSuccess && isServicesGridValid)
                     {
                         ILineItemSetup objLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
 
@@ -466,9 +466,8 @@ namespace Welririx.Billing
             Result result = Result.Success;
 
             //fetch the include in budgeted amount object and decide 
-            bool inludebudgt = NullDefault.BoolDefault;
             // The checkbox value is cast straight to bool, so the control must return a bool.
-            inludebudgt = (bool)GetControlValueContaining(GetDecoratedName(m_cbIncludeInBudgetedAmount));
+            bool inludebudgt = (bool)GetControlValueContaining(GetDecoratedName(m_cbIncludeInBudgetedAmount));
 
             result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_cbAllowsVariance), "enabled", inludebudgt));
 
@@ -502,8 +501,7 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            bool allowVariance = NullDefault.BoolDefault;
-            allowVariance = (bool)GetControlValueContaining(GetDecoratedName(m_cbAllowsVariance));
+            bool allowVariance = (bool)GetControlValueContaining(GetDecoratedName(m_cbAllowsVariance));
 
             // The settle line item becomes required and enabled exactly when variance is allowed.
             result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName(m_ebSettleLineItem), "Required", allowVariance));

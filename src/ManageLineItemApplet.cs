@@ -492,8 +492,7 @@ namespace Welririx.Billing
 						//if this is the 'VisibleGroupArea' or 'HiddenGroupArea', call DisableControls,
 						if(l_Child is GroupArea)
 						{
-							IEnumerator l_enum;
-							l_enum = Descendants(l_Child).GetEnumerator();
+							IEnumerator l_enum = Descendants(l_Child).GetEnumerator();
 							// Each child of the group area is passed to DisableControls through
 							// the live enumerator, which reads Current. The walk stops at the
 							// first failure because the loop checks IsSuccess.
@@ -554,7 +553,7 @@ namespace Welririx.Billing
 			}
 			catch (Exception ex)
 			{
-				l_Result += new Result(this, (long)ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, ex.Message);
+				l_Result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, ex.Message);
 			}
 			
 			return l_Result;
@@ -723,7 +722,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				l_r += new Result(this, (long)ResultCodesApplet.FAILEDOperation, ResultSeverity.Informational, LoadLocalString("ReloadTreeUnabletoGenerateLineitemSetup"));
+				l_r += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Informational, LoadLocalString("ReloadTreeUnabletoGenerateLineitemSetup"));
 			}
 
 
@@ -742,7 +741,7 @@ namespace Welririx.Billing
 			{
 				
 				l_Result += CallChildApplet(m_LANGUAGETRANSLATORPOPUPApplet, new EventDelegate(OnLanguageTranslatorPopupClosed), 
-					new object[] { "Welririx.Billing.LineItem.PrintText", (object)l_ControlValue } );
+					new object[] { "Welririx.Billing.LineItem.PrintText", l_ControlValue } );
 			}
 			else
 			{
