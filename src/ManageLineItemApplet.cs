@@ -612,7 +612,7 @@ namespace Welririx.Billing
 			else
 			{
 				// This is reported when the tree posts no selection state.
-				l_r += new Result(this, 7, ResultSeverity.Error, LoadLocalString("OnExpandedStaticNodesNullObj"));
+				l_r += new Result(this, ResultCodesApplet.NOTreeState, ResultSeverity.Error, LoadLocalString("OnExpandedStaticNodesNullObj"));
 			}
 
 			return l_r;
