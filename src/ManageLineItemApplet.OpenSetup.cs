@@ -48,21 +48,21 @@ namespace Welririx.Billing
 						if (lrtnResult.IsSuccess)
 						{
 							//Try to Cast ClickActionId to LineItemSetPkeys Struct
-							string[] p_KeyFields = new string[3];
+							string[] lKeyFields = new string[3];
 							// In CREATE mode the action node id is expected as two parts, billing
 							// family then type indicator, split on '_'. For example
 							// "Garbage_ServiceBased" gives {"Garbage", "ServiceBased"}. Any other
 							// part count opens no dialog, and the result stays successful.
-							p_KeyFields = (string[])objTreeSelectionState.ActionNodeId.Split('_');
-							if (p_KeyFields.Length == 2)
+							lKeyFields = (string[])objTreeSelectionState.ActionNodeId.Split('_');
+							if (lKeyFields.Length == 2)
 							{
 								// Because the Action Node grid uses Ints to store the LineItemSetupkey and cannot be guranteed to
 								// find the respective value in the Enum, the Enum computation is handling differently.
-								lo_ILineItemSetup.BillingFamily = (BillingFamily)Enum.Parse(typeof(BillingFamily), p_KeyFields[0]);
+								lo_ILineItemSetup.BillingFamily = (BillingFamily)Enum.Parse(typeof(BillingFamily), lKeyFields[0]);
 								// Enum.Parse accepts either a member name or a numeric string. A
 								// name that matches no member throws, and nothing in this method
 								// catches it.
-								lo_ILineItemSetup.TypeIndicator = (LineItemSetupTypeIndicator)Enum.Parse(typeof(LineItemSetupTypeIndicator), p_KeyFields[1]);
+								lo_ILineItemSetup.TypeIndicator = (LineItemSetupTypeIndicator)Enum.Parse(typeof(LineItemSetupTypeIndicator), lKeyFields[1]);
 								//Open Details Pages based on Indicator
 								lrtnResult = lrtnResult + OpenSetupTypePages(lo_ILineItemSetup.TypeIndicator, "Create");
 							}
@@ -85,14 +85,14 @@ namespace Welririx.Billing
 						if (objTreeSelectionState.ActionNodeId != NullDefault.StringDefault)
 						{
 							//Re Selecting Node in Tree from Mixed LIS Grid
-							string[] p_KeyFields = new string[3];
-							p_KeyFields = (string[])objTreeSelectionState.ActionNodeId.Split('_');
-							if (p_KeyFields.Length == 3)
+							string[] lKeyFields = new string[3];
+							lKeyFields = (string[])objTreeSelectionState.ActionNodeId.Split('_');
+							if (lKeyFields.Length == 3)
 							{
 								// Because the Action Node grid uses Ints to store the LineItemSetupkey and cannot be guranteed to
 								// find the respective value in the Enum, the Enum computation is handling differently.
 
-								lintLineItemSetupKey = Converter.CastToInt(p_KeyFields[2]);
+								lintLineItemSetupKey = Converter.CastToInt(lKeyFields[2]);
 
 							}
 						}
@@ -469,15 +469,15 @@ namespace Welririx.Billing
 		private Result GetFormControlValue(string p_strControlName, ref bool p_bControlValue)
 		{
 			Result lrslt = Result.Success;
-			object lrsltobject = GetControlValue(GetDecoratedName(p_strControlName));
+			object lobjControlValue = GetControlValue(GetDecoratedName(p_strControlName));
 
-			if (lrsltobject != null)
+			if (lobjControlValue != null)
 			{
 				// An empty control value leaves the caller's bool unchanged, so the caller's
 				// initial value acts as the default. Only a null value counts as an error.
-				if (Converter.CastToString(lrsltobject).Length > 0)
+				if (Converter.CastToString(lobjControlValue).Length > 0)
 				{
-					p_bControlValue = Converter.StringToBoolean(Converter.CastToString(lrsltobject));
+					p_bControlValue = Converter.StringToBoolean(Converter.CastToString(lobjControlValue));
 				}
 			}
 			else
@@ -509,13 +509,13 @@ namespace Welririx.Billing
 					break;
 			}
 
-			object llngRetrievedStateValue = null;
-			llngRetrievedStateValue = GetStateValue(p_SessionVarName);
+			object lobjRetrievedStateValue = null;
+			lobjRetrievedStateValue = GetStateValue(p_SessionVarName);
 
-			if (llngRetrievedStateValue != null)
+			if (lobjRetrievedStateValue != null)
 			{
 				// A stored value is returned as it is, with no cast to the requested type.
-				lobjValue = llngRetrievedStateValue;
+				lobjValue = lobjRetrievedStateValue;
 			}
 			p_objValue = lobjValue;
 		}
@@ -810,14 +810,14 @@ namespace Welririx.Billing
 
 			try
 			{
-				DataColumn ldcsient = new DataColumn("gcLineItemSetupServiceDefinitionKey", System.Type.GetType("System.Int32"));
+				DataColumn ldcKeyColumn = new DataColumn("gcLineItemSetupServiceDefinitionKey", System.Type.GetType("System.Int32"));
 				// Keys generated locally start at 1000 and go up by one. The column is the primary
 				// key, so a duplicate key in the table is rejected.
-				ldcsient.AutoIncrement = true;
-				ldcsient.AutoIncrementSeed = 1000;
+				ldcKeyColumn.AutoIncrement = true;
+				ldcKeyColumn.AutoIncrementSeed = 1000;
 				// The table passed in must not already contain these columns. Adding a column name
 				// twice throws, and the catch below turns that into a FAILEDOperation result.
-				p_dtServices.Columns.Add(ldcsient);
+				p_dtServices.Columns.Add(ldcKeyColumn);
 				p_dtServices.PrimaryKey = new DataColumn[] {p_dtServices.Columns["gcLineItemSetupServiceDefinitionKey"]};
 				p_dtServices.Columns.Add(new DataColumn("gcServiceDefinition", System.Type.GetType("System.String")));
 				p_dtServices.Columns.Add(new DataColumn("gcIsPrimary", System.Type.GetType("System.Boolean")));

@@ -101,17 +101,17 @@ namespace Welririx.Billing
 
 
         /// <summary>
-        /// Add the BillingPackage static node to the tree.
+        /// Add the billing family static node to the tree.
         /// </summary>
         /// <param name="p_NodeId"></param>
         /// <param name="p_NodeName"></param>
-        /// <param name="p_TypeIndicator"></param>
+        /// <param name="p_BillingFamily"></param>
         /// <param name="p_ImagePath"></param>
         /// <returns></returns>
         private Result AddProductFamilyStaticNode(
     string p_NodeId,
     string p_NodeName,
-    BillingFamily p_TypeIndicator,
+    BillingFamily p_BillingFamily,
     string p_ImagePath)
         {
             Result res = Result.Success;
@@ -360,7 +360,7 @@ namespace Welririx.Billing
             string sProductFamilyName = NullDefault.StringDefault;
             string sProductFamilyID = NullDefault.StringDefault;
 
-            string sTypeIndicatorImagePath = NullDefault.StringDefault;
+            string sFamilyImagePath = NullDefault.StringDefault;
             BillingFamily billFamily = BillingFamily.NULL;
 
             // 16 is only the starting capacity, and the table grows as needed.
@@ -375,13 +375,13 @@ namespace Welririx.Billing
             {
                 // Every BillingFamily value is visited, but only CDR, SUNDRY, TAX and UTILITY have
                 // cases. Other values, such as NULL, add no nodes.
-                Array arrPaymentType = Enum.GetValues(typeof(BillingFamily));
+                Array arrBillingFamilies = Enum.GetValues(typeof(BillingFamily));
 
-                for (int i = 0; i < arrPaymentType.Length; i++)
+                for (int i = 0; i < arrBillingFamilies.Length; i++)
                 {
                     // The enum member name is the text shown for the family node.
-                    sProductFamilyName = Enum.GetName(typeof(BillingFamily), (BillingFamily)arrPaymentType.GetValue(i));
-                    sProductFamilyID = Converter.CastToString((int)arrPaymentType.GetValue(i));
+                    sProductFamilyName = Enum.GetName(typeof(BillingFamily), (BillingFamily)arrBillingFamilies.GetValue(i));
+                    sProductFamilyID = Converter.CastToString((int)arrBillingFamilies.GetValue(i));
 
                     // The id string is parsed back into the enum, which gives the same value the
                     // loop is on. The string id is reused as the family node id and as the prefix
@@ -389,7 +389,7 @@ namespace Welririx.Billing
                     billFamily = (BillingFamily)Enum.Parse(typeof(BillingFamily), sProductFamilyID);
                     // The family icon is looked up in the same table as the type icons, keyed by
                     // the family enum value.
-                    sTypeIndicatorImagePath = Converter.CastToString(hashImagePath[billFamily]);
+                    sFamilyImagePath = Converter.CastToString(hashImagePath[billFamily]);
 
                     switch (billFamily)
                     {
@@ -407,7 +407,7 @@ namespace Welririx.Billing
                             sProductFamilyID,
                             sProductFamilyName,
                             billFamily,
-                            sTypeIndicatorImagePath);
+                            sFamilyImagePath);
 
     
                             // Each type node id is the family id joined to the type's integer with
@@ -535,7 +535,7 @@ namespace Welririx.Billing
                             sProductFamilyID,
                             sProductFamilyName,
                             billFamily,
-                            sTypeIndicatorImagePath);
+                            sFamilyImagePath);
 
                             res += AddLineItemSetupTypeStaticNode(// Fx Levy
                                 sProductFamilyID,
@@ -596,7 +596,7 @@ namespace Welririx.Billing
                             sProductFamilyID,
                             sProductFamilyName,
                             billFamily,
-                            sTypeIndicatorImagePath);
+                            sFamilyImagePath);
 
                             res += AddLineItemSetupTypeStaticNode(// Fx Levy
                                 sProductFamilyID,
@@ -647,7 +647,7 @@ namespace Welririx.Billing
                             sProductFamilyID,
                             sProductFamilyName,
                             billFamily,
-                            sTypeIndicatorImagePath);
+                            sFamilyImagePath);
 
                             res += AddLineItemSetupTypeStaticNode(// Fx Levy
                                 sProductFamilyID,
@@ -757,11 +757,11 @@ namespace Welririx.Billing
                 // means no CDR type had setups, so it is cleared, and the flag survives only when
                 // at least one CDR setup was found. When CDR is not licensed, this pass never
                 // writes the flag, so any earlier value stays as it was.
-                object objAddedParentNode = GetStateValue(m_CDRRecordExists);
-                if (objAddedParentNode != null)
+                object objCDRRecordExists = GetStateValue(m_CDRRecordExists);
+                if (objCDRRecordExists != null)
                 {
-                    bool bIsRecordExists = (bool)objAddedParentNode;
-                    if (!bIsRecordExists)
+                    bool bCDRRecordExists = (bool)objCDRRecordExists;
+                    if (!bCDRRecordExists)
                         ClearStateValue(m_CDRRecordExists);
                 }
             }

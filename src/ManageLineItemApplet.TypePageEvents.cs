@@ -37,8 +37,8 @@ namespace Welririx.Billing
         {
             Result res = Result.Success;
             GridState gsPenalty;
-            object objPenalty;
-            object objCode;
+            object objPenaltyCode;
+            object objPenaltyCodeKey;
             if (p_Return != null && p_Return.Length > 0)
             {
                 gsPenalty = p_Return[0] as GridState;
@@ -46,8 +46,8 @@ namespace Welririx.Billing
                 if (gsPenalty != null && gsPenalty.SelectedRows.Count > 0)
                 {
                     GridState.GridRow gsrPenalty = gsPenalty.SelectedRows[0];
-                    objPenalty = gsrPenalty.Cells["PenaltyCode.Code"].Value;
-                    objCode = gsrPenalty.Cells["PenaltyCode.PenaltyCodeKey"].Value;
+                    objPenaltyCode = gsrPenalty.Cells["PenaltyCode.Code"].Value;
+                    objPenaltyCodeKey = gsrPenalty.Cells["PenaltyCode.PenaltyCodeKey"].Value;
                     // The chosen code is kept in state so OnChangeDesignator and
                     // OnSelectUseForTransferBalance can restore it after a CR designation or a
                     // transfer-balance switch has cleared it.
@@ -56,8 +56,8 @@ namespace Welririx.Billing
                     ILineItemSetup comLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
                     if (comLineItemSetup != null)
                     {
-                        comLineItemSetup.PenaltyCode.Code = Converter.CastToString(objPenalty);
-                        comLineItemSetup.PenaltyCode.PenaltyCodeKey = Converter.CastToInt(objCode);
+                        comLineItemSetup.PenaltyCode.Code = Converter.CastToString(objPenaltyCode);
+                        comLineItemSetup.PenaltyCode.PenaltyCodeKey = Converter.CastToInt(objPenaltyCodeKey);
                     }
                     else
                     {
@@ -166,24 +166,24 @@ namespace Welririx.Billing
             return result;
         }
 
-        public Result OnServiceDefinitionPopUpClose(params object[] p_objgState)
+        public Result OnServiceDefinitionPopUpClose(params object[] p_objGridState)
         {
             Result result = Result.Success;
-            if (p_objgState != null && p_objgState.Length > 0)
+            if (p_objGridState != null && p_objGridState.Length > 0)
             {
-                GridState gsgState = p_objgState[0] as GridState;
-                if (gsgState != null && gsgState.SelectedRows.Count > 0)
+                GridState gsServiceDefinitions = p_objGridState[0] as GridState;
+                if (gsServiceDefinitions != null && gsServiceDefinitions.SelectedRows.Count > 0)
                 {
                     // Cell 1 of the first selected row fills the source control and cell 0 is the
                     // service definition key. Without a selected row the values stay unchanged.
-                    SetControlValueContaining(VContext.SourceID, gsgState.SelectedRows[0].Cells[1].Value);
+                    SetControlValueContaining(VContext.SourceID, gsServiceDefinitions.SelectedRows[0].Cells[1].Value);
 
                     if (result.IsSuccess)
                     {
-                        result += SetServiceDefinitionKey(Converter.CastToInt(gsgState.SelectedRows[0].Cells[0].Value));
+                        result += SetServiceDefinitionKey(Converter.CastToInt(gsServiceDefinitions.SelectedRows[0].Cells[0].Value));
                     }
                 }
-                else if (gsgState == null)
+                else if (gsServiceDefinitions == null)
                 {
                     result += new Result(this, ResultCodesApplet.NULLComponent, Result.Severity.Error,
                         "NULL GridState in OnServiceDefinitionPopUpClose().");
@@ -308,8 +308,8 @@ namespace Welririx.Billing
 
                         if (res.IsSuccess)
                         {
-                            DropDownBox txtSource = FindControl(m_DESIGNATIONComboBox) as DropDownBox;
-                            if (txtSource != null)
+                            DropDownBox ddDesignation = FindControl(m_DESIGNATIONComboBox) as DropDownBox;
+                            if (ddDesignation != null)
                             {
                                 comLineItemSetup.Designation = NullDefault.StringDefault;
                                 res += PopulateDesignations(comLineItemSetup.Designation);
@@ -358,9 +358,9 @@ namespace Welririx.Billing
             result += SwapView(m_DESIGNATIONUcc, PagePath + m_LINEITEMDESIGNATIONCONTROLAscx);
             if (result.IsSuccess)
             {
-                DropDownBox txtSource = FindControl(m_DESIGNATIONComboBox) as DropDownBox;
+                DropDownBox ddDesignation = FindControl(m_DESIGNATIONComboBox) as DropDownBox;
 
-                if (txtSource != null)
+                if (ddDesignation != null)
                 {
                     ILineItemSetup comLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
 
@@ -648,10 +648,10 @@ namespace Welririx.Billing
         public Result OnDeleteService(object key)
         {
             Result result = Result.Success;
-            GridState gsLISrvDelFromDB = GetControlValueContaining(m_SERVICESSGrid) as GridState;
-            if (gsLISrvDelFromDB != null)
+            GridState gsLISrvDefs = GetControlValueContaining(m_SERVICESSGrid) as GridState;
+            if (gsLISrvDefs != null)
             {
-                if (gsLISrvDelFromDB.DeletedKeys.Count > 0)
+                if (gsLISrvDefs.DeletedKeys.Count > 0)
                 {
                     ILineItemSetupServiceDefinitions comLISrvDefnns =
                         NewComponent(m_LINEITEMSETUPSERVICEDEFINITIONSMoniker, CurrentUser) as ILineItemSetupServiceDefinitions;
@@ -660,7 +660,7 @@ namespace Welririx.Billing
                     {
                         // Only the first deleted key is processed, so each grid delete event is
                         // expected to carry one key.
-                        comLISrvDefnns.LineItemSetupServiceDefiniKey = Converter.CastToInt(gsLISrvDelFromDB.DeletedKeys[0]);
+                        comLISrvDefnns.LineItemSetupServiceDefiniKey = Converter.CastToInt(gsLISrvDefs.DeletedKeys[0]);
                         result += comLISrvDefnns.LoadByKey();
                         if (result.IsSuccess)
                         {
@@ -689,13 +689,13 @@ namespace Welririx.Billing
                                         DataRow drServices;
                                         // The key is converted to int before Find so it matches
                                         // the key column's type.
-                                        drServices = dtServices.Rows.Find(Converter.CastToInt(gsLISrvDelFromDB.DeletedKeys[0]));
+                                        drServices = dtServices.Rows.Find(Converter.CastToInt(gsLISrvDefs.DeletedKeys[0]));
                                         // If the row is missing from the session table, the grid
                                         // is not rebound and no error is raised.
                                         if (drServices != null)
                                         {
                                             dtServices.Rows.Remove(drServices);
-                                            result += gsLISrvDelFromDB.AddData(dtServices);
+                                            result += gsLISrvDefs.AddData(dtServices);
                                             if (result.IsSuccess)
                                             {
                                                 SaveStateValue("LineItemSetupServiceDefinitions", dtServices);
@@ -763,15 +763,15 @@ namespace Welririx.Billing
         /// Adds the supplied menu command to the context menu of the TreeNodeWeb.
         /// </summary>
         /// <returns>Result</returns>
-        private Result AddContextMenuAndEventName(TreeNodeWeb trNode, string p_MenuCreateMessage,
+        private Result AddContextMenuAndEventName(TreeNodeWeb trNode, string p_MenuText,
             string p_OnClickEventName)
         {
             Result result = Result.Success;
             // An empty menu text adds no item. The text must not be null, because Equals is called
             // on it.
-            if (trNode != null && (!p_MenuCreateMessage.Equals(NullDefault.StringDefault)))
+            if (trNode != null && (!p_MenuText.Equals(NullDefault.StringDefault)))
             {
-                string strOption1 = p_MenuCreateMessage;
+                string strOption1 = p_MenuText;
                 // Each call adds one more item to the node's menu, so the same text added twice
                 // appears twice.
                 MenuCommand contextMenu1 = new MenuCommand(strOption1, p_OnClickEventName);
