@@ -1,4 +1,3 @@
-using Log = Welririx.Core.ServerApplication.DebugLog;
 using System;
 using System.IO;
 using System.Web.UI;
@@ -48,12 +47,11 @@ namespace Welririx.Billing
 						if (lrtnResult.IsSuccess)
 						{
 							//Try to Cast ClickActionId to LineItemSetPkeys Struct
-							string[] lKeyFields = new string[3];
 							// In CREATE mode the action node id is expected as two parts, billing
 							// family then type indicator, split on '_'. For example
 							// "Garbage_ServiceBased" gives {"Garbage", "ServiceBased"}. Any other
 							// part count opens no dialog, and the result stays successful.
-							lKeyFields = (string[])objTreeSelectionState.ActionNodeId.Split('_');
+							string[] lKeyFields = objTreeSelectionState.ActionNodeId.Split('_');
 							if (lKeyFields.Length == 2)
 							{
 								// Because the Action Node grid uses Ints to store the LineItemSetupkey and cannot be guranteed to
@@ -85,8 +83,7 @@ namespace Welririx.Billing
 						if (objTreeSelectionState.ActionNodeId != NullDefault.StringDefault)
 						{
 							//Re Selecting Node in Tree from Mixed LIS Grid
-							string[] lKeyFields = new string[3];
-							lKeyFields = (string[])objTreeSelectionState.ActionNodeId.Split('_');
+							string[] lKeyFields = objTreeSelectionState.ActionNodeId.Split('_');
 							if (lKeyFields.Length == 3)
 							{
 								// Because the Action Node grid uses Ints to store the LineItemSetupkey and cannot be guranteed to
@@ -115,7 +112,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					lrtnResult = lrtnResult + new Result(this, (long) ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("LoadSelectedLineItemSetupNodeNullObj"));
+					lrtnResult = lrtnResult + new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("LoadSelectedLineItemSetupNodeNullObj"));
 				}
 			}
 			else
@@ -194,7 +191,7 @@ namespace Welririx.Billing
 
 					//Launch and Render Type indicator Information - Both OPEN and VIEW Modes are found in next function
 
-				    if (CurrentUser.HasAccess(9812) == true)
+				    if (CurrentUser.HasAccess(9812))
 				    {
 				        // Right 9812 is checked first, so a user holding both rights gets
 				        // "Update". A user with neither right gets no dialog, and the result still
@@ -213,12 +210,12 @@ namespace Welririx.Billing
 				{
 					// A failed load is wrapped in a FAILEDLoad error on top of the result
 					// LoadByKey returned.
-					lrtnResult = lrtnResult + new Result(this, (long) ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, LoadLocalString("LoadAndRenderSpecifiedLineItemSetupInformationFailedtoLoadOperation"));
+					lrtnResult = lrtnResult + new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, LoadLocalString("LoadAndRenderSpecifiedLineItemSetupInformationFailedtoLoadOperation"));
 				}
 			}
 			else
 			{
-				lrtnResult = lrtnResult + new Result(this, (long) ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("LoadAndRenderSpecifiedLineItemSetupInformationNullComponent"));
+				lrtnResult = lrtnResult + new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("LoadAndRenderSpecifiedLineItemSetupInformationNullComponent"));
 			}
 			return lrtnResult;
 		}
@@ -267,7 +264,7 @@ namespace Welririx.Billing
 			//Catch
 			catch (Exception loException)
 			{
-				lrtnResult = lrtnResult + new Result(this, (long) ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, LoadLocalString("PopulateImagePathsFaillPopulate"), loException);
+				lrtnResult = lrtnResult + new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, LoadLocalString("PopulateImagePathsFaillPopulate"), loException);
 			}
 			return lrtnResult;
 		}
@@ -448,17 +445,17 @@ namespace Welririx.Billing
 				{
 					// This returns early, so a failed validation command is not wrapped by the
 					// DisplayMessageFailed error below.
-					return (rslt = rslt + Page.AddCommand(new CmdSetValidationMsg(GetDecoratedName(p_sControlID), lsMessage)));
+					return rslt + Page.AddCommand(new CmdSetValidationMsg(GetDecoratedName(p_sControlID), lsMessage));
 				}
 				//If Open or SetValidation Commands failed
 				if (!rslt.IsSuccess)
 				{
-					rslt = rslt + new Result(this, (long) ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, LoadLocalString("DisplayMessageFailed"));
+					rslt = rslt + new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, LoadLocalString("DisplayMessageFailed"));
 				}
 			}
 			else
 			{
-				rslt = rslt + new Result(this, (long) ResultCodesApplet.UNABLEToReadResource, ResultSeverity.Error, LoadLocalString("DisplayMessageUnabletoReadFile"));
+				rslt = rslt + new Result(this, ResultCodesApplet.UNABLEToReadResource, ResultSeverity.Error, LoadLocalString("DisplayMessageUnabletoReadFile"));
 			}
 			return rslt;
 		}
@@ -482,7 +479,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				lrslt = lrslt + new Result(this, (long) ResultCodesApplet.InvalidArgument, ResultSeverity.Error, LoadLocalString("GetFormControlValueUnabletoGetControlName", p_strControlName));
+				lrslt = lrslt + new Result(this, ResultCodesApplet.InvalidArgument, ResultSeverity.Error, LoadLocalString("GetFormControlValueUnabletoGetControlName", p_strControlName));
 			}
 			return lrslt;
 		}
@@ -509,8 +506,7 @@ namespace Welririx.Billing
 					break;
 			}
 
-			object lobjRetrievedStateValue = null;
-			lobjRetrievedStateValue = GetStateValue(p_SessionVarName);
+			object lobjRetrievedStateValue = GetStateValue(p_SessionVarName);
 
 			if (lobjRetrievedStateValue != null)
 			{
@@ -580,12 +576,12 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					rslt = rslt + new Result(this, (long) ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("PopulateDesignationDropDownBoxNullCollection"));
+					rslt = rslt + new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("PopulateDesignationDropDownBoxNullCollection"));
 				}
 			}
 			else
 			{
-				rslt = rslt + new Result(this, (long) ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, LoadLocalString("PopulateDesignationDropDownBoxDropDownBoxNotFound"));
+				rslt = rslt + new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, LoadLocalString("PopulateDesignationDropDownBoxDropDownBoxNotFound"));
 			}
 			return rslt;
 		}
@@ -604,20 +600,13 @@ namespace Welririx.Billing
 				if (lo_LineItemSetup != null)
 				{
 					//For Delinquency Exempt
-					if (lo_LineItemSetup.IsDelinquencyExempt == true)
-					{
-						// The checkbox copies the flag from the loaded setup, so it must be called
-						// after the setup component is filled.
-						lrslt = lrslt + SetControlValue(m_DELINQUENCYEXEMPTCheckBox, true);
-					}
-					else
-					{
-						lrslt = lrslt + SetControlValue(m_DELINQUENCYEXEMPTCheckBox, false);
-					}
+					// The checkbox copies the flag from the loaded setup, so it must be called
+					// after the setup component is filled.
+					lrslt = lrslt + SetControlValue(m_DELINQUENCYEXEMPTCheckBox, lo_LineItemSetup.IsDelinquencyExempt);
 				}
 				else
 				{
-					lrslt = lrslt + new Result(this, (long) ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("SetDelinquencyAndLineItemCodeValueNullObj"));
+					lrslt = lrslt + new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, LoadLocalString("SetDelinquencyAndLineItemCodeValueNullObj"));
 				}
 			}
 			return lrslt;
@@ -678,14 +667,14 @@ namespace Welririx.Billing
 						}
 						else
 						{
-							lrslt = lrslt + new Result(this, (long) ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, "Unable to load " +
+							lrslt = lrslt + new Result(this, ResultCodesApplet.FAILEDLoad, ResultSeverity.Error, "Unable to load " +
 								"LineItemSetupServiceDefinitions component is null in SaveServiceDefinitions().");
 						}
 					}
 				}
 				else
 				{
-					lrslt = lrslt + new Result(this, (long) ResultCodesApplet.NULLComponent, ResultSeverity.Error, "LineItemSetupServiceDefinitions" +
+					lrslt = lrslt + new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "LineItemSetupServiceDefinitions" +
 						" component is null in SaveServiceDefinitions().");
 				}
 			}
@@ -721,7 +710,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				lrslt = lrslt + new Result(this, (long) ResultCodesApplet.NULLComponent,
+				lrslt = lrslt + new Result(this, ResultCodesApplet.NULLComponent,
 					ResultSeverity.Error, "DataTable LineItemSetupServiceDefinitions is null in Session in" +
 					" CountPrimaryServiceDefinitions().");
 			}
@@ -755,7 +744,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				lrslt = lrslt + new Result(this, (long) ResultCodesApplet.NULLComponent,
+				lrslt = lrslt + new Result(this, ResultCodesApplet.NULLComponent,
 					ResultSeverity.Error, "DataTable LineItemSetupServiceDefinitions is null in Session in" +
 					" IsUniqueServiceDefinitions().");
 			}
@@ -791,7 +780,7 @@ namespace Welririx.Billing
 			}
 			catch
 			{
-				lrslt = lrslt + new Result(this, (long) ResultCodesApplet.FAILEDOperation,
+				lrslt = lrslt + new Result(this, ResultCodesApplet.FAILEDOperation,
 					ResultSeverity.Error, "Error setting the ServiceDefinition Key in SetServiceDefinitionKey().");
 			}
 
@@ -829,7 +818,7 @@ namespace Welririx.Billing
 			catch
 			{
 				lrslt = lrslt +
-					new Result(this, (long) ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, "Unable to create DataTable Sevices in OnDeleteService().");
+					new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, "Unable to create DataTable Sevices in OnDeleteService().");
 			}
 
 			return lrslt;

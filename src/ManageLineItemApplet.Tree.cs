@@ -416,10 +416,10 @@ namespace Welririx.Billing
                             res += AddLineItemSetupTypeStaticNode(// fxLevy
                                 sProductFamilyID,
                                 sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.FxLevyType),
-                                Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType),
+                                Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType),
                                 p_CodeKeyword,
-                                String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType)),
-                                Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType]),
+                                String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType)),
+                                Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.FxLevyType]),
                                 LineItemSetupTypeIndicator.FxLevyType,
                                 billFamily);
 
@@ -429,100 +429,100 @@ namespace Welririx.Billing
                             res += AddLineItemSetupTypeStaticNode(// Radio Reoccurring
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.RadioReoccurringType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RadioReoccurringType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RadioReoccurringType),
                             p_CodeKeyword,
                             NullDefault.StringDefault,
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RadioReoccurringType]),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.RadioReoccurringType]),
                             LineItemSetupTypeIndicator.RadioReoccurringType,
                             billFamily);
                            
                             res += AddLineItemSetupTypeStaticNode(// Surcharge
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SurchargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SurchargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SurchargeType),
                             p_CodeKeyword,
                             NullDefault.StringDefault,
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SurchargeType]),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SurchargeType]),
                             LineItemSetupTypeIndicator.SurchargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Line Option
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.LineOptionType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineOptionType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.LineOptionType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineOptionType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineOptionType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.LineOptionType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.LineOptionType]),
                             LineItemSetupTypeIndicator.LineOptionType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Yellow Page
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.YellowPageType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.YellowPageType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.YellowPageType),
                             p_CodeKeyword,
                             NullDefault.StringDefault,
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.YellowPageType]),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.YellowPageType]),
                             LineItemSetupTypeIndicator.YellowPageType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Peak Usage
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.PeakUsageType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.PeakUsageType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.PeakUsageType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.PeakUsageType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.PeakUsageType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.PeakUsageType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.PeakUsageType]),
                             LineItemSetupTypeIndicator.PeakUsageType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Seizure Charge
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SeizureChargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SeizureChargeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SeizureChargeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SeizureChargeType]),
                             LineItemSetupTypeIndicator.SeizureChargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Rental Charge
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.RentalChargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RentalChargeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RentalChargeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.RentalChargeType]),
                             LineItemSetupTypeIndicator.RentalChargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Beat Directory
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.BeatDirectoryType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.BeatDirectoryType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.BeatDirectoryType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.BeatDirectoryType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.BeatDirectoryType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.BeatDirectoryType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.BeatDirectoryType]),
                             LineItemSetupTypeIndicator.BeatDirectoryType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Sales Promotion
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SalesPromotionType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SalesPromotionType]),
                             LineItemSetupTypeIndicator.SalesPromotionType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Admin Fee
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.AdminFeeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.AdminFeeType]),
                             LineItemSetupTypeIndicator.AdminFeeType,
                             billFamily);
                             break;
@@ -540,50 +540,50 @@ namespace Welririx.Billing
                             res += AddLineItemSetupTypeStaticNode(// Fx Levy
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.FxLevyType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.FxLevyType]),
                             LineItemSetupTypeIndicator.FxLevyType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Seizure Charge
                             sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SeizureChargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SeizureChargeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SeizureChargeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SeizureChargeType]),
                             LineItemSetupTypeIndicator.SeizureChargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Rental Charge
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.RentalChargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RentalChargeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RentalChargeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.RentalChargeType]),
                             LineItemSetupTypeIndicator.RentalChargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Sales Promotion
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SalesPromotionType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SalesPromotionType]),
                             LineItemSetupTypeIndicator.SalesPromotionType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Admin Fee
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.AdminFeeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.AdminFeeType]),
                             LineItemSetupTypeIndicator.AdminFeeType,
                             billFamily);
                             break;
@@ -601,40 +601,40 @@ namespace Welririx.Billing
                             res += AddLineItemSetupTypeStaticNode(// Fx Levy
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.FxLevyType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.FxLevyType]),
                             LineItemSetupTypeIndicator.FxLevyType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Rental Charge
                             sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.RentalChargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator),(LineItemSetupTypeIndicator) LineItemSetupTypeIndicator.RentalChargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator),LineItemSetupTypeIndicator.RentalChargeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RentalChargeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.RentalChargeType]),
                             LineItemSetupTypeIndicator.RentalChargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Sales Promotion
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SalesPromotionType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SalesPromotionType]),
                             LineItemSetupTypeIndicator.SalesPromotionType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Admin Fee
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.AdminFeeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.AdminFeeType]),
                             LineItemSetupTypeIndicator.AdminFeeType,
                             billFamily);
                             break;
@@ -652,100 +652,100 @@ namespace Welririx.Billing
                             res += AddLineItemSetupTypeStaticNode(// Fx Levy
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.FxLevyType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.FxLevyType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.FxLevyType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.FxLevyType]),
                             LineItemSetupTypeIndicator.FxLevyType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Line Allowance
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.LineAllowanceType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineAllowanceType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.LineAllowanceType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineAllowanceType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineAllowanceType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.LineAllowanceType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.LineAllowanceType]),
                             LineItemSetupTypeIndicator.LineAllowanceType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Line Option
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.LineOptionType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineOptionType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.LineOptionType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineOptionType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.LineOptionType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.LineOptionType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.LineOptionType]),
                             LineItemSetupTypeIndicator.LineOptionType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Peak Usage
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.PeakUsageType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.PeakUsageType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.PeakUsageType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.PeakUsageType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.PeakUsageType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.PeakUsageType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.PeakUsageType]),
                             LineItemSetupTypeIndicator.PeakUsageType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Seizure Charge
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SeizureChargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SeizureChargeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SeizureChargeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SeizureChargeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SeizureChargeType]),
                             LineItemSetupTypeIndicator.SeizureChargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Rental Charge
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.RentalChargeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RentalChargeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.RentalChargeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.RentalChargeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.RentalChargeType]),
                             LineItemSetupTypeIndicator.RentalChargeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Beat Directory
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.BeatDirectoryType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.BeatDirectoryType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.BeatDirectoryType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.BeatDirectoryType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.BeatDirectoryType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.BeatDirectoryType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.BeatDirectoryType]),
                             LineItemSetupTypeIndicator.BeatDirectoryType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Sales Promotion
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.SalesPromotionType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.SalesPromotionType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.SalesPromotionType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.SalesPromotionType]),
                             LineItemSetupTypeIndicator.SalesPromotionType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// Admin Fee
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.AdminFeeType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.AdminFeeType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.AdminFeeType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.AdminFeeType]),
                             LineItemSetupTypeIndicator.AdminFeeType,
                             billFamily);
 
                             res += AddLineItemSetupTypeStaticNode(// CallBack
                                 sProductFamilyID,
                             sProductFamilyID + "_" + Converter.CastToString((int)LineItemSetupTypeIndicator.CallBackType),
-                            Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.CallBackType),
+                            Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.CallBackType),
                             p_CodeKeyword,
-                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.CallBackType)),
-                            Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)LineItemSetupTypeIndicator.CallBackType]),
+                            String.Format("Create {0} Setup", Enum.GetName(typeof(LineItemSetupTypeIndicator), LineItemSetupTypeIndicator.CallBackType)),
+                            Converter.CastToString(hashImagePath[LineItemSetupTypeIndicator.CallBackType]),
                             LineItemSetupTypeIndicator.CallBackType,
                             billFamily);
                             break;
@@ -816,8 +816,8 @@ namespace Welririx.Billing
                         {
                             // The child icon is looked up by the setup type, so every setup under
                             // one type node shares the same icon.
-                            struMenuAndImageURI.sImageURI = Converter.CastToString(hashImagePath[(LineItemSetupTypeIndicator)p_TypeIndicator]);
-                            string sTypeIndicatorName = Enum.GetName(typeof(LineItemSetupTypeIndicator), (LineItemSetupTypeIndicator)p_TypeIndicator);
+                            struMenuAndImageURI.sImageURI = Converter.CastToString(hashImagePath[p_TypeIndicator]);
+                            string sTypeIndicatorName = Enum.GetName(typeof(LineItemSetupTypeIndicator), p_TypeIndicator);
 
                             if (res.IsSuccess)
                             {

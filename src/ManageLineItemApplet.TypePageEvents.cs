@@ -771,11 +771,9 @@ namespace Welririx.Billing
             // on it.
             if (trNode != null && (!p_MenuText.Equals(NullDefault.StringDefault)))
             {
-                string strOption1 = p_MenuText;
                 // Each call adds one more item to the node's menu, so the same text added twice
                 // appears twice.
-                MenuCommand contextMenu1 = new MenuCommand(strOption1, p_OnClickEventName);
-                trNode.ContextMenu.Add(contextMenu1);
+                trNode.ContextMenu.Add(new MenuCommand(p_MenuText, p_OnClickEventName));
             }
             return result;
         }

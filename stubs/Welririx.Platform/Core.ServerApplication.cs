@@ -1,12 +1,8 @@
-// Stand-in for the Welririx platform's string loader and debug log.
+// Stand-in for the Welririx platform's string loader.
 using Welririx.Core.Business;
 
 namespace Welririx.Core.ServerApplication
 {
-	public static class DebugLog
-	{
-	}
-
 	public static class Strings
 	{
 		public static Result LoadLocalString(ref string p_Text, object p_Sender, string p_Id)
