@@ -117,7 +117,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				lrtnResult = lrtnResult + new Result(this, 7, ResultSeverity.Error, LoadLocalString("LoadSelectedLineItemSetupNodeNullTreeState"));
+				lrtnResult = lrtnResult + new Result(this, ResultCodesApplet.NOTreeState, ResultSeverity.Error, LoadLocalString("LoadSelectedLineItemSetupNodeNullTreeState"));
 			}
 
 			return lrtnResult;
@@ -191,9 +191,9 @@ namespace Welririx.Billing
 
 					//Launch and Render Type indicator Information - Both OPEN and VIEW Modes are found in next function
 
-				    if (CurrentUser.HasAccess(9812))
+				    if (CurrentUser.HasAccess((int)AppletAccess.ModifyLineItem))
 				    {
-				        // Right 9812 is checked first, so a user holding both rights gets
+				        // ModifyLineItem is checked first, so a user holding both rights gets
 				        // "Update". A user with neither right gets no dialog, and the result still
 				        // reports success.
 				        lrtnResult = lrtnResult + OpenSetupTypePages(lo_ILineItemSetup.TypeIndicator, "Update");
@@ -313,9 +313,7 @@ namespace Welririx.Billing
 
 				//DepositAdjustment
 				case LineItemSetupTypeIndicator.DepositAdjustment:
-					// Deposit adjustment is the only type given a literal height instead of a
-					// named height field.
-					lrslt = lrslt + base.OpenModalWindow(base.PagePath + m_LINEITEMDEPOSITADJUSTMENTINFORMATIONAspx, m_WIDTH, 600, " " + p_Mode + Strings.LoadLocalString("DespositAdjustmentSetup", this));
+					lrslt = lrslt + base.OpenModalWindow(base.PagePath + m_LINEITEMDEPOSITADJUSTMENTINFORMATIONAspx, m_WIDTH, m_HEIGHTDepositAdjustment, " " + p_Mode + Strings.LoadLocalString("DespositAdjustmentSetup", this));
 					break;
 
 				//AtCostFee

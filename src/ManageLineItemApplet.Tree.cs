@@ -67,7 +67,7 @@ namespace Welririx.Billing
                     // The two rights are tested in order, and only the first one the user holds
                     // adds an open entry. The second right gets the fixed label "View Lineitem" in
                     // place of the update text, but it raises the same open event.
-                    if (CurrentUser.HasAccess(9812))
+                    if (CurrentUser.HasAccess((int)AppletAccess.ModifyLineItem))
                     {
                         res += AddContextMenuAndEventName(
                             newNode,
@@ -164,7 +164,7 @@ namespace Welririx.Billing
                 }
 
                 // The create entry needs both the create right and a non-empty menu text.
-                if (CurrentUser.HasAccess(9811) &&
+                if (CurrentUser.HasAccess((int)AppletAccess.SaveLineItem) &&
                     !p_ContextMenu.Equals(NullDefault.StringDefault))
                 {
                     res += AddContextMenuAndEventName(newNode, p_ContextMenu, "OnClickCreateLineItemSetup");
