@@ -167,9 +167,6 @@ namespace Welririx.Billing
 						SaveStateValue(m_DISCOUNTOrSurcharge, NullDefault.StringDefault);
 					}
 
-				    //Set the original value of LineItemSetup based on Family LineItemSetup Code and store in State
-				    SaveStateValue(m_LINEITEMSETUPOriginalValue, lo_ILineItemSetup.Code);
-
 					//Set DisplayMode Indicator
 					if ((lo_ILineItemSetup.ExpireDate < DateTime.Today) && (lo_ILineItemSetup.ExpireDate != NullDefault.DateTimeDefault))
 					{
