@@ -232,11 +232,11 @@ namespace Welririx.Billing
 			GetSessionStateValue(m_ACTION, "str", out objLineItemActionType);
 			string strLineItemActionType = Converter.CastToString(objLineItemActionType);
 			ILineItemSetup objLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
-			bool poassobIsNotCorrectLevelOrderAmount = false;
+			bool blnIsNotCorrectLevelOrderAmount = false;
 			if (objLineItemSetup != null)
 			{
 				//First check whether to save ApprovalLevels or not
-				IApprovalLinkCollection poassobjApprovalLinksUpdateModeRecords = CompList.GetByID(m_APPROVALLINKS) as IApprovalLinkCollection;
+				IApprovalLinkCollection objApprovalLinksUpdateModeRecords = CompList.GetByID(m_APPROVALLINKS) as IApprovalLinkCollection;
 				IApprovalLinkCollection objApprovalLinksAddModeRecords = null;
 				if (!IsAdvancedApproval())
 				{
@@ -248,24 +248,21 @@ namespace Welririx.Billing
 						// indicators the add collection stays null, which is fine because the
 						// approval link save below then never runs.
 						result += SetApprovalLinkCollection(out objApprovalLinksAddModeRecords,
-						                                    out poassobjApprovalLinksUpdateModeRecords,
-						                                    out poassobIsNotCorrectLevelOrderAmount);
+						                                    out objApprovalLinksUpdateModeRecords,
+						                                    out blnIsNotCorrectLevelOrderAmount);
 					}
 				}
 				// An out-of-order amount blocks the whole save, so the line item and its approval
 				// links are never left half saved.
-				if (!poassobIsNotCorrectLevelOrderAmount)
+				if (!blnIsNotCorrectLevelOrderAmount)
 				{
 					if (strLineItemActionType.Equals(m_ADD))
 					{
-						// A new line item has no earlier type indicator, so no type change is
-						// reported.
-						bool blnIsTypeIndicatorChanged = false;/* this parameter is only applicable for BillTypeLineItemSetup save operation
-																	when type indicator is changed from None(or Adjustment or Payment)
-																	to Charge. At that time blnIsTypeIndicatorChanged is true, otherwise
-																	false */
+						// A new line item has no original code or period, so it never counts as
+						// unchanged and the save fits the other versions of the code around it.
+						bool blnIsCodeAndPeriodUnchanged = false;
 						if (result.IsSuccess)
-							result += objLineItemSetup.SaveLineItemSetupType(blnIsTypeIndicatorChanged, p_FlagCheckFuture);
+							result += objLineItemSetup.SaveLineItemSetupType(blnIsCodeAndPeriodUnchanged, p_FlagCheckFuture);
 						//Update/Save the ApprovalLink dependent objects...
 						if (result.IsSuccess && ((objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCharge) ||
 						                         (objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCredit) ||
@@ -273,22 +270,22 @@ namespace Welririx.Billing
 						{
 							// Approval links are saved only after the line item save succeeds,
 							// since new links point to its key.
-							result += UpdateApprovalLevelInApprovalLink(poassobjApprovalLinksUpdateModeRecords, objApprovalLinksAddModeRecords);
+							result += UpdateApprovalLevelInApprovalLink(objApprovalLinksUpdateModeRecords, objApprovalLinksAddModeRecords);
 						}
 					}
 					else if (strLineItemActionType.Equals(m_MODIFY))
 					{
 						if (result.IsSuccess)
 						{
-							// On modify the save is told whether tracked values changed.
-							result += objLineItemSetup.SaveLineItemSetupType(IsValueChanged(objLineItemSetup), p_FlagCheckFuture);
+							// On modify the save is told whether the code and period are unchanged.
+							result += objLineItemSetup.SaveLineItemSetupType(IsCodeAndPeriodUnchanged(objLineItemSetup), p_FlagCheckFuture);
 
 							//Update/Save the ApprovalLink dependent objects...
 							if (result.IsSuccess && ((objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCharge) ||
 							                         (objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCredit) ||
 							                         (objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCredit_NoDisplay)))
 							{
-								result += UpdateApprovalLevelInApprovalLink(poassobjApprovalLinksUpdateModeRecords, objApprovalLinksAddModeRecords);
+								result += UpdateApprovalLevelInApprovalLink(objApprovalLinksUpdateModeRecords, objApprovalLinksAddModeRecords);
 							}
 						}
 					}
@@ -299,7 +296,7 @@ namespace Welririx.Billing
 						    (objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.TransactionCredit_NoDisplay))
 						{
 							//Reset all the approval link objects
-							result += poassobjApprovalLinksUpdateModeRecords.Clear();
+							result += objApprovalLinksUpdateModeRecords.Clear();
 						}
 						//Close the modal/ modeless view
 						//depending on the page from which this page is called.
@@ -603,9 +600,9 @@ namespace Welririx.Billing
 		/// </summary>
 		private Result PopulateOneOffChargeTypeDropDownBox()
 		{
-			Result r = Result.Success;
+			Result result = Result.Success;
 
-			ILineItemSetup obj = CompList.GetById<ILineItemSetup>(m_LINEITEMSETUP);
+			ILineItemSetup objLineItemSetup = CompList.GetById<ILineItemSetup>(m_LINEITEMSETUP);
 			try
 			{
 				IFeatureSwitchesCollection objFeatureSwitchesCollection = 
@@ -644,15 +641,15 @@ namespace Welririx.Billing
 					// item is missing, the exception is caught and returned as a failed result.
 					ddOneOffType.SelectedValue = Convert.
 								ToString((int)Enum.Parse(typeof(LineItemSetupOneOffOption),
-								obj.OneOffTypeIndicator.ToString()));
+								objLineItemSetup.OneOffTypeIndicator.ToString()));
 				}
 			}
 			catch(Exception e)
 			{
-				r += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error,
+				result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error,
 					"PopulateOneOffChargeTypeDropDownBox() " + e.Message, e);
 			}
-			return r;
+			return result;
 		}        
 	}
 }

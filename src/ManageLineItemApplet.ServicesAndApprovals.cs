@@ -518,11 +518,11 @@ namespace Welririx.Billing
 								decimal dAmount = NullDefault.DecimalDefault;
 								bool bCoSign = false;
 
-								object objStateValue = null;
-								GetSessionStateValue(m_ACTION, "str", out objStateValue);
-								string strState = Converter.CastToString(objStateValue);
+								object objAction = null;
+								GetSessionStateValue(m_ACTION, "str", out objAction);
+								string strAction = Converter.CastToString(objAction);
 								//If Modify, get values, else equal to 0.0 and false initially.
-								if (strState.Equals(m_MODIFY) && objLineItemSetup != null)
+								if (strAction.Equals(m_MODIFY) && objLineItemSetup != null)
 								{
 									objResult += GetApprovalLinkDataForLineItemSetup(
 										iApprovalLevelSetupKey,
@@ -632,34 +632,34 @@ namespace Welririx.Billing
 		///		Get the Surcharge or Discount option in Edit mode.
 		/// </summary>
 		/// <param name="p_objLineItemSetup">Discount or Surcharge record.</param>
-		/// <param name="p_sDiscountOrSurcharge">D or S depending on the type.</param>
+		/// <param name="p_sDiscountOrSurcharge">D or S: the option the setup was loaded with.</param>
 		private Result OnChangeSurchargeDiscountOption(
 			ILineItemSetup p_objLineItemSetup,
 			string p_sDiscountOrSurcharge)
 		{
 			Result objResult = Result.Success;
 
-			bool bIsExists = false;
+			bool bIsTypeChangeAllowed = false;
 			ILineItemSetup objLineItemSetup = this.NewComponent(m_LINEITEMSETUPMoniker, this.CurrentUser) as ILineItemSetup;
 			if (objLineItemSetup != null)
 			{
 				//if only the type is to be changed.
 				if (p_objLineItemSetup.LineItemSetupKey > 1)
 				{
-					//Converting a discount to surcharge.
+					//Converting a surcharge to discount.
 					if (p_objLineItemSetup.OneOffTypeIndicator == LineItemSetupOneOffOption.Discount &&
 						p_sDiscountOrSurcharge.ToUpper().Equals("S"))
 					{
 						// The temporary component carries only the key; the check call reports
-						// through bIsExists whether dependent records exist for this setup.
+						// through bIsTypeChangeAllowed whether the type of this setup may change.
 						objLineItemSetup.LineItemSetupKey = p_objLineItemSetup.LineItemSetupKey;
 						objResult += objLineItemSetup.DeleteLineItemSetupToValidateLineItemType(
-							ref bIsExists);
+							ref bIsTypeChangeAllowed);
 
-						// When the check reports no existing records, any failure it returned is
+						// When the type may not change, any failure the check returned is
 						// discarded by resetting the result, the user is told the type cannot
-						// change, and the indicator is forced to Surcharge.
-						if (!bIsExists)
+						// change, and the indicator is forced back to Surcharge.
+						if (!bIsTypeChangeAllowed)
 						{
 							objResult = Result.Success;
 							objResult += DisplayMessage(
@@ -668,17 +668,17 @@ namespace Welririx.Billing
 							p_objLineItemSetup.OneOffTypeIndicator = LineItemSetupOneOffOption.Surcharge;
 						}
 					}
-						//Converting a surcharge to discount.
+						//Converting a discount to surcharge.
 					else if (p_objLineItemSetup.OneOffTypeIndicator == LineItemSetupOneOffOption.Surcharge &&
 						p_sDiscountOrSurcharge.ToUpper().Equals("D"))
 					{
 						objLineItemSetup.LineItemSetupKey = p_objLineItemSetup.LineItemSetupKey;
 						objResult += objLineItemSetup.DeleteLineItemSetupToValidateLineItemType(
-							ref bIsExists);
+							ref bIsTypeChangeAllowed);
 
-						// Same handling as the discount-to-surcharge branch: the result is reset,
-						// the message is shown and the indicator is forced to Discount.
-						if (!bIsExists)
+						// Same handling as the surcharge-to-discount branch: the result is reset,
+						// the message is shown and the indicator is forced back to Discount.
+						if (!bIsTypeChangeAllowed)
 						{
 							objResult = Result.Success;
 							objResult += DisplayMessage(
@@ -736,9 +736,9 @@ namespace Welririx.Billing
 		private Result ValidateApprovalGroup(out bool isValid)
 		{
 			Result objResult = Result.Success;
-			const int iKeyToLoadByNamePrice = 1;
+			const int iKeyToLoadByName = 1;
 
-			int iApprovalGroupKey = iKeyToLoadByNamePrice;
+			int iApprovalGroupKey = iKeyToLoadByName;
 
 			isValid = false;
 			ILineItemSetup objLineItemSetup = CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
@@ -746,7 +746,7 @@ namespace Welririx.Billing
 			{
 				// The key is set to 1 before the name lookup; it is replaced only when a valid
 				// group is found, otherwise 1 remains.
-				objLineItemSetup.ApprovalGroup.ApprovalGroupKey = iKeyToLoadByNamePrice;
+				objLineItemSetup.ApprovalGroup.ApprovalGroupKey = iKeyToLoadByName;
 				// Assignment, not +=, so any earlier result is replaced by the lookup's result.
 				objResult = GetApprovalGroupByName(out iApprovalGroupKey, out isValid);
 				if (objResult.IsSuccess)

@@ -250,10 +250,10 @@ namespace Welririx.Billing
             ILineItemSetup objLineItemSetup = this.CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
             // A fresh component is filled with the identifying fields of the edited setup, so that
             // validation works on a copy and the edited object in CompList stays unchanged.
-            ILineItemSetup p_objLineItemSetup = this.NewComponent(m_LINEITEMSETUPMoniker, this.CurrentUser) as ILineItemSetup;
+            ILineItemSetup objValidationLineItemSetup = this.NewComponent(m_LINEITEMSETUPMoniker, this.CurrentUser) as ILineItemSetup;
             if (objLineItemSetup != null)
             {
-                if (p_objLineItemSetup != null)
+                if (objValidationLineItemSetup != null)
                 {
                     object objAction = null;
                     // The session action decides the path. Add validates with "Create". Modify
@@ -261,37 +261,37 @@ namespace Welririx.Billing
                     // validation.
                     this.GetSessionStateValue(m_ACTION, "str", out objAction);
                     string strAction = Welririx.Core.Converter.CastToString(objAction);
-                    p_objLineItemSetup.TypeIndicator = objLineItemSetup.TypeIndicator;
-                    p_objLineItemSetup.EffectiveDate = objLineItemSetup.EffectiveDate;
-                    p_objLineItemSetup.LineItemSetupKey = objLineItemSetup.LineItemSetupKey;
+                    objValidationLineItemSetup.TypeIndicator = objLineItemSetup.TypeIndicator;
+                    objValidationLineItemSetup.EffectiveDate = objLineItemSetup.EffectiveDate;
+                    objValidationLineItemSetup.LineItemSetupKey = objLineItemSetup.LineItemSetupKey;
 
-                    p_objLineItemSetup.Code = objLineItemSetup.Code;
-                    p_objLineItemSetup.BillingFamily = objLineItemSetup.BillingFamily;
+                    objValidationLineItemSetup.Code = objLineItemSetup.Code;
+                    objValidationLineItemSetup.BillingFamily = objLineItemSetup.BillingFamily;
                     //When In Add Mode the ILineItemSetupCollection.ValidateLineItemSetup calls
                     //ILineItemSetupCollection.CheckLink and ILineItemSetupCollection.CheckDuplicateLineItemSetup with some specified set of paramters
                     //When In Modify Mode the ILineItemSetupCollection.ValidateLineItemSetup calls
                     // ILineItemSetupCollection.CheckLink and ILineItemSetupCollection.CheckDuplicateLineItemSetup with some specified set of paramters
                     if (strAction.Equals(m_ADD))
                     {
-                        objResult += p_objLineItemSetup.ValidateLineItemSetup("Create");
+                        objResult += objValidationLineItemSetup.ValidateLineItemSetup("Create");
                     }
                     else if (strAction.Equals(m_MODIFY))
                     {
                         object objMode = null;
                         this.GetSessionStateValue(m_DISPLAYMode, "str", out objMode);
                         string strMode = Welririx.Core.Converter.CastToString(objMode);
-                        // IsValueChanged returns true only when the code still equals the original
-                        // value kept in session and the effective or expiry date still fits the
-                        // display mode. Only in that case does the link check and the collection
-                        // validation run. Otherwise the modify path adds nothing at this point.
-                        if (!IsValueChanged(objLineItemSetup))
+                        // IsCodeAndPeriodUnchanged returns true only when the code still equals the
+                        // original value kept in session and the effective or expiry date still fits
+                        // the display mode. Only when it returns false do the link check and the
+                        // collection validation run. Otherwise the modify path adds nothing here.
+                        if (!IsCodeAndPeriodUnchanged(objLineItemSetup))
                         {
                             //Added for issue number :264 in Gemini_Deployment_Issue_Tracking
                             objResult += CheckLinkForOriginalLineItemSeup(objLineItemSetup.EffectiveDate, objLineItemSetup.LineItemSetupKey, objLineItemSetup.TypeIndicator);
 
                             if (objResult.IsSuccess)
                             {
-                                objResult += p_objLineItemSetup.ValidateLineItemSetup(strMode);
+                                objResult += objValidationLineItemSetup.ValidateLineItemSetup(strMode);
                             }
                             else if (objResult.Code == (long)ResultsApplet.ADJLINKEXIST)
                             {
@@ -408,23 +408,21 @@ namespace Welririx.Billing
         {
             Welririx.Core.Result objResult = Welririx.Core.Result.Success;
             ILineItemSetup objLineItemSetup = this.CompList.GetByID(m_LINEITEMSETUP) as ILineItemSetup;
-            ILineItemSetupCollection p_objLineItemSetups = this.NewComponent(m_LINEITEMSETUPSMoniker, this.CurrentUser) as ILineItemSetupCollection;
+            ILineItemSetupCollection objAdjustmentSetups = this.NewComponent(m_LINEITEMSETUPSMoniker, this.CurrentUser) as ILineItemSetupCollection;
 
             if (objLineItemSetup != null)
             {
                 string strlineitemSetupCode = objLineItemSetup.Code;
-                char[] chrSQLStringArray;
-                chrSQLStringArray = new char[] { '%', '_', '[', ']' };
+                char[] chrLikeWildcards = new char[] { '%', '_', '[', ']' };
 
-                int intchrindexNum;
                 // Any of '%', '_', '[' or ']' in the code rejects it before any lookup. These are
                 // the wildcard and range characters of a SQL LIKE pattern, so a code holding them
                 // could match rows other than its own in a pattern search. An index of -1 means
                 // none were found.
-                intchrindexNum = strlineitemSetupCode.IndexOfAny(chrSQLStringArray);
-                if (intchrindexNum < 0)
+                int iWildcardIndex = strlineitemSetupCode.IndexOfAny(chrLikeWildcards);
+                if (iWildcardIndex < 0)
                 {
-                    if (p_objLineItemSetups != null)
+                    if (objAdjustmentSetups != null)
                     {
                         if ((objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.BulkCharge) ||
                             (objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.OneOff) ||
@@ -440,18 +438,18 @@ namespace Welririx.Billing
                                 //Refer Issue 167822 Raised in Bug Tracking System.
                                 if (objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.Finance || objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.DecisionFactorAdjustment || objLineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.BalanceTransfer)
                                 {
-                                    objResult += p_objLineItemSetups.LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator.DecisionFactorAdjustment, objLineItemSetup.DefaultAdjustmentSetup.Code, objLineItemSetup.BillingFamily);
+                                    objResult += objAdjustmentSetups.LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator.DecisionFactorAdjustment, objLineItemSetup.DefaultAdjustmentSetup.Code, objLineItemSetup.BillingFamily);
                                 }
                                 else
                                 {
-                                    objResult += p_objLineItemSetups.LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator.Adjustment, objLineItemSetup.DefaultAdjustmentSetup.Code, objLineItemSetup.BillingFamily);
+                                    objResult += objAdjustmentSetups.LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator.Adjustment, objLineItemSetup.DefaultAdjustmentSetup.Code, objLineItemSetup.BillingFamily);
                                 }
 
                                 if (objResult.IsSuccess)
                                 {
                                     // A count equal to the integer default means the code matched
                                     // no adjustment of the required type in this billing family.
-                                    if (p_objLineItemSetups.Count == Welririx.Core.Business.NullDefault.IntDefault)
+                                    if (objAdjustmentSetups.Count == Welririx.Core.Business.NullDefault.IntDefault)
                                     {
                                         //Displays the invalid Adjustment key error message in the Default Adjustment and displays the result
                                         objResult += DisplayMessage("INVALIDAdjustmentType", m_DEFAULTAdjsutmentEditbox);
@@ -464,7 +462,7 @@ namespace Welririx.Billing
                                     {
                                         bool bValidAdjustmentKey = false;
 
-                                        foreach (ILineItemSetup objLineItemSetup_Iterator in p_objLineItemSetups)
+                                        foreach (ILineItemSetup objAdjustmentSetup in objAdjustmentSetups)
                                         {
                                             // An adjustment counts as in force today only when its
                                             // expiry date is not before today (or is unset) and
@@ -473,10 +471,10 @@ namespace Welririx.Billing
                                             // May and expiring 31 May qualifies. A row effective
                                             // 11 May does not, and neither does one that expired 9
                                             // May.
-                                            if (!(objLineItemSetup_Iterator.ExpireDate < System.DateTime.Today &&
-                                                objLineItemSetup_Iterator.ExpireDate != Welririx.Core.Business.NullDefault.DateTimeDefault)
-                                                && !(objLineItemSetup_Iterator.EffectiveDate > System.DateTime.Today
-                                                    || objLineItemSetup_Iterator.EffectiveDate == Welririx.Core.Business.NullDefault.DateTimeDefault))
+                                            if (!(objAdjustmentSetup.ExpireDate < System.DateTime.Today &&
+                                                objAdjustmentSetup.ExpireDate != Welririx.Core.Business.NullDefault.DateTimeDefault)
+                                                && !(objAdjustmentSetup.EffectiveDate > System.DateTime.Today
+                                                    || objAdjustmentSetup.EffectiveDate == Welririx.Core.Business.NullDefault.DateTimeDefault))
                                             {
                                                 // The first row in force supplies the default
                                                 // adjustment key. Each further row in force adds a
@@ -484,7 +482,7 @@ namespace Welririx.Billing
                                                 // first key in place.
                                                 if (!bValidAdjustmentKey)
                                                 {
-                                                    objLineItemSetup.DefaultAdjustmentSetup.LineItemSetupKey = objLineItemSetup_Iterator.LineItemSetupKey;
+                                                    objLineItemSetup.DefaultAdjustmentSetup.LineItemSetupKey = objAdjustmentSetup.LineItemSetupKey;
                                                     bValidAdjustmentKey = true;
                                                 }
                                                 else
@@ -671,25 +669,25 @@ namespace Welririx.Billing
         }
 
         /// <summary>
-        /// This method is used to checked whether there is any change exist in the Current object and the Object
-        /// Which is already exited.
+        /// Returns true when the code still equals the original code kept in session and the
+        /// effective or expiry date still fits the display mode.
         /// </summary>
         /// <param name="p_LineItemSetup"></param>
         /// <returns></returns>
-        private bool IsValueChanged(ILineItemSetup p_LineItemSetup)
+        private bool IsCodeAndPeriodUnchanged(ILineItemSetup p_LineItemSetup)
         {
-            System.Boolean objResult = false;
-            object objLineItemSetup = null;
-            this.GetSessionStateValue(m_LINEITEMSETUPOriginalValue, "str", out objLineItemSetup);
+            bool bIsUnchanged = false;
+            object objOriginalCode = null;
+            this.GetSessionStateValue(m_LINEITEMSETUPOriginalValue, "str", out objOriginalCode);
             // The stored original code and the current code are compared without regard to case. A
             // missing session value casts to a string before ToUpper is called on it.
-            string strLineItemCode = Welririx.Core.Converter.CastToString(objLineItemSetup).ToUpper();
+            string strOriginalCode = Welririx.Core.Converter.CastToString(objOriginalCode).ToUpper();
 
-            if (p_LineItemSetup.Code.ToUpper().CompareTo(strLineItemCode) == 0)
+            if (p_LineItemSetup.Code.ToUpper().CompareTo(strOriginalCode) == 0)
             {
-                objResult = true;
+                bIsUnchanged = true;
             }
-            if (objResult)
+            if (bIsUnchanged)
             {
                 object objMode = null;
                 this.GetSessionStateValue(m_DISPLAYMode, "str", out objMode);
@@ -701,7 +699,7 @@ namespace Welririx.Billing
                     if (p_LineItemSetup.EffectiveDate <= System.DateTime.Today &&
                         p_LineItemSetup.EffectiveDate != Welririx.Core.Business.NullDefault.DateTimeDefault)
                     {
-                        objResult = false;
+                        bIsUnchanged = false;
                     }
                 }
                 else if (strMode.Equals("CURRENT"))
@@ -711,7 +709,7 @@ namespace Welririx.Billing
                     if (p_LineItemSetup.EffectiveDate > System.DateTime.Today ||
                         p_LineItemSetup.EffectiveDate == Welririx.Core.Business.NullDefault.DateTimeDefault)
                     {
-                        objResult = false;
+                        bIsUnchanged = false;
                     }
                 }
                 else if (strMode.Equals("EXPIRED"))
@@ -720,11 +718,11 @@ namespace Welririx.Billing
                     if (p_LineItemSetup.ExpireDate > System.DateTime.Today ||
                         p_LineItemSetup.ExpireDate == Welririx.Core.Business.NullDefault.DateTimeDefault)
                     {
-                        objResult = false;
+                        bIsUnchanged = false;
                     }
                 }
             }
-            return objResult;
+            return bIsUnchanged;
         }
     }
 }
