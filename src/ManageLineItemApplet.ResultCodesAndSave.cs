@@ -639,9 +639,7 @@ namespace Welririx.Billing
 					}
 					// Selects by numeric value to match the item values added above; if the line
 					// item is missing, the exception is caught and returned as a failed result.
-					ddOneOffType.SelectedValue = Convert.
-								ToString((int)Enum.Parse(typeof(LineItemSetupOneOffOption),
-								objLineItemSetup.OneOffTypeIndicator.ToString()));
+					ddOneOffType.SelectedValue = Convert.ToString((int)objLineItemSetup.OneOffTypeIndicator);
 				}
 			}
 			catch(Exception e)

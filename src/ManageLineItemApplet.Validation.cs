@@ -30,7 +30,7 @@ namespace Welririx.Billing
                         // so a failed display is not reported twice.
                         if (objResult.IsSuccess)
                         {
-                            objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.INVALIDDate, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("CheckExpireDateInvalidDate"));
+                            objResult += new Welririx.Core.Result(this, ResultCodesApplet.INVALIDDate, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("CheckExpireDateInvalidDate"));
                         }
                     }
                     // An expiry date cannot be given without an effective date.
@@ -39,7 +39,7 @@ namespace Welririx.Billing
                         objResult += DisplayMessage("INVALIDExpireDate", m_EXPIREDATEEditBox);
                         if (objResult.IsSuccess)
                         {
-                            objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.INVALIDDate, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("CheckExpireDateInvalidDate"));
+                            objResult += new Welririx.Core.Result(this, ResultCodesApplet.INVALIDDate, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("CheckExpireDateInvalidDate"));
                         }
                     }
                 }
@@ -113,12 +113,12 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    objresult += new Welririx.Core.Result(this, (long)ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("GetLinkedLineItemSetupForAdjustmentFailedtoLoadObj"));
+                    objresult += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("GetLinkedLineItemSetupForAdjustmentFailedtoLoadObj"));
                 }
             }
             else
             {
-                objresult += new Welririx.Core.Result(this, (long)ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("GetLinkedLineItemSetupForAdjustmentNullCollection"));
+                objresult += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("GetLinkedLineItemSetupForAdjustmentNullCollection"));
             }
             // The out value is false whenever the component is null or the load fails, so callers
             // must check the result before they trust it.
@@ -168,12 +168,12 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateAdjustmentForDeleteFailtoLoadCollcetion"));
+                    objResult += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateAdjustmentForDeleteFailtoLoadCollcetion"));
                 }
             }
             else
             {
-                objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateAdjustmentForDeleteNullCollection"));
+                objResult += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateAdjustmentForDeleteNullCollection"));
             }
             return objResult;
         }
@@ -221,7 +221,7 @@ namespace Welririx.Billing
                         // The reference check reports through these three codes. They are cleared
                         // here, so delete validation ends as success without going on to the
                         // type-specific checks.
-                        if (objResult.Code == (long)ResultCodesApplet.EXISTInServiceDefinitionKey ||
+                        if (objResult.Code == ResultCodesApplet.EXISTInServiceDefinitionKey ||
                             objResult.Code == (long)ResultsApplet.ALREADYEXIST ||
                             objResult.Code == (long)ResultsApplet.ALREADYEXIST2
                             )
@@ -234,7 +234,7 @@ namespace Welririx.Billing
             }
             else
             {
-                objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure,
+                objResult += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure,
                     this.LoadLocalString("OnClickDeleteLineItemSetupFailLoadBillTypeCollection"));
             }
             return objResult;
@@ -388,14 +388,14 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure,
+                    objResult += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure,
                         this.LoadLocalString("CheckDuplicateRecordNullObj"));
 
                 }
             }
             else
             {
-                objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure,
+                objResult += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure,
                      this.LoadLocalString("CheckDuplicateRecordNullObjinComplist"));
             }
             return objResult;
@@ -455,7 +455,7 @@ namespace Welririx.Billing
                                         objResult += DisplayMessage("INVALIDAdjustmentType", m_DEFAULTAdjsutmentEditbox);
                                         if (objResult.IsSuccess)
                                         {
-                                            objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.INVALIDAdjustmentkey, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("DefaultAdjustmentSetupKeyIsNotValid"));
+                                            objResult += new Welririx.Core.Result(this, ResultCodesApplet.INVALIDAdjustmentkey, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("DefaultAdjustmentSetupKeyIsNotValid"));
                                         }
                                     }
                                     else
@@ -490,7 +490,7 @@ namespace Welririx.Billing
                                                     objResult += DisplayMessage("MoreThanOneAdjustmentType", m_DEFAULTAdjsutmentEditbox);
                                                     if (objResult.IsSuccess)
                                                     {
-                                                        objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.INVALIDAdjustmentkey, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("DefaultAdjustmentSetupKeyIsNotValid"));
+                                                        objResult += new Welririx.Core.Result(this, ResultCodesApplet.INVALIDAdjustmentkey, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("DefaultAdjustmentSetupKeyIsNotValid"));
                                                     }
                                                 }
                                             }
@@ -503,7 +503,7 @@ namespace Welririx.Billing
                                             objResult += DisplayMessage("INVALIDEffectiveAdjustmentType", m_DEFAULTAdjsutmentEditbox);
                                             if (objResult.IsSuccess)
                                             {
-                                                objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.INVALIDAdjustmentkey, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("DefaultAdjustmentSetupKeyIsNotValid"));
+                                                objResult += new Welririx.Core.Result(this, ResultCodesApplet.INVALIDAdjustmentkey, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("DefaultAdjustmentSetupKeyIsNotValid"));
                                             }
                                         }
                                     }
@@ -517,7 +517,7 @@ namespace Welririx.Billing
                     }
                     else
                     {
-                        objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateUserInputNullObj"));
+                        objResult += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateUserInputNullObj"));
                     }
                 }
 
@@ -542,7 +542,7 @@ namespace Welririx.Billing
 
             else
             {
-                objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateUserInputNullLineItemObj"));
+                objResult += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateUserInputNullLineItemObj"));
             }
             // This block runs only on success, which also means objLineItemSetup was found. A
             // blank penalty code is given a fixed key so that the mandatory checks do not throw.
@@ -600,7 +600,7 @@ namespace Welririx.Billing
             else
             {
                 //This code need not be required as we are handling this code while performing the savedate implementations in onclickSavedate in cs file
-                if ((objResult.Code == (long)ResultCodesApplet.INVALIDAdjustmentkey || objResult.Code == (long)ResultCodesApplet.INVALIDDate ||
+                if ((objResult.Code == ResultCodesApplet.INVALIDAdjustmentkey || objResult.Code == ResultCodesApplet.INVALIDDate ||
                     objResult.Code == (long)ResultsApplet.INVALIDLINEITEM))
                 {
                     objResult += Welririx.Core.Result.Success;
@@ -640,12 +640,12 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateOneoffChargeForDeleteFailedLoadCollction"));
+                    objResult += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDLoad, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateOneoffChargeForDeleteFailedLoadCollction"));
                 }
             }
             else
             {
-                objResult += new Welririx.Core.Result(this, (long)ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateOneoffChargeForDeleteNullCollection"));
+                objResult += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Failure, this.LoadLocalString("ValidateOneoffChargeForDeleteNullCollection"));
 
             }
             return objResult;
