@@ -188,7 +188,7 @@ namespace Welririx.Billing
 							else
 							{
 								objResult += new Result(this,
-									8L,
+									ResultCodesApplet.NOControlFound,
 									ResultSeverity.Severe,
 									"Unable to find Grid control gdServices in FillServicesTab()");
 
@@ -314,7 +314,7 @@ namespace Welririx.Billing
 								CmdShowMessageBox.MessageBoxType.Question,
 								sWindowTitle,			//Window title
 								"",
-								600,
+								m_DELETESERVICEWINDOWWIDTH,
 								m_DELETESERVICEWINDOWHEIGHT,
 								true,
 								new EventDelegate(OnContinueDelLineItemSetupSrvDefns),
@@ -820,7 +820,7 @@ namespace Welririx.Billing
 					{
 						objResult += DisplayMessage("RECORDPresentForLineItemSetup", NullDefault.StringDefault);
 						// A severe result is added after the message so callers stop the change.
-						objResult += new Result(this, 9L,
+						objResult += new Result(this, ResultCodesApplet.EXISTInAccountActivity,
 							ResultSeverity.Severe, LoadLocalString("CheckAllDependentReferencesForLineItemSetupRecordPresentInAccountActivity"));
 					}
 					else
@@ -833,7 +833,7 @@ namespace Welririx.Billing
 							if (objLineItemCollection.Count > 0)
 							{
 								objResult += DisplayMessage("RECORDPresentForLineItemSetup", NullDefault.StringDefault);
-								objResult += new Result(this, 10L,
+								objResult += new Result(this, ResultCodesApplet.EXISTInLineItem,
 									ResultSeverity.Severe, LoadLocalString("CheckAllDependentReferencesForLineItemSetupRecordPresentLineItemSetup"));
 							}
 						}
