@@ -146,14 +146,14 @@ namespace Welririx.Billing
         public Welririx.Core.Result OnClickEditFormula(string p_Key)
         {
             Result oResult = Result.Success;
-            object oResulttemp = null;
+            object oStateValue = null;
 
             //Get States
-            GetSessionStateValue(m_OWNER, "str", out oResulttemp);
-            string sOwner = Converter.CastToString(oResulttemp);
+            GetSessionStateValue(m_OWNER, "str", out oStateValue);
+            string sOwner = Converter.CastToString(oStateValue);
 
-            GetSessionStateValue(m_EVTNAME, "str", out oResulttemp);
-            string sEvtName = Converter.CastToString(oResulttemp);
+            GetSessionStateValue(m_EVTNAME, "str", out oStateValue);
+            string sEvtName = Converter.CastToString(oStateValue);
             
             oResult += CallChildApplet(m_CODEEVENTApplet,
                 new EventDelegate(OnCloseFormulaManipulationWindow),
@@ -170,14 +170,14 @@ namespace Welririx.Billing
         public Welririx.Core.Result OnClickNewFormula()
         {
             Result oResult = Result.Success;
-            object oResulttemp = null;
+            object oStateValue = null;
 
             //Get States
-            GetSessionStateValue(m_OWNER, "str", out oResulttemp);
-            string sOwner = Converter.CastToString(oResulttemp);
+            GetSessionStateValue(m_OWNER, "str", out oStateValue);
+            string sOwner = Converter.CastToString(oStateValue);
 
-            GetSessionStateValue(m_EVTNAME, "str", out oResulttemp);
-            string sEvtName = Converter.CastToString(oResulttemp);
+            GetSessionStateValue(m_EVTNAME, "str", out oStateValue);
+            string sEvtName = Converter.CastToString(oStateValue);
 
             // This plain assignment replaces the result, unlike the += used for editing.
             oResult = CallChildApplet(m_CODEEVENTApplet,
@@ -232,7 +232,7 @@ namespace Welririx.Billing
 
             //Get Event key
 
-            int iParentKey = Converter.CastToInt(gsFormula.DeletedKeys[0]);
+            int iHandlerKey = Converter.CastToInt(gsFormula.DeletedKeys[0]);
 
             //Use the key to delete the desired event
 
@@ -242,7 +242,7 @@ namespace Welririx.Billing
             // both the begin and the delete succeed, and otherwise it is rolled back.
             if (oEventHandler != null)
             {
-                oEventHandler.HandlerKey = iParentKey;
+                oEventHandler.HandlerKey = iHandlerKey;
                 oResult += oEventHandler.Load();
                 
                 if (oResult.IsSuccess)
@@ -296,13 +296,13 @@ namespace Welririx.Billing
         private Result LoadGridForFormulaPopUp()
         {
             Result oResult = Result.Success;
-            object oResultTemp = null;
+            object oStateValue = null;
 
-            GetSessionStateValue(m_OWNER, "str", out oResultTemp);
-            string sOwner = Converter.CastToString(oResultTemp);
+            GetSessionStateValue(m_OWNER, "str", out oStateValue);
+            string sOwner = Converter.CastToString(oStateValue);
 
-            GetSessionStateValue(m_EVTNAME, "str", out oResultTemp);
-            string sEvtName = Converter.CastToString(oResultTemp);
+            GetSessionStateValue(m_EVTNAME, "str", out oStateValue);
+            string sEvtName = Converter.CastToString(oStateValue);
 
             //Add data to grid adapter
 
@@ -337,12 +337,12 @@ namespace Welririx.Billing
                         if (oCol != null)
                         {
                             //Add items  to the gridadapter collection
-                            foreach(IEventHandler oEventParent in oCol)
+                            foreach(IEventHandler oEventHandler in oCol)
                             {
                                 DataRow drEvtRow = dtForGrid.NewRow();
 
-                                drEvtRow["gcIntName"] = oEventParent.HandlerKey;
-                                drEvtRow["gcDispName"] = oEventParent.HandlerDisplayName;
+                                drEvtRow["gcIntName"] = oEventHandler.HandlerKey;
+                                drEvtRow["gcDispName"] = oEventHandler.HandlerDisplayName;
                                 dtForGrid.Rows.Add(drEvtRow);
                             }
                             //Load Grid. Properties should have been sent from the parent. 
@@ -355,14 +355,14 @@ namespace Welririx.Billing
                             // gets the rows, and its permissions stay as they were.
                             if (oGrid != null)
                             {
-                                GetSessionStateValue(m_ADDACCESS, "i", out oResultTemp);
-                                int iAddAccess = Converter.CastToInt(oResultTemp);
+                                GetSessionStateValue(m_ADDACCESS, "i", out oStateValue);
+                                int iAddAccess = Converter.CastToInt(oStateValue);
 
-                                GetSessionStateValue(m_UPDATEACCESS, "i", out oResultTemp);
-                                int iUpdAccess = Converter.CastToInt(oResultTemp);
+                                GetSessionStateValue(m_UPDATEACCESS, "i", out oStateValue);
+                                int iUpdAccess = Converter.CastToInt(oStateValue);
 
-                                GetSessionStateValue(m_DELETEACCESS, "i", out oResultTemp);
-                                int iDelAccess = Converter.CastToInt(oResultTemp);
+                                GetSessionStateValue(m_DELETEACCESS, "i", out oStateValue);
+                                int iDelAccess = Converter.CastToInt(oStateValue);
 
                                 //1.Set the properties
                                 oGrid.KeyColumn = "gcIntName";
@@ -378,10 +378,10 @@ namespace Welririx.Billing
                             else
                             {
                                 // Used when the grid control is not on the page for this request.
-                                GridState gdFormula = (GridState)GetControlValue(m_GRIDFORMULA);
+                                GridState gsFormula = (GridState)GetControlValue(m_GRIDFORMULA);
 
                                 //Dont append and dont replace properties
-                                gdFormula.AddData(dtForGrid, false);
+                                gsFormula.AddData(dtForGrid, false);
                             }
                         }
                         else

@@ -470,12 +470,12 @@ namespace Welririx.Billing
         /// </summary>
         /// <param name="p_LineItemSetup">LineItemSetup ID (could be wildcard - i.e. ASV%)</param>
         /// <param name="p_EffectiveDateFlag">Effective Line Item Setup flag</param>
-        /// <param name="p_objAdjustmentType">Available Adjustment Types according to certain context</param>
+        /// <param name="p_sAdjustmentType">Available Adjustment Types according to certain context</param>
         /// <param name="p_enProductFamily">Billing Family type to which the setup itself belongs</param>
         /// <returns>Result</returns>
         // Get Lookup available Adjustments when context is a Line Item Setup
 
-        public Result InitView(Object p_LineItemSetup, Object p_EffectiveDateFlag, String p_objAdjustmentType, BillingFamily p_enProductFamily)
+        public Result InitView(Object p_LineItemSetup, Object p_EffectiveDateFlag, String p_sAdjustmentType, BillingFamily p_enProductFamily)
         {
             Result rslt = Result.Success;
             try
@@ -488,7 +488,7 @@ namespace Welririx.Billing
                 {
                     SaveStateValue(m_STATE_LineItemSetup, Converter.CastToString(p_LineItemSetup));
                     SaveStateValue(m_STATE_LineItemSetupEffectiveOnly, (bool)p_EffectiveDateFlag);
-                    SaveStateValue(m_ADJUSTMENTType, p_objAdjustmentType);
+                    SaveStateValue(m_ADJUSTMENTType, p_sAdjustmentType);
                     SaveStateValue(m_STATE_BillingFamily, p_enProductFamily);
                     rslt += base.InitView(true, true, this.PageUrl); //must display Grid 
                 }
@@ -509,10 +509,10 @@ namespace Welririx.Billing
         /// - Product Family is specified
         /// </summary>
         /// <param name="p_enLineItemSetupTypeIndicator">LineItemSetupType</param>
-        /// <param name="p_enLineItemSetupTypeDesignator">Designation of the Line Item Setup</param>
+        /// <param name="p_sDesignation">Designation of the Line Item Setup</param>
         /// <param name="p_enProductFamily">Product Family Type</param>
         /// <returns>Result</returns>
-        public Result InitView(Object p_enLineItemSetupTypeIndicator, String p_enLineItemSetupTypeDesignator, BillingFamily p_enProductFamily)
+        public Result InitView(Object p_enLineItemSetupTypeIndicator, String p_sDesignation, BillingFamily p_enProductFamily)
         {
             Result rslt = Result.Success;
             try
@@ -534,7 +534,7 @@ namespace Welririx.Billing
                     SaveStateValue(m_STATE_LineItemSetupType, (int)selLineItemSetupTypeIndicator);
                     // The designation saved under this key is matched in PerformSearch as "equal
                     // or null", unlike the adjustment type key, which is matched by equality only.
-                    SaveStateValue(m_ADJUSTMENTTYPESetup, p_enLineItemSetupTypeDesignator);
+                    SaveStateValue(m_ADJUSTMENTTYPESetup, p_sDesignation);
                     rslt += base.InitView(true, true, this.PageUrl); //must display Grid 
                 }
                 else
@@ -618,12 +618,12 @@ namespace Welririx.Billing
             }
             //Let's handle the value of checkbox for retrieve or not effective line item setups
             CheckBox ckEffectiveOnly = (CheckBox)FindControl("SearchCheck_ckEffectiveOnly");
-            Object CheckBoxEffectiveOnlyLookUps = GetStateValue(m_STATE_LineItemSetupEffectiveOnly);
+            Object objEffectiveOnly = GetStateValue(m_STATE_LineItemSetupEffectiveOnly);
             // The checkbox is changed only when a flag was stored. Otherwise it keeps the default
             // the page gives it.
-            if (CheckBoxEffectiveOnlyLookUps != null && ckEffectiveOnly != null)
+            if (objEffectiveOnly != null && ckEffectiveOnly != null)
             {
-                bool bEffectiveOnly = (bool)CheckBoxEffectiveOnlyLookUps;
+                bool bEffectiveOnly = (bool)objEffectiveOnly;
                 if (bEffectiveOnly)
                     ckEffectiveOnly.Checked = true;
                 else
@@ -728,9 +728,9 @@ namespace Welririx.Billing
             if (actLineItemSetup.Length > 0)
                 Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.Code", ComparisonOperator.Contains, actLineItemSetup));
             //Let's handle the description
-            String sbscDescription = Converter.CastToString(GetControlValueContaining("SearchEdit_ebDescription"));
-            if (sbscDescription.Length > 0)
-                Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.Description", ComparisonOperator.Contains, sbscDescription));
+            String sDescription = Converter.CastToString(GetControlValueContaining("SearchEdit_ebDescription"));
+            if (sDescription.Length > 0)
+                Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.Description", ComparisonOperator.Contains, sDescription));
 
             //Let's handle the TypeIndicator
             Object objLineItemSetupType = GetStateValue(m_STATE_LineItemSetupType);
@@ -769,10 +769,10 @@ namespace Welririx.Billing
                 // becomes a plain equality.
                 if (oOneOffOption.Length > 1)
                 {
-                    foreach (object oITTSTypeIndicator in oOneOffOption)
+                    foreach (object oOneOffOptionValue in oOneOffOption)
                     {
                         LineItemSetupOneOffOption oneOffOption =
-                            (LineItemSetupOneOffOption)System.Enum.Parse(typeof(LineItemSetupOneOffOption), Converter.CastToString(oITTSTypeIndicator));
+                            (LineItemSetupOneOffOption)System.Enum.Parse(typeof(LineItemSetupOneOffOption), Converter.CastToString(oOneOffOptionValue));
 
                         // Each stored value is parsed again from its string form. A value that is
                         // not a LineItemSetupOneOffOption name or number throws here, during the
