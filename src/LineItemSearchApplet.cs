@@ -568,7 +568,6 @@ namespace Welririx.Billing
             ClearStateValue(m_STATE_LineItemSetupsIds);
             ClearStateValue(m_STATE_InClause);
             ClearStateValue(m_ADJUSTMENTTYPESetup);
-            ClearStateValue(m_STATE_BillingFamily);
             ClearStateValue(m_STATE_ParentLineItemSetup);
             base.CleanUpStateSettings();
         }
@@ -624,10 +623,7 @@ namespace Welririx.Billing
             if (objEffectiveOnly != null && ckEffectiveOnly != null)
             {
                 bool bEffectiveOnly = (bool)objEffectiveOnly;
-                if (bEffectiveOnly)
-                    ckEffectiveOnly.Checked = true;
-                else
-                    ckEffectiveOnly.Checked = false;
+                ckEffectiveOnly.Checked = bEffectiveOnly;
             }
             //Load the Line Item Setup from App State
             Object oLineItemSetup = GetStateValue(m_STATE_LineItemSetup);
@@ -691,7 +687,6 @@ namespace Welririx.Billing
             Result rslt = Result.Success;
 
             //Implementing the search condition when retrieving only effective ones.
-            String ProductFamily = m_sProductFamily;
             DBOperativeCollection Condition = new DBOperativeCollection();
             DBOperativeCollection ConditionNest = new DBOperativeCollection();
             // Get Lookup available Adjustments when context is a Line Item Setup
@@ -726,11 +721,11 @@ namespace Welririx.Billing
             // An empty box adds no condition. Text that is present is matched with Contains on the
             // code, so typing "ASV" also finds codes that have "ASV" in the middle.
             if (actLineItemSetup.Length > 0)
-                Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.Code", ComparisonOperator.Contains, actLineItemSetup));
+                Condition.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.Code", ComparisonOperator.Contains, actLineItemSetup));
             //Let's handle the description
             String sDescription = Converter.CastToString(GetControlValueContaining("SearchEdit_ebDescription"));
             if (sDescription.Length > 0)
-                Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.Description", ComparisonOperator.Contains, sDescription));
+                Condition.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.Description", ComparisonOperator.Contains, sDescription));
 
             //Let's handle the TypeIndicator
             Object objLineItemSetupType = GetStateValue(m_STATE_LineItemSetupType);
@@ -743,8 +738,8 @@ namespace Welririx.Billing
                 // The sentinel NullDefault.IntDefault means "no type chosen" and adds no type
                 // condition.
                 if (selLineItemSetupTypeIndicator != NullDefault.IntDefault)
-                    Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.TypeIndicator",
-                                        ComparisonOperator.Equal, (int)selLineItemSetupTypeIndicator));
+                    Condition.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.TypeIndicator",
+                                        ComparisonOperator.Equal, selLineItemSetupTypeIndicator));
             }
 
             //Let's handle the Billing Family
@@ -756,8 +751,8 @@ namespace Welririx.Billing
                 // NullDefault.IntDefault skips the family condition.
                 selBillingFamily = (int)objBillingFamily;
                 if (selBillingFamily != NullDefault.IntDefault)
-                    Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.BillingFamily",
-                                        ComparisonOperator.Equal, (int)selBillingFamily));
+                    Condition.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.BillingFamily",
+                                        ComparisonOperator.Equal, selBillingFamily));
             }
             //Let's handle the OneOffType
             Object[] oOneOffOption = (Object[])GetStateValue(m_STATE_OneOffOptions);
@@ -777,7 +772,7 @@ namespace Welririx.Billing
                         // Each stored value is parsed again from its string form. A value that is
                         // not a LineItemSetupOneOffOption name or number throws here, during the
                         // search, rather than in InitView.
-                        ConditionOneOff.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.OneOffTypeIndicator", ComparisonOperator.Equal, oneOffOption));
+                        ConditionOneOff.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.OneOffTypeIndicator", ComparisonOperator.Equal, oneOffOption));
                     }
                     if (ConditionOneOff.Count > 0)
                         Condition.Add(new IDOpNestCollection(ConditionOneOff, Concatinator.Or, Concatinator.And));
@@ -787,7 +782,7 @@ namespace Welririx.Billing
                     LineItemSetupOneOffOption oneOffOption =
                         (LineItemSetupOneOffOption)System.Enum.Parse(typeof(LineItemSetupOneOffOption), Converter.CastToString(oOneOffOption[0]));
 
-                    Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.OneOffTypeIndicator", ComparisonOperator.Equal, oneOffOption));
+                    Condition.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.OneOffTypeIndicator", ComparisonOperator.Equal, oneOffOption));
                 }
 
                 //Case that the user wants a settlement for a parent setup
@@ -812,12 +807,12 @@ namespace Welririx.Billing
                     if (billTypeList.Count > 0)
                     {
                         Condition.Add(new IDOperativeByCommonID(
-                                          ProductFamily,
+                                          m_sProductFamily,
                                           "LINEITEMSETUP.BillTypeLineItemSetups.BillType",
                                           ComparisonOperator.Greater,
                                           1));
                         Condition.Add(new IDOperativeByCommonID(
-                                          ProductFamily,
+                                          m_sProductFamily,
                                           "LINEITEMSETUP.BillTypeLineItemSetups.BillType",
                                           ComparisonOperator.In,
                                           billTypeList));
@@ -847,9 +842,9 @@ namespace Welririx.Billing
                         // True keeps only the listed LineItemSetupKey values. False keeps
                         // everything except them.
                         if (bInCaluse)
-                            Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.LineItemSetupKey", ComparisonOperator.In, alLineItemSetups));
+                            Condition.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.LineItemSetupKey", ComparisonOperator.In, alLineItemSetups));
                         else
-                            Condition.Add(new IDOperativeByCommonID(ProductFamily, "LINEITEMSETUP.LineItemSetupKey", ComparisonOperator.NotIn, alLineItemSetups));
+                            Condition.Add(new IDOperativeByCommonID(m_sProductFamily, "LINEITEMSETUP.LineItemSetupKey", ComparisonOperator.NotIn, alLineItemSetups));
                     }
                 }
             }
@@ -863,7 +858,7 @@ namespace Welririx.Billing
             if (oAdjType != null)
             {
                 String actAdjType = Converter.CastToString(oAdjType);
-                Condition.Add(new IDOperativeByCommonID(ProductFamily,
+                Condition.Add(new IDOperativeByCommonID(m_sProductFamily,
                                 "LINEITEMSETUP.Designation",
                                 ComparisonOperator.Equal,
                                 actAdjType));
@@ -874,10 +869,10 @@ namespace Welririx.Billing
             if (oAdjTypeDesignator != null)
             {
                 String actAdjTypeDes = Converter.CastToString(oAdjTypeDesignator);
-                ConditionAdjDesignator.Add(new IDOperativeByCommonID(ProductFamily,
+                ConditionAdjDesignator.Add(new IDOperativeByCommonID(m_sProductFamily,
                     "LINEITEMSETUP.Designation", ComparisonOperator.Equal, actAdjTypeDes));
                 ConditionAdjDesignator.Add(new IDOperativeByCommonID(
-                    ProductFamily, "LINEITEMSETUP.Designation", ComparisonOperator.Is, (String)null));
+                    m_sProductFamily, "LINEITEMSETUP.Designation", ComparisonOperator.Is, (String)null));
                 Condition.Add(new IDOpNestCollection(ConditionAdjDesignator, Concatinator.Or, Concatinator.And));
 
             }

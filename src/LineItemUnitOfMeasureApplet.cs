@@ -40,8 +40,8 @@ namespace Welririx.Billing
         public struct ResultCodesApplet
         {
             public static long NULLComponent = 0;
-            public static long FAILEDLoad = (long)1;
-            public static long NOTFOUNDControl = (long)2;
+            public static long FAILEDLoad = 1;
+            public static long NOTFOUNDControl = 2;
         }
 
         #endregion ResultCodesApplet
