@@ -827,13 +827,13 @@ namespace Welririx.Billing
             //Let's handle the in and NOT IN selected LineItemSetups
             Object objLineItemSetupIds = GetStateValue(m_STATE_LineItemSetupsIds);
             Object objInClause;
-            // The key list narrows the search only when it holds more than NullDefault.IntDefault
-            // entries and the In/Not In flag was also saved. A list saved without the flag adds no
+            // The key list narrows the search only when it holds at least one
+            // entry and the In/Not In flag was also saved. A list saved without the flag adds no
             // condition at all.
             if (objLineItemSetupIds != null)
             {
                 System.Collections.ArrayList alLineItemSetups = (System.Collections.ArrayList)objLineItemSetupIds;
-                if (alLineItemSetups.Count > NullDefault.IntDefault)
+                if (alLineItemSetups.Count > 0)
                 {
                     objInClause = GetStateValue(m_STATE_InClause);
                     if (objInClause != null)
