@@ -64,8 +64,8 @@ namespace Welririx.Billing
         }
 
         /// <summary>
-        /// Nothing subscribes this handler in InitializeComponent, so it never runs unless the
-        /// markup wires it.
+        /// Nothing subscribes this handler and the markup has no ebCriteria control, so it never
+        /// runs.
         /// </summary>
         private void ebCriteria_TextChanged(object sender, System.EventArgs e)
         {

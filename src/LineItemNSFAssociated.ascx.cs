@@ -6,8 +6,8 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.Billing
 {
 	/// <summary>
-	/// Control for a returned-payment item's associated attributes. No OnInit wiring is shown, so
-	/// Page_Load runs only if the page auto-wires events.
+	/// Control for a returned-payment item's associated attributes. Nothing wires Page_Load and the
+	/// markup sets AutoEventWireup="false", so it never runs.
 	/// </summary>
 	public class LineItemNSFAssociated : System.Web.UI.UserControl
     {

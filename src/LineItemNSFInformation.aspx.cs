@@ -8,8 +8,8 @@ using Welririx.Core.ServerApplication;
 namespace Welririx.Billing
 {
     /// <summary>
-    /// Page for a returned-payment line item. Its Page_Load is protected and not wired in code, so
-    /// it depends on auto event wiring.
+    /// Page for a returned-payment line item. Its Page_Load is not wired in code and the markup
+    /// sets AutoEventWireup="false", so it never runs.
     /// </summary>
     public class LineItemNSFInformation : Welririx.UI.Web.Controls.Page
     {

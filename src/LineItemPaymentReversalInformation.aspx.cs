@@ -41,7 +41,7 @@ namespace Welririx.Billing
 		
 		/// <summary>
 		/// Page_Load is protected and there is no OnInit override or InitializeComponent here, so
-		/// it runs only if the page's AutoEventWireup binds it by name.
+		/// with the markup's AutoEventWireup="false" it never runs.
 		/// </summary>
 		protected void Page_Load(object sender, System.EventArgs e)
 		{

@@ -29,7 +29,7 @@ namespace Welririx.Billing
     public class LineItemServicesBlank  :System.Web.UI.UserControl
     {
         /// <summary>
-        /// Empty handler kept so the markup's Load wiring has a target; the control holds no state.
+        /// Empty and never wired (the markup sets AutoEventWireup="false"); the control holds no state.
         /// </summary>
         protected void Page_Load(object sender, System.EventArgs e)
         {
