@@ -325,7 +325,7 @@ namespace Welririx.Billing
 	public class ApprovalLinkCollection : BillingCollection<IApprovalLink>, IApprovalLinkCollection
 	{
 		#region Fields
-		private int m_LineItemSetup;
+		private int m_LineItemSetupKey;
 		#endregion
 
 		#region Properties
@@ -335,8 +335,8 @@ namespace Welririx.Billing
 		/// </summary>
 		public int LineItemSetup
 		{
-			get { return m_LineItemSetup; }
-			set { m_LineItemSetup = value; }
+			get { return m_LineItemSetupKey; }
+			set { m_LineItemSetupKey = value; }
 		}
 		#endregion
 
@@ -376,9 +376,9 @@ namespace Welririx.Billing
 			{
 				foreach (IApprovalLink l_Link in m_Items)
 				{
-					if (m_LineItemSetup > NullDefault.IntDefault)
+					if (m_LineItemSetupKey > NullDefault.IntDefault)
 					{
-						l_Link.LineItemSetup.LineItemSetupKey = m_LineItemSetup;
+						l_Link.LineItemSetup.LineItemSetupKey = m_LineItemSetupKey;
 					}
 					Database.Execute("INSERT OR REPLACE INTO APPROVALLINK (APPROVALLEVELSETUPKEY, LINEITEMSETUPKEY, AMOUNT, COSIGN) VALUES (@p0, @p1, @p2, @p3)",
 						l_Link.ApprovalLevel.ApprovalLevelSetupKey, l_Link.LineItemSetup.LineItemSetupKey, l_Link.Amount, BillingData.FlagValue(l_Link.CoSign));

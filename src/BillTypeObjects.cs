@@ -203,7 +203,7 @@ namespace Welririx.Billing
 	public class BillTypeLineItemSetupCollection : BillingCollection<IBillTypeLineItemSetup>, IBillTypeLineItemSetupCollection
 	{
 		#region Fields
-		private int m_LineItemSetup;
+		private int m_LineItemSetupKey;
 		private int m_BillTypeKey;
 		private bool m_IsLoaded;
 		#endregion
@@ -212,10 +212,10 @@ namespace Welririx.Billing
 		/// <summary>Filter: key of the line item setup (0 for any).</summary>
 		public int LineItemSetup
 		{
-			get { return m_LineItemSetup; }
+			get { return m_LineItemSetupKey; }
 			set
 			{
-				m_LineItemSetup = value;
+				m_LineItemSetupKey = value;
 				m_IsLoaded = false;
 			}
 		}
@@ -245,7 +245,7 @@ namespace Welririx.Billing
 				"LEFT JOIN LINEITEMSETUP L ON L.LINEITEMSETUPKEY = T.LINEITEMSETUPKEY " +
 				"WHERE (@p0 = 0 OR T.LINEITEMSETUPKEY = @p0) AND (@p1 = 0 OR T.BILLTYPEKEY = @p1) " +
 				"ORDER BY B.CODE COLLATE NOCASE, T.LINEITEMSETUPKEY",
-				m_LineItemSetup, m_BillTypeKey);
+				m_LineItemSetupKey, m_BillTypeKey);
 			return l_r;
 		}
 
@@ -255,7 +255,7 @@ namespace Welririx.Billing
 		/// </summary>
 		protected override void EnsureLoaded()
 		{
-			if (!m_IsLoaded && (m_LineItemSetup > NullDefault.IntDefault || m_BillTypeKey > NullDefault.IntDefault))
+			if (!m_IsLoaded && (m_LineItemSetupKey > NullDefault.IntDefault || m_BillTypeKey > NullDefault.IntDefault))
 			{
 				Load();
 			}

@@ -126,13 +126,13 @@ namespace Welririx.Billing
 
 		#region Results
 		/// <summary>The failure of a database call, with its exception.</summary>
-		internal static Result Failed(object p_Sender, string p_Where, Exception p_Exception)
+		internal static Result Failed(object p_Sender, string p_Operation, Exception p_Exception)
 		{
-			return new Result(p_Sender, m_FAILEDDatabase, ResultSeverity.Error, p_Where + " failed: " + p_Exception.Message, p_Exception);
+			return new Result(p_Sender, m_FAILEDDatabase, ResultSeverity.Error, p_Operation + " failed: " + p_Exception.Message, p_Exception);
 		}
 
-		/// <summary>Runs database work; an exception is returned as the failure of <paramref name="p_Where"/>.</summary>
-		internal static Result Run(object p_Sender, string p_Where, Action p_Work)
+		/// <summary>Runs database work; an exception is returned as the failure of <paramref name="p_Operation"/>.</summary>
+		internal static Result Run(object p_Sender, string p_Operation, Action p_Work)
 		{
 			Result l_r = Result.Success;
 			try
@@ -141,7 +141,7 @@ namespace Welririx.Billing
 			}
 			catch (Exception e)
 			{
-				l_r += Failed(p_Sender, p_Where, e);
+				l_r += Failed(p_Sender, p_Operation, e);
 			}
 			return l_r;
 		}
@@ -149,9 +149,9 @@ namespace Welririx.Billing
 		/// <summary>
 		/// Loads one object: the first row of the query goes to <paramref name="p_Found"/>; with no
 		/// row, <paramref name="p_Missing"/> (when given) empties the object and the result is
-		/// NoDataFound. An exception is returned as the failure of <paramref name="p_Where"/>.
+		/// NoDataFound. An exception is returned as the failure of <paramref name="p_Operation"/>.
 		/// </summary>
-		internal static Result LoadRow(object p_Sender, string p_Where, Action<DataRow> p_Found, Action p_Missing, string p_Sql, params object[] p_Args)
+		internal static Result LoadRow(object p_Sender, string p_Operation, Action<DataRow> p_Found, Action p_Missing, string p_Sql, params object[] p_Args)
 		{
 			Result l_r = Result.Success;
 			try
@@ -172,7 +172,7 @@ namespace Welririx.Billing
 			}
 			catch (Exception e)
 			{
-				l_r += Failed(p_Sender, p_Where, e);
+				l_r += Failed(p_Sender, p_Operation, e);
 			}
 			return l_r;
 		}
@@ -181,15 +181,15 @@ namespace Welririx.Billing
 		/// Loads the first object, in the order of the query, for which the condition holds: each row
 		/// is made into an item by <paramref name="p_Make"/>, and the first item that meets
 		/// <paramref name="p_Condition"/> goes to <paramref name="p_Take"/>; NoDataFound when none does.
-		/// An exception is returned as the failure of <paramref name="p_Where"/>.
+		/// An exception is returned as the failure of <paramref name="p_Operation"/>.
 		/// </summary>
-		internal static Result LoadFirst<TFace, TItem>(object p_Sender, string p_Where, Expression<Func<TFace, bool>> p_Condition,
-			Func<DataRow, TItem> p_Make, Action<TItem> p_Take, string p_Sql, params object[] p_Args) where TItem : TFace
+		internal static Result LoadFirst<TInterface, TItem>(object p_Sender, string p_Operation, Expression<Func<TInterface, bool>> p_Condition,
+			Func<DataRow, TItem> p_Make, Action<TItem> p_Take, string p_Sql, params object[] p_Args) where TItem : TInterface
 		{
 			Result l_r = Result.Success;
 			try
 			{
-				Func<TFace, bool> l_Condition = p_Condition.Compile();
+				Func<TInterface, bool> l_Condition = p_Condition.Compile();
 				foreach (DataRow l_Row in Database.Query(p_Sql, p_Args).Rows)
 				{
 					TItem l_Item = p_Make(l_Row);
@@ -203,7 +203,7 @@ namespace Welririx.Billing
 			}
 			catch (Exception e)
 			{
-				l_r += Failed(p_Sender, p_Where, e);
+				l_r += Failed(p_Sender, p_Operation, e);
 			}
 			return l_r;
 		}
@@ -260,9 +260,9 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Replaces the list with the items <paramref name="p_Make"/> makes of the rows of the query;
-		/// NoDataFound when there are none. An exception is returned as the failure of <paramref name="p_Where"/>.
+		/// NoDataFound when there are none. An exception is returned as the failure of <paramref name="p_Operation"/>.
 		/// </summary>
-		protected Result LoadItems(string p_Where, Func<DataRow, T> p_Make, string p_Sql, params object[] p_Args)
+		protected Result LoadItems(string p_Operation, Func<DataRow, T> p_Make, string p_Sql, params object[] p_Args)
 		{
 			Result l_r = Result.Success;
 			m_Items.Clear();
@@ -279,7 +279,7 @@ namespace Welririx.Billing
 			}
 			catch (Exception e)
 			{
-				l_r += BillingData.Failed(this, p_Where, e);
+				l_r += BillingData.Failed(this, p_Operation, e);
 			}
 			return l_r;
 		}

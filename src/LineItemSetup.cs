@@ -684,23 +684,23 @@ namespace Welririx.Billing
 		{
 			Result l_r = Result.Success;
 			// The kind of setup that may be in force only once per period: its own filter, if any.
-			string l_Kind = null;
+			string l_KindFilter = null;
 			object l_KindValue = null;
 			if (m_TypeIndicator == LineItemSetupTypeIndicator.OneOff && m_OneOffTypeIndicator == LineItemSetupOneOffOption.ApplyToAll)
 			{
-				l_Kind = " AND ONEOFFTYPEINDICATOR = @p5";
+				l_KindFilter = " AND ONEOFFTYPEINDICATOR = @p5";
 				l_KindValue = (int)LineItemSetupOneOffOption.ApplyToAll;
 			}
 			else if ((m_TypeIndicator == LineItemSetupTypeIndicator.Adjustment || m_TypeIndicator == LineItemSetupTypeIndicator.DecisionFactorAdjustment) && m_IsForTransferBalance)
 			{
-				l_Kind = " AND ISFORTRANSFERBALANCE = @p5";
+				l_KindFilter = " AND ISFORTRANSFERBALANCE = @p5";
 				l_KindValue = 1;
 			}
 			else if (m_TypeIndicator == LineItemSetupTypeIndicator.Transfer)
 			{
-				l_Kind = NullDefault.StringDefault;
+				l_KindFilter = NullDefault.StringDefault;
 			}
-			if (l_Kind != null)
+			if (l_KindFilter != null)
 			{
 				try
 				{
@@ -709,7 +709,7 @@ namespace Welririx.Billing
 						: new object[] { (int)m_BillingFamily, (int)m_TypeIndicator, m_LineItemSetupKey, m_Code, DateTime.Today, l_KindValue };
 					DataTable l_Table = Database.Query(
 						"SELECT EFFECTIVEDATE, EXPIREDATE FROM LINEITEMSETUP WHERE BILLINGFAMILY = @p0 AND TYPEINDICATOR = @p1 " +
-						"AND LINEITEMSETUPKEY <> @p2 AND NOT (CODE = @p3 COLLATE NOCASE) AND (EXPIREDATE IS NULL OR EXPIREDATE >= @p4)" + l_Kind,
+						"AND LINEITEMSETUPKEY <> @p2 AND NOT (CODE = @p3 COLLATE NOCASE) AND (EXPIREDATE IS NULL OR EXPIREDATE >= @p4)" + l_KindFilter,
 						l_Args);
 					foreach (DataRow l_Row in l_Table.Rows)
 					{

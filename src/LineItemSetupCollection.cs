@@ -18,7 +18,7 @@ namespace Welririx.Billing
 		#endregion
 
 		#region Fields
-		private int m_DefaultAdjustmentSetup;
+		private int m_DefaultAdjustmentSetupKey;
 		private bool m_IsDefaultAdjustmentSetupSet;
 		#endregion
 
@@ -29,10 +29,10 @@ namespace Welririx.Billing
 		/// </summary>
 		public int DefaultAdjustmentSetup
 		{
-			get { return m_DefaultAdjustmentSetup; }
+			get { return m_DefaultAdjustmentSetupKey; }
 			set
 			{
-				m_DefaultAdjustmentSetup = value;
+				m_DefaultAdjustmentSetupKey = value;
 				m_IsDefaultAdjustmentSetupSet = true;
 			}
 		}
@@ -50,7 +50,7 @@ namespace Welririx.Billing
 			{
 				l_r += Fill("LineItemSetupCollection.Load",
 					" WHERE L.DEFAULTADJUSTMENTSETUPKEY = @p0 AND L.DEFAULTADJUSTMENTSETUPKEY > @p1 AND L.LINEITEMSETUPKEY <> @p0",
-					m_DefaultAdjustmentSetup, BillingData.m_NOTSetKey);
+					m_DefaultAdjustmentSetupKey, BillingData.m_NOTSetKey);
 			}
 			else
 			{
@@ -152,9 +152,9 @@ namespace Welririx.Billing
 
 		#region Helpers
 		/// <summary>Replaces the list with the setups the WHERE clause selects.</summary>
-		private Result Fill(string p_Where, string p_Filter, params object[] p_Args)
+		private Result Fill(string p_Operation, string p_Filter, params object[] p_Args)
 		{
-			return LoadItems(p_Where, l_Row => new LineItemSetup().Fill(l_Row), LineItemSetup.m_SELECTLineItemSetup + p_Filter + m_ORDERBy, p_Args);
+			return LoadItems(p_Operation, l_Row => new LineItemSetup().Fill(l_Row), LineItemSetup.m_SELECTLineItemSetup + p_Filter + m_ORDERBy, p_Args);
 		}
 		#endregion
 	}
