@@ -54,10 +54,10 @@ namespace Welririx.Billing
 		/// condition holds, e.g. <c>x =&gt; x.ApprovalGroupName == name</c>; NoDataFound when none
 		/// does. Names compare exactly, as the condition says.
 		/// </summary>
-		public Result Load(Expression<Func<IApprovalGroup, bool>> p0)
+		public Result Load(Expression<Func<IApprovalGroup, bool>> p_Condition)
 		{
 			Result l_r = Result.Success;
-			l_r += BillingData.LoadFirst(this, "ApprovalGroup.Load", p0,
+			l_r += BillingData.LoadFirst(this, "ApprovalGroup.Load", p_Condition,
 				l_Row => new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"])),
 				l_Group =>
 				{
@@ -132,10 +132,10 @@ namespace Welririx.Billing
 		/// condition holds, e.g. <c>x =&gt; x.SchemeName == name &amp;&amp; x.ApprovalGroup.ApprovalGroupKey == key</c>;
 		/// NoDataFound when none does.
 		/// </summary>
-		public Result Load(Expression<Func<IApprovalScheme, bool>> p0)
+		public Result Load(Expression<Func<IApprovalScheme, bool>> p_Condition)
 		{
 			Result l_r = Result.Success;
-			l_r += BillingData.LoadFirst(this, "ApprovalScheme.Load", p0,
+			l_r += BillingData.LoadFirst(this, "ApprovalScheme.Load", p_Condition,
 				l_Row => new ApprovalScheme(BillingData.ToInt(l_Row["APPROVALSCHEMEKEY"]), BillingData.ToText(l_Row["SCHEMENAME"]),
 					new ApprovalGroup(BillingData.ToInt(l_Row["APPROVALGROUPKEY"]), BillingData.ToText(l_Row["APPROVALGROUPNAME"]))),
 				l_Scheme =>
@@ -219,19 +219,19 @@ namespace Welririx.Billing
 		/// <c>{ "Order", OrderByDirection.Ascending }</c>. A direction named "Descending" sorts
 		/// downwards; an unknown member fails with INVALID_ARGUMENT.
 		/// </summary>
-		public Result SetOrderBy(object[] p0)
+		public Result SetOrderBy(object[] p_OrderBy)
 		{
 			Result l_r = Result.Success;
 			List<string> l_Terms = new List<string>();
-			for (int i = 0; p0 != null && i < p0.Length; i += 2)
+			for (int i = 0; p_OrderBy != null && i < p_OrderBy.Length; i += 2)
 			{
 				string l_Column;
-				if (!m_ORDERColumns.TryGetValue(Converter.CastToString(p0[i]), out l_Column))
+				if (!m_ORDERColumns.TryGetValue(Converter.CastToString(p_OrderBy[i]), out l_Column))
 				{
-					l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Approval levels cannot be ordered by " + p0[i] + ".");
+					l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Approval levels cannot be ordered by " + p_OrderBy[i] + ".");
 					return l_r;
 				}
-				bool l_Descending = i + 1 < p0.Length && Converter.CastToString(p0[i + 1]) == "Descending";
+				bool l_Descending = i + 1 < p_OrderBy.Length && Converter.CastToString(p_OrderBy[i + 1]) == "Descending";
 				l_Terms.Add(l_Column + (l_Descending ? " DESC" : " ASC"));
 			}
 			l_Terms.Add("APPROVALLEVELSETUPKEY");
@@ -342,10 +342,10 @@ namespace Welririx.Billing
 
 		#region Methods
 		/// <summary>Adds an approval link to the list; anything else fails with INVALID_ARGUMENT.</summary>
-		public Result Add(IComponent p0)
+		public Result Add(IComponent p_Link)
 		{
 			Result l_r = Result.Success;
-			IApprovalLink l_Link = p0 as IApprovalLink;
+			IApprovalLink l_Link = p_Link as IApprovalLink;
 			if (l_Link != null)
 			{
 				m_Items.Add(l_Link);

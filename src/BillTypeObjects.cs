@@ -157,11 +157,11 @@ namespace Welririx.Billing
 		/// (e.g. "12,345,N"). A pair already stored is left as it is; an empty batch stores nothing.
 		/// A text that is not of that form fails the call with INVALID_ARGUMENT before anything is stored.
 		/// </summary>
-		public Result AddBillTypeLineItemSetup(object[] p0)
+		public Result AddBillTypeLineItemSetup(object[] p_Entries)
 		{
 			Result l_r = Result.Success;
 			List<object[]> l_Pairs = new List<object[]>();
-			foreach (object l_Entry in p0 ?? new object[0])
+			foreach (object l_Entry in p_Entries ?? new object[0])
 			{
 				string[] l_Parts = Converter.CastToString(l_Entry).Split(',');
 				int l_BillTypeKey;

@@ -44,7 +44,7 @@ namespace Welririx.Billing
 
 	public interface IApprovalGroup : Welririx.Core.Business.IComponent
 	{
-		Result Load(Expression<Func<IApprovalGroup, bool>> p0);
+		Result Load(Expression<Func<IApprovalGroup, bool>> p_Condition);
 		int ApprovalGroupKey { get; set; }
 		string ApprovalGroupName { get; }
 	}
@@ -59,7 +59,7 @@ namespace Welririx.Billing
 	public interface IApprovalLevelSetupCollection : Welririx.Core.Business.IComponent, System.Collections.IEnumerable
 	{
 		Result Load();
-		Result SetOrderBy(object[] p0);
+		Result SetOrderBy(object[] p_OrderBy);
 		int Count { get; }
 	}
 
@@ -74,7 +74,7 @@ namespace Welririx.Billing
 
 	public interface IApprovalLinkCollection : Welririx.Core.Business.IComponent, System.Collections.IEnumerable
 	{
-		Result Add(IComponent p0);
+		Result Add(IComponent p_Link);
 		Result AddApprovalLevels();
 		Result Clear();
 		Result UpdateApprovalLevels();
@@ -85,7 +85,7 @@ namespace Welririx.Billing
 	public interface IApprovalScheme : Welririx.Core.Business.IComponent
 	{
 		IApprovalGroup ApprovalGroup { get; }
-		Result Load(Expression<Func<IApprovalScheme, bool>> p0);
+		Result Load(Expression<Func<IApprovalScheme, bool>> p_Condition);
 		int ApprovalSchemeKey { get; set; }
 		string SchemeName { get; }
 	}
@@ -107,7 +107,7 @@ namespace Welririx.Billing
 	{
 		IBillType BillType { get; }
 		ILineItemSetup LineItemSetup { get; }
-		Result AddBillTypeLineItemSetup(object[] p0);
+		Result AddBillTypeLineItemSetup(object[] p_Entries);
 	}
 
 	public interface IBillTypeLineItemSetupCollection : Welririx.Core.Business.IComponent, System.Collections.IEnumerable
@@ -145,11 +145,11 @@ namespace Welririx.Billing
 		RateChangeAlgorithm RateChangeAlgorithm { get; }
 		Result Clear();
 		Result DeleteLineItemSetupDetails();
-		Result DeleteLineItemSetupToValidateLineItemType(ref bool p0);
+		Result DeleteLineItemSetupToValidateLineItemType(ref bool p_CanChangeType);
 		Result LoadByKey();
-		Result SaveLineItemSetupType(bool p0, bool p1);
+		Result SaveLineItemSetupType(bool p_IsCodeAndPeriodUnchanged, bool p_IsFuture);
 		Result ValidateDuplicateLineItemSetup();
-		Result ValidateLineItemSetup(string p0);
+		Result ValidateLineItemSetup(string p_Mode);
 		bool IncludeInBudgetedAmount { get; }
 		bool IsBudgetBillingVariant { get; }
 		bool IsDelinquencyExempt { get; set; }
@@ -170,10 +170,10 @@ namespace Welririx.Billing
 
 	public interface ILineItemSetupCollection : Welririx.Core.Business.IComponent, System.Collections.IEnumerable
 	{
-		Result GetDesignationList(ref DataTable p0);
+		Result GetDesignationList(ref DataTable p_Designations);
 		Result Load();
-		Result LoadLineItemSetup(BillingFamily p0, LineItemSetupTypeIndicator p1, string p2, int p3);
-		Result LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator p0, string p1, BillingFamily p2);
+		Result LoadLineItemSetup(BillingFamily p_Family, LineItemSetupTypeIndicator p_Type, string p_CodeKeyword, int p_ShowOption);
+		Result LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator p_Type, string p_Code, BillingFamily p_Family);
 		int Count { get; }
 		int DefaultAdjustmentSetup { get; set; }
 	}
@@ -185,7 +185,7 @@ namespace Welririx.Billing
 		IServiceDefinition ServiceDefinition { get; }
 		Result Add();
 		Result Delete();
-		Result GetUnitOFMeasurementList(ref DataTable p0);
+		Result GetUnitOFMeasurementList(ref DataTable p_UnitsOfMeasure);
 		Result LoadByKey();
 		Result Update();
 		bool IsPrimary { get; set; }
@@ -196,7 +196,7 @@ namespace Welririx.Billing
 	public interface ILineItemSetupServiceDefinitionsCollection : Welririx.Core.Business.IComponent, System.Collections.IEnumerable
 	{
 		Result Delete();
-		Result GetAllLineItemSetupServiceDefinitions(int p0);
+		Result GetAllLineItemSetupServiceDefinitions(int p_LineItemSetupKey);
 		int Count { get; }
 	}
 
@@ -217,7 +217,7 @@ namespace Welririx.Billing
 
 	public interface IRebateGroupCollection : Welririx.Core.Business.IComponent
 	{
-		Result GetLatestRebateGroups(string p0, string p1, ref DataTable p2);
+		Result GetLatestRebateGroups(string p_Code, string p_ReferenceDate, ref DataTable p_Table);
 	}
 
 	public interface IServiceClass : Welririx.Core.Business.IComponent

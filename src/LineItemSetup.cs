@@ -497,16 +497,16 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Stores the setup: an update when a row with its key exists, otherwise an insert that
-		/// gives the setup its new key. <paramref name="p0"/> is true when the code and the period
-		/// are unchanged since the setup was opened (the applet's IsValueChanged); then only the
+		/// gives the setup its new key. <paramref name="p_IsCodeAndPeriodUnchanged"/> is true when the code and the period
+		/// are unchanged since the setup was opened (the applet's IsCodeAndPeriodUnchanged); then only the
 		/// fields are written. Otherwise the other versions of the code are fitted around the saved
 		/// period: a version that starts earlier and runs into it is closed the day before it
 		/// starts, and the saved setup is closed the day before a later version starts (the
-		/// clashes the user confirmed after ValidateLineItemSetup). <paramref name="p1"/> is true
+		/// clashes the user confirmed after ValidateLineItemSetup). <paramref name="p_IsFuture"/> is true
 		/// when the saved setup starts in the future (or has no effective date); the fitting works
 		/// from the stored dates either way, and an undated setup moves no other version.
 		/// </summary>
-		public Result SaveLineItemSetupType(bool p0, bool p1)
+		public Result SaveLineItemSetupType(bool p_IsCodeAndPeriodUnchanged, bool p_IsFuture)
 		{
 			Result l_r = Result.Success;
 			try
@@ -537,7 +537,7 @@ namespace Welririx.Billing
 					m_LineItemSetupKey = (int)Database.Execute("INSERT INTO LINEITEMSETUP (" + string.Join(", ", m_SAVEDColumns) +
 						") VALUES (" + string.Join(", ", l_Params) + ")", l_Values);
 				}
-				if (!p0)
+				if (!p_IsCodeAndPeriodUnchanged)
 				{
 					l_r += FitOtherVersions();
 				}
@@ -594,13 +594,13 @@ namespace Welririx.Billing
 		/// this setup) when the clashes cannot be fitted.</item>
 		/// </list>
 		/// </summary>
-		/// <param name="p0">"Create", or the display mode ("CURRENT", "FUTURE", "EXPIRED").</param>
-		public Result ValidateLineItemSetup(string p0)
+		/// <param name="p_Mode">"Create", or the display mode ("CURRENT", "FUTURE", "EXPIRED").</param>
+		public Result ValidateLineItemSetup(string p_Mode)
 		{
 			Result l_r = Result.Success;
 			try
 			{
-				bool l_Create = string.Equals(p0, m_CREATEMode, StringComparison.OrdinalIgnoreCase);
+				bool l_Create = string.Equals(p_Mode, m_CREATEMode, StringComparison.OrdinalIgnoreCase);
 				bool l_Future = BillingData.IsFuture(m_EffectiveDate);
 				int l_Clashes = 0;
 				bool l_SameStart = false;
@@ -735,18 +735,18 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Tells whether the one-off kind of this stored setup may change between surcharge and
-		/// discount: <paramref name="p0"/> is true when the setup with <see cref="LineItemSetupKey"/>
+		/// discount: <paramref name="p_CanChangeType"/> is true when the setup with <see cref="LineItemSetupKey"/>
 		/// exists and no one-off charge has been raised with it. Nothing is deleted.
 		/// </summary>
-		public Result DeleteLineItemSetupToValidateLineItemType(ref bool p0)
+		public Result DeleteLineItemSetupToValidateLineItemType(ref bool p_CanChangeType)
 		{
 			Result l_r = Result.Success;
-			p0 = false;
+			p_CanChangeType = false;
 			try
 			{
 				bool l_Exists = BillingData.FirstInt(Database.Query("SELECT COUNT(*) FROM LINEITEMSETUP WHERE LINEITEMSETUPKEY = @p0", m_LineItemSetupKey)) > 0;
 				int l_Charges = BillingData.FirstInt(Database.Query("SELECT COUNT(*) FROM ONEOFFCHARGE WHERE LINEITEMSETUPKEY = @p0", m_LineItemSetupKey));
-				p0 = l_Exists && l_Charges == 0;
+				p_CanChangeType = l_Exists && l_Charges == 0;
 			}
 			catch (Exception e)
 			{

@@ -68,15 +68,15 @@ namespace Welririx.Billing
 		/// <item>Applicable (2): the future ones only (not expired, effective date after today or not set).</item>
 		/// </list>
 		/// </summary>
-		/// <param name="p0">Billing family.</param>
-		/// <param name="p1">Type of setup.</param>
-		/// <param name="p2">Code keyword, or "" for all.</param>
-		/// <param name="p3">A ShowOption value.</param>
-		public Result LoadLineItemSetup(BillingFamily p0, LineItemSetupTypeIndicator p1, string p2, int p3)
+		/// <param name="p_Family">Billing family.</param>
+		/// <param name="p_Type">Type of setup.</param>
+		/// <param name="p_CodeKeyword">Code keyword, or "" for all.</param>
+		/// <param name="p_ShowOption">A ShowOption value.</param>
+		public Result LoadLineItemSetup(BillingFamily p_Family, LineItemSetupTypeIndicator p_Type, string p_CodeKeyword, int p_ShowOption)
 		{
 			Result l_r = Result.Success;
 			string l_Period;
-			switch ((ShowOption)p3)
+			switch ((ShowOption)p_ShowOption)
 			{
 				case ShowOption.Both:
 					l_Period = " AND (L.EXPIREDATE IS NULL OR L.EXPIREDATE >= @p3) AND L.EFFECTIVEDATE <= @p3";
@@ -93,15 +93,15 @@ namespace Welririx.Billing
 			}
 			if (l_Period != null)
 			{
-				string l_Code = p2 ?? NullDefault.StringDefault;
+				string l_Code = p_CodeKeyword ?? NullDefault.StringDefault;
 				l_r += Fill("LineItemSetupCollection.LoadLineItemSetup",
 					" WHERE L.BILLINGFAMILY = @p0 AND L.TYPEINDICATOR = @p1 AND (@p2 = '' OR L.CODE LIKE @p4 ESCAPE '\\')" + l_Period,
-					(int)p0, (int)p1, l_Code, DateTime.Today, BillingData.ContainsPattern(l_Code));
+					(int)p_Family, (int)p_Type, l_Code, DateTime.Today, BillingData.ContainsPattern(l_Code));
 			}
 			else
 			{
 				m_Items.Clear();
-				l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Unknown show option " + p3 + ".");
+				l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Unknown show option " + p_ShowOption + ".");
 			}
 			return l_r;
 		}
@@ -110,15 +110,15 @@ namespace Welririx.Billing
 		/// Loads the setups of a type and family whose code is the given code (any case), in every
 		/// period; the applet picks the one in force as the default adjustment.
 		/// </summary>
-		/// <param name="p0">Type of the adjustment (Adjustment or DecisionFactorAdjustment).</param>
-		/// <param name="p1">Code of the default adjustment.</param>
-		/// <param name="p2">Billing family of the setup it is for.</param>
-		public Result LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator p0, string p1, BillingFamily p2)
+		/// <param name="p_Type">Type of the adjustment (Adjustment or DecisionFactorAdjustment).</param>
+		/// <param name="p_Code">Code of the default adjustment.</param>
+		/// <param name="p_Family">Billing family of the setup it is for.</param>
+		public Result LoadLineItemSetupForDefaultAdjustment(LineItemSetupTypeIndicator p_Type, string p_Code, BillingFamily p_Family)
 		{
 			Result l_r = Result.Success;
 			l_r += Fill("LineItemSetupCollection.LoadLineItemSetupForDefaultAdjustment",
 				" WHERE L.TYPEINDICATOR = @p0 AND L.CODE = @p1 COLLATE NOCASE AND L.BILLINGFAMILY = @p2",
-				(int)p0, p1 ?? NullDefault.StringDefault, (int)p2);
+				(int)p_Type, p_Code ?? NullDefault.StringDefault, (int)p_Family);
 			return l_r;
 		}
 
@@ -127,7 +127,7 @@ namespace Welririx.Billing
 		/// and "value" (the stored designation; the first row is the empty "none"). Fails with
 		/// APP_NOT_FOUND when the list cannot be read and INVALID_ARGUMENT when it is empty.
 		/// </summary>
-		public Result GetDesignationList(ref DataTable p0)
+		public Result GetDesignationList(ref DataTable p_Designations)
 		{
 			Result l_r = Result.Success;
 			try
@@ -135,7 +135,7 @@ namespace Welririx.Billing
 				DataTable l_Table = Database.Query("SELECT ID AS id, VALUE AS value FROM DESIGNATION ORDER BY SORTORDER, ID");
 				if (l_Table.Rows.Count > 0)
 				{
-					p0 = l_Table;
+					p_Designations = l_Table;
 				}
 				else
 				{

@@ -126,13 +126,13 @@ namespace Welririx.Billing
 		/// The units of measure, in a new table with columns "id" (the code stored as
 		/// <see cref="UnitOfMeasure"/>) and "value" (its text).
 		/// </summary>
-		public Result GetUnitOFMeasurementList(ref DataTable p0)
+		public Result GetUnitOFMeasurementList(ref DataTable p_UnitsOfMeasure)
 		{
 			Result l_r = Result.Success;
-			DataTable l_List = p0;
+			DataTable l_List = p_UnitsOfMeasure;
 			l_r += BillingData.Run(this, "LineItemSetupServiceDefinitions.GetUnitOFMeasurementList",
 				() => l_List = Database.Query("SELECT ID AS id, VALUE AS value FROM UNITOFMEASURE ORDER BY SORTORDER, ID"));
-			p0 = l_List;
+			p_UnitsOfMeasure = l_List;
 			return l_r;
 		}
 
@@ -156,12 +156,12 @@ namespace Welririx.Billing
 	public class LineItemSetupServiceDefinitionsCollection : BillingCollection<ILineItemSetupServiceDefinitions>, ILineItemSetupServiceDefinitionsCollection
 	{
 		#region Methods
-		/// <summary>Loads the services of the setup with key <paramref name="p0"/>; NoDataFound when it has none.</summary>
-		public Result GetAllLineItemSetupServiceDefinitions(int p0)
+		/// <summary>Loads the services of the setup with key <paramref name="p_LineItemSetupKey"/>; NoDataFound when it has none.</summary>
+		public Result GetAllLineItemSetupServiceDefinitions(int p_LineItemSetupKey)
 		{
 			Result l_r = Result.Success;
 			l_r += LoadItems("LineItemSetupServiceDefinitionsCollection.GetAllLineItemSetupServiceDefinitions", l_Row => new LineItemSetupServiceDefinitions().Fill(l_Row),
-				LineItemSetupServiceDefinitions.m_SELECTServiceDefinitions + " WHERE T.LINEITEMSETUPKEY = @p0 ORDER BY T.ISPRIMARY DESC, T.LINEITEMSETUPSERVICEDEFINIKEY", p0);
+				LineItemSetupServiceDefinitions.m_SELECTServiceDefinitions + " WHERE T.LINEITEMSETUPKEY = @p0 ORDER BY T.ISPRIMARY DESC, T.LINEITEMSETUPSERVICEDEFINIKEY", p_LineItemSetupKey);
 			return l_r;
 		}
 

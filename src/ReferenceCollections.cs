@@ -167,34 +167,34 @@ namespace Welririx.Billing
 	{
 		#region Methods
 		/// <summary>
-		/// Fills <paramref name="p2"/> (columns gcRebateGroupKey, gcRebateGroupCode, gcDescription,
+		/// Fills <paramref name="p_Table"/> (columns gcRebateGroupKey, gcRebateGroupCode, gcDescription,
 		/// gcEffectiveDate; added when missing) with the latest version of each rebate group. With a
 		/// code, only the group that has a version (or group code) of that code, any case, is given;
 		/// so an older version's code is replaced by the latest one's. No row means no such group.
 		/// </summary>
-		/// <param name="p0">Code of a rebate group or of one of its versions; "" for every group.</param>
-		/// <param name="p1">Reference date as text; "" for today.</param>
-		/// <param name="p2">The table to fill.</param>
-		public Result GetLatestRebateGroups(string p0, string p1, ref DataTable p2)
+		/// <param name="p_Code">Code of a rebate group or of one of its versions; "" for every group.</param>
+		/// <param name="p_ReferenceDate">Reference date as text; "" for today.</param>
+		/// <param name="p_Table">The table to fill.</param>
+		public Result GetLatestRebateGroups(string p_Code, string p_ReferenceDate, ref DataTable p_Table)
 		{
 			Result l_r = Result.Success;
 			DateTime l_AsOf = DateTime.Today;
-			if (!string.IsNullOrEmpty(p1) && !DateTime.TryParse(p1, out l_AsOf))
+			if (!string.IsNullOrEmpty(p_ReferenceDate) && !DateTime.TryParse(p_ReferenceDate, out l_AsOf))
 			{
-				l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Not a date: \"" + p1 + "\".");
+				l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Not a date: \"" + p_ReferenceDate + "\".");
 				return l_r;
 			}
-			if (p2 == null)
+			if (p_Table == null)
 			{
-				p2 = new DataTable();
+				p_Table = new DataTable();
 			}
-			AddColumn(p2, "gcRebateGroupKey", typeof(int));
-			AddColumn(p2, "gcRebateGroupCode", typeof(string));
-			AddColumn(p2, "gcDescription", typeof(string));
-			AddColumn(p2, "gcEffectiveDate", typeof(DateTime));
+			AddColumn(p_Table, "gcRebateGroupKey", typeof(int));
+			AddColumn(p_Table, "gcRebateGroupCode", typeof(string));
+			AddColumn(p_Table, "gcDescription", typeof(string));
+			AddColumn(p_Table, "gcEffectiveDate", typeof(DateTime));
 			try
 			{
-				string l_Code = p0 ?? NullDefault.StringDefault;
+				string l_Code = p_Code ?? NullDefault.StringDefault;
 				DataTable l_Versions = Database.Query(
 					"SELECT REBATEGROUPKEY, CODE, GROUPCODE, DESCRIPTION, EFFECTIVEDATE FROM REBATEGROUP " +
 					"WHERE @p0 = '' OR GROUPCODE IN (SELECT GROUPCODE FROM REBATEGROUP WHERE CODE = @p0 COLLATE NOCASE OR GROUPCODE = @p0 COLLATE NOCASE) " +
@@ -222,12 +222,12 @@ namespace Welririx.Billing
 				foreach (string l_Group in l_Groups)
 				{
 					DataRow l_Row = l_Latest[l_Group];
-					DataRow l_New = p2.NewRow();
+					DataRow l_New = p_Table.NewRow();
 					l_New["gcRebateGroupKey"] = BillingData.ToInt(l_Row["REBATEGROUPKEY"]);
 					l_New["gcRebateGroupCode"] = BillingData.ToText(l_Row["CODE"]);
 					l_New["gcDescription"] = BillingData.ToText(l_Row["DESCRIPTION"]);
 					l_New["gcEffectiveDate"] = l_Row["EFFECTIVEDATE"] is DBNull ? (object)DBNull.Value : BillingData.ToDate(l_Row["EFFECTIVEDATE"]);
-					p2.Rows.Add(l_New);
+					p_Table.Rows.Add(l_New);
 				}
 			}
 			catch (Exception e)
