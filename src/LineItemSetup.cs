@@ -923,27 +923,13 @@ namespace Welririx.Billing
 	/// </summary>
 	internal static class Formula
 	{
-		private static Type m_Type;
-
 		/// <summary>
 		/// A new formula; with a key above 0 it is loaded, so its display name is known. A formula
 		/// that cannot be loaded keeps its key and shows no name.
 		/// </summary>
 		internal static IEventHandler New(int p_Key)
 		{
-			IEventHandler l_Formula;
-			if (m_Type == null)
-			{
-				l_Formula = ServerApplication.NewComponent<IEventHandler>();
-				if (l_Formula != null)
-				{
-					m_Type = l_Formula.GetType();
-				}
-			}
-			else
-			{
-				l_Formula = (IEventHandler)Activator.CreateInstance(m_Type);
-			}
+			IEventHandler l_Formula = ServerApplication.NewComponent<IEventHandler>();
 			if (l_Formula != null && p_Key > NullDefault.IntDefault)
 			{
 				l_Formula.HandlerKey = p_Key;
