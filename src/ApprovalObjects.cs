@@ -231,7 +231,7 @@ namespace Welririx.Billing
 					l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "Approval levels cannot be ordered by " + p_OrderBy[i] + ".");
 					return l_r;
 				}
-				bool l_Descending = i + 1 < p_OrderBy.Length && Converter.CastToString(p_OrderBy[i + 1]) == "Descending";
+				bool l_Descending = i + 1 < p_OrderBy.Length && Converter.CastToString(p_OrderBy[i + 1]) == OrderByDirection.Descending.ToString();
 				l_Terms.Add(l_Column + (l_Descending ? " DESC" : " ASC"));
 			}
 			l_Terms.Add("APPROVALLEVELSETUPKEY");

@@ -21,8 +21,6 @@ namespace Welririx.Billing
 		internal const long m_FAILEDDatabase = 46001;
 		/// <summary>An argument did not fit (unknown show option, order column ...).</summary>
 		internal const long m_INVALIDArgument = (long)ResultCodesCommon.INVALID_ARGUMENT;
-		/// <summary>A component needed for the call was missing.</summary>
-		internal const long m_NULLComponent = 46002;
 		/// <summary>
 		/// Key of the placeholder rows that mean "not set": approval group and scheme, penalty code,
 		/// default adjustment and settlement setup, bill type.
@@ -62,7 +60,7 @@ namespace Welririx.Billing
 			{
 				return NullDefault.DateTimeDefault;
 			}
-			return p_Value is DateTime ? (DateTime)p_Value : Convert.ToDateTime(p_Value);
+			return Convert.ToDateTime(p_Value);
 		}
 
 		/// <summary>Reads a COUNT(*) or other single value from the first row.</summary>
@@ -83,12 +81,6 @@ namespace Welririx.Billing
 		internal static int FlagValue(bool p_Flag)
 		{
 			return p_Flag ? 1 : 0;
-		}
-
-		/// <summary>A text as a parameter; null is stored as "".</summary>
-		internal static string TextValue(string p_Text)
-		{
-			return p_Text ?? NullDefault.StringDefault;
 		}
 
 		/// <summary>A key of a reference with a "not set" placeholder row: 0 or 1 is stored as 1.</summary>

@@ -1,6 +1,5 @@
 // The billing business interfaces and enums the module uses.
 using System;
-using System.Collections;
 using System.Data;
 using System.Linq.Expressions;
 using Welririx.Core;

@@ -139,7 +139,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					l_r += new Result(this, (long)ResultCodesCommon.INVALID_ARGUMENT, ResultSeverity.Error, "The designation list is empty.");
+					l_r += new Result(this, BillingData.m_INVALIDArgument, ResultSeverity.Error, "The designation list is empty.");
 				}
 			}
 			catch (Exception e)
