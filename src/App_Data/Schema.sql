@@ -288,13 +288,12 @@ CREATE TABLE EVENTHANDLER (
 );
 -- Key 1 means "no formula".
 INSERT INTO sqlite_sequence (name, seq) VALUES ('EVENTHANDLER', 1);
+-- The service definition's value formula also has a row under the object the module names for it
+-- (Welririx.Billing.LineItemSetupServiceDefinitions).
 INSERT INTO EVENTHANDLER (FAMILYNAME, BUSINESSOBJECTNAME, EVENTNAME, DISPLAYNAME, FORMULATEXT) VALUES
 	('Welririx.Billing', 'LineItemSetup', 'LineItemConditionFormula', 'ResidentialOnly', 'Account.Class = "RES"'),
 	('Welririx.Billing', 'LineItemSetup', 'LineItemValueFormula', 'FlatTen', '10'),
-	('Welririx.Billing', 'LineItemSetup', 'LineItemSetupServiceDefinitionsValueFormula', 'PerUnit', 'Quantity * Rate');
--- The service definition's value formula belongs to the object the module names for it
--- (Welririx.Billing.LineItemSetupServiceDefinitions), and one more condition formula.
-INSERT INTO EVENTHANDLER (FAMILYNAME, BUSINESSOBJECTNAME, EVENTNAME, DISPLAYNAME, FORMULATEXT) VALUES
+	('Welririx.Billing', 'LineItemSetup', 'LineItemSetupServiceDefinitionsValueFormula', 'PerUnit', 'Quantity * Rate'),
 	('Welririx.Billing', 'LineItemSetupServiceDefinitions', 'LineItemSetupServiceDefinitionsValueFormula', 'PerUnit', 'Quantity * Rate'),
 	('Welririx.Billing', 'LineItemSetup', 'LineItemConditionFormula', 'CommercialOnly', 'Account.Class = "COM"');
 
