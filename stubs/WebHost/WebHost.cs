@@ -70,15 +70,15 @@ namespace WebHost
                 var headers = new List<string[]>();
                 foreach (string name in req.Headers.AllKeys)
                     headers.Add(new[] { name, req.Headers[name] });
-                string[] args = {
+                string[] requestLine = {
                     req.HttpMethod, req.RawUrl, req.ProtocolVersion.ToString(),
                     req.LocalEndPoint.Address.ToString(), req.LocalEndPoint.Port.ToString(),
                     req.RemoteEndPoint.Address.ToString(), req.RemoteEndPoint.Port.ToString() };
                 Response r;
                 Host h = GetHost(null);
-                try { r = h.Process(args, headers.ToArray(), body); }
-                catch (AppDomainUnloadedException) { r = GetHost(h).Process(args, headers.ToArray(), body); }
-                catch (System.Runtime.Remoting.RemotingException) { r = GetHost(h).Process(args, headers.ToArray(), body); }
+                try { r = h.Process(requestLine, headers.ToArray(), body); }
+                catch (AppDomainUnloadedException) { r = GetHost(h).Process(requestLine, headers.ToArray(), body); }
+                catch (System.Runtime.Remoting.RemotingException) { r = GetHost(h).Process(requestLine, headers.ToArray(), body); }
 
                 resp.StatusCode = r.Status;
                 resp.StatusDescription = r.Description ?? "";
@@ -118,9 +118,9 @@ namespace WebHost
     {
         public override object InitializeLifetimeService() { return null; }
 
-        public Response Process(string[] args, string[][] headers, byte[] body)
+        public Response Process(string[] requestLine, string[][] headers, byte[] body)
         {
-            var wr = new WorkerRequest(args, headers, body);
+            var wr = new WorkerRequest(requestLine, headers, body);
             HttpRuntime.ProcessRequest(wr);
             wr.Done.WaitOne();
             wr.Result.Body = wr.Output.ToArray();
@@ -139,10 +139,10 @@ namespace WebHost
         public readonly MemoryStream Output = new MemoryStream();
         public readonly Response Result = new Response();
 
-        public WorkerRequest(string[] a, string[][] headers, byte[] body)
+        public WorkerRequest(string[] requestLine, string[][] headers, byte[] body)
         {
-            verb = a[0]; rawUrl = a[1]; protocol = "HTTP/" + a[2];
-            localAddr = a[3]; localPort = int.Parse(a[4]); remoteAddr = a[5]; remotePort = int.Parse(a[6]);
+            verb = requestLine[0]; rawUrl = requestLine[1]; protocol = "HTTP/" + requestLine[2];
+            localAddr = requestLine[3]; localPort = int.Parse(requestLine[4]); remoteAddr = requestLine[5]; remotePort = int.Parse(requestLine[6]);
             this.headers = headers; this.body = body;
             int q = rawUrl.IndexOf('?');
             query = q < 0 ? "" : rawUrl.Substring(q + 1);

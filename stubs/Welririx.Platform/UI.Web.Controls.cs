@@ -214,7 +214,7 @@ namespace Welririx.UI.Web.Controls
 		internal readonly string Text;
 		internal readonly string[] Buttons;
 
-		internal CmdShowMessageBox(string p_Text, MessageBoxType p_Type, MessageBoxButton p_Buttons)
+		internal CmdShowMessageBox(string p_Text, MessageBoxType p_Type, MessageBoxButton p_Default)
 		{
 			Text = p_Text;
 			Buttons = p_Type == MessageBoxType.YesNo || p_Type == MessageBoxType.Question ? new[] { "Yes", "No" } : new[] { "OK" };
