@@ -1,7 +1,6 @@
 // Stand-in for the Welririx platform's component services (component registry, service
 // locator, feature switches, local strings), which cannot be had.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Globalization;

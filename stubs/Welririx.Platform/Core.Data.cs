@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data;
 using System.Linq;
 
 namespace Welririx.Core.Data
@@ -74,7 +73,7 @@ namespace Welririx.Core.Data
 		/// <summary>The table an object path names.</summary>
 		internal static string Table(string p_Path) { return p_Path.Split('.')[0].ToUpperInvariant(); }
 
-		private static object Value(object p_Value) { return p_Value is Enum ? (object)Convert.ToInt64(p_Value) : p_Value; }
+		private static object Value(object p_Value) { return p_Value is Enum ? Convert.ToInt64(p_Value) : p_Value; }
 
 		private static string Param(List<object> p_Args, object p_Value)
 		{

@@ -5,7 +5,6 @@
 using System.Data;
 using System.Linq;
 using Welririx.Core;
-using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 

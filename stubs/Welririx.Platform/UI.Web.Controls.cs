@@ -1,7 +1,6 @@
 // Stand-in for the Welririx web controls: plain Web Forms controls that render themselves and
 // raise the applet method their markup names in the "Event" attribute by an ordinary postback.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -73,8 +72,6 @@ namespace Welririx.UI.Web.Controls
 	public class CheckBox : System.Web.UI.WebControls.CheckBox, IStatefulControl
 	{
 		public bool IsVisible { get { return Visible; } set { Visible = value; } }
-
-		public CheckBox() { AutoPostBack = !string.IsNullOrEmpty(Attributes["Event"]); }
 
 		protected override void OnPreRender(EventArgs e)
 		{
