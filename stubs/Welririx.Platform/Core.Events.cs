@@ -43,7 +43,7 @@ namespace Welririx.Core
 			return Result.Success;
 		}
 
-		/// <summary>Stores the handler: a new one when its key is not set, else an update.</summary>
+		/// <summary>Stores the handler: an update when its key is above 1 (key 1 means no formula), else a new one.</summary>
 		public Result Save()
 		{
 			if (HandlerKey > 1)

@@ -1,4 +1,4 @@
-// Stand-in for the Welririx platform core (Result, conversions, monikers), which cannot be had.
+// Stand-in for the Welririx platform core (Result, conversions, monikers, event and event handler interfaces), which cannot be had.
 using System;
 using System.Globalization;
 

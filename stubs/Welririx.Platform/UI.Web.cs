@@ -228,7 +228,7 @@ namespace Welririx.UI.Web
 		public Result OpenMessageBox(string p_Text, CmdShowMessageBox.MessageBoxType p_Type) { return OpenMessageBox(p_Text, p_Type, null, CmdShowMessageBox.MessageBoxButton.OK); }
 		public Result OpenMessageBox(string p_Caption, string p_Text, Page p_Page) { return OpenMessageBox(p_Text); }
 
-		/// <summary>Shows a message box; the answer ("Yes", "No", "OK", "Cancel") goes to the callback.</summary>
+		/// <summary>Shows a message box; the answer ("Yes", "No" or "OK") goes to the callback.</summary>
 		public Result OpenMessageBox(string p_Text, CmdShowMessageBox.MessageBoxType p_Type, EventDelegate p_Callback, CmdShowMessageBox.MessageBoxButton p_Default)
 		{
 			MessageBoxCallback = p_Callback;
