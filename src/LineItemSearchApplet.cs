@@ -827,9 +827,8 @@ namespace Welririx.Billing
             //Let's handle the in and NOT IN selected LineItemSetups
             Object objLineItemSetupIds = GetStateValue(m_STATE_LineItemSetupsIds);
             Object objInClause;
-            // The key list narrows the search only when it holds at least one
-            // entry and the In/Not In flag was also saved. A list saved without the flag adds no
-            // condition at all.
+            // The key list narrows the search only when it holds at least one entry and the In/Not In
+            // flag was also saved. A list saved without the flag adds no condition at all.
             if (objLineItemSetupIds != null)
             {
                 System.Collections.ArrayList alLineItemSetups = (System.Collections.ArrayList)objLineItemSetupIds;

@@ -497,14 +497,15 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Stores the setup: an update when a row with its key exists, otherwise an insert that
-		/// gives the setup its new key. <paramref name="p_IsCodeAndPeriodUnchanged"/> is true when the code and the period
-		/// are unchanged since the setup was opened (the applet's IsCodeAndPeriodUnchanged); then only the
-		/// fields are written. Otherwise the other versions of the code are fitted around the saved
-		/// period: a version that starts earlier and runs into it is closed the day before it
-		/// starts, and the saved setup is closed the day before a later version starts (the
-		/// clashes the user confirmed after ValidateLineItemSetup). <paramref name="p_IsFuture"/> is true
-		/// when the saved setup starts in the future (or has no effective date); the fitting works
-		/// from the stored dates either way, and an undated setup moves no other version.
+		/// gives the setup its new key. <paramref name="p_IsCodeAndPeriodUnchanged"/> is true when
+		/// the code and the period are unchanged since the setup was opened (the applet's
+		/// IsCodeAndPeriodUnchanged); then only the fields are written. Otherwise the other
+		/// versions of the code are fitted around the saved period: a version that starts earlier
+		/// and runs into it is closed the day before it starts, and the saved setup is closed the
+		/// day before a later version starts (the clashes the user confirmed after
+		/// ValidateLineItemSetup). <paramref name="p_IsFuture"/> is true when the saved setup starts
+		/// in the future (or has no effective date); the fitting works from the stored dates either
+		/// way, and an undated setup moves no other version.
 		/// </summary>
 		public Result SaveLineItemSetupType(bool p_IsCodeAndPeriodUnchanged, bool p_IsFuture)
 		{
@@ -735,8 +736,9 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Tells whether the one-off kind of this stored setup may change between surcharge and
-		/// discount: <paramref name="p_CanChangeType"/> is true when the setup with <see cref="LineItemSetupKey"/>
-		/// exists and no one-off charge has been raised with it. Nothing is deleted.
+		/// discount: <paramref name="p_CanChangeType"/> is true when the setup with
+		/// <see cref="LineItemSetupKey"/> exists and no one-off charge has been raised with it.
+		/// Nothing is deleted.
 		/// </summary>
 		public Result DeleteLineItemSetupToValidateLineItemType(ref bool p_CanChangeType)
 		{

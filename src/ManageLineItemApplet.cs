@@ -352,7 +352,7 @@ namespace Welririx.Billing
                             {
                                 if (l_LineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.Adjustment || l_LineItemSetup.TypeIndicator == LineItemSetupTypeIndicator.DepositAdjustment)
                                 {
-                                        l_r += SwapView(m_DESIGNATIONUcc, PagePath + m_LINEITEMDESIGNATIONCONTROLAscx);
+                                    l_r += SwapView(m_DESIGNATIONUcc, PagePath + m_LINEITEMDESIGNATIONCONTROLAscx);
                                     // The drop-down is looked up only after the swap succeeds,
                                     // because before the swap it is not yet in the control tree.
                                     DropDownBox l_DesignationDropDownBox = null;
